@@ -1,0 +1,28 @@
+using System.IO;
+using System.Reflection;
+using System.Threading;
+
+namespace NordeRia
+{
+    using System.Windows;
+
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+        private Mutex mut;
+        public App()
+        {
+            bool createdNew;
+            bool win1_mutex = true;
+            string ProcessName = Path.GetFileName(Assembly.GetEntryAssembly().GetName().Name);
+            mut = new Mutex(win1_mutex, ProcessName,out createdNew);
+            if (!win1_mutex || !createdNew)
+            {
+                MessageBox.Show("已有一个云POS在运行!");
+                System.Windows.Application.Current.Shutdown();
+            }
+        }
+    }
+}

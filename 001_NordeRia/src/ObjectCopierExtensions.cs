@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+
+/// <summary>
+/// Two deep-copy helpers. One copies public members by reflection; the other round-trips through a
+/// DataContract stream.
+/// </summary>
+public static class ObjectCopierExtensions
+{
+    /// <summary>
+    /// Perform a deep Copy of the object.
+    /// </summary>
+    /// <typeparam name="T">The type of object being copied.</typeparam>
+    /// <param name="obj">The object instance to copy.</param>
+    /// <returns>The copied object.</returns>
+    public static T DeepCloneWithOutSerialize<T>(this Object obj)
+    {
+        //create an int value type, if it is not copy the reference.
+        Object objResult = null;
+
+        // obj must not be null, since GetType throws on null. Value types are returned as they
+        // are, because a boxed value is already a copy.
+        Type ObjType = obj.GetType();
+        if (ObjType.IsValueType == true)
+        {
+            objResult = obj;
+        }
+        else
+        {
+            //create the instance of that type.
+            objResult = Activator.CreateInstance(ObjType);
+
+            // GetMembers sees only public members, so private fields stay at what the constructor
+            // sets. The type needs a public parameterless constructor for
+            // Activator.CreateInstance.
+            MemberInfo[] fields = obj.GetType().GetMembers();
+            foreach (MemberInfo field in fields)
+            {
+                if (field.MemberType == MemberTypes.Field)//如果是字段，则str为字段的名称 
+                {
+                    FieldInfo fieldInfo = (FieldInfo)field;
+
+                    //get the value of the source object's member.
+                    object objValue = fieldInfo.GetValue(obj);
+
+                    // ICloneable values get whatever their Clone does. For arrays that is a
+                    // shallow copy, and string.Clone returns the same instance.
+                    if (objValue == null)
+                    {
+                        fieldInfo.SetValue(objResult, null);
+                    }
+                    //if this member has implemented the IClonealbe interface, we should call the Clone method.  
+                    else if (objValue is ICloneable)
+                    {
+                        //invoke the ICloneable Clone() method.  
+                        fieldInfo.SetValue(objResult, (objValue as ICloneable).Clone());
+                    }
+                    //use the extend method.  
+                    else
+                    {
+                        //how to use extension method, Convert.ChangeType() not working, because the v is not primitive type.
+                        fieldInfo.SetValue(objResult, objValue.DeepCloneWithOutSerialize<object>());
+                    }
+
+                }
+                else if (field.MemberType == MemberTypes.Property) // 如果是属性，则str为属性的名称      　  　　　　　　  
+                {
+                    PropertyInfo propertyInfo = (PropertyInfo)field;
+                    // Properties without a public setter are skipped.
+                    MethodInfo mSetMethod = propertyInfo.GetSetMethod(false);
+                    if (mSetMethod != null)//并非只读属性（只读属性就无法进行设置，所以也不需要拷贝）  
+                    {
+                        object objValue = propertyInfo.GetValue(obj, null);
+
+                        if (objValue == null)
+                        {
+                            propertyInfo.SetValue(objResult, null, null);
+                        }
+                        //if this member has implemented the IClonealbe interface, we should call the Clone method.  
+                        else if (objValue is ICloneable)
+                        {
+                            //invoke the ICloneable Clone() method.  
+                            propertyInfo.SetValue(objResult, (objValue as ICloneable).Clone(), null);
+                        }
+                        else
+                        {
+                            //how to use extension method, Convert.ChangeType() not working, because the v is not primitive type.
+                            propertyInfo.SetValue(objResult, objValue.DeepCloneWithOutSerialize<object>(), null);
+                        }
+                    }
+                }
+            }
+        }
+
+        // The cast throws if the copied object's runtime type is not a T.
+        return (T)objResult;
+    }
+
+    /// <summary>
+    /// T itself must be marked serializable. This is checked before the null test, so a
+    /// non-serializable T throws even for a null source.
+    /// </summary>
+    public static T DeepClone<T>(this T source)
+    {
+        if (!typeof(T).IsSerializable)
+        {
+            throw new ArgumentException("The type must be serializable.", "source");
+        }
+
+        // Don't serialize a null object, simply return the default for that object
+        if (Object.ReferenceEquals(source, null))
+        {
+            return default(T);
+        }
+
+            // No known types, up to int.MaxValue objects, extension data kept, and object
+            // references preserved, so shared and cyclic references survive the copy.
+            XmlObjectSerializer serializer = new DataContractSerializer(typeof(T), null, int.MaxValue, false, true, null);
+            Stream stream = new MemoryStream();
+            using (stream)
+            {
+                serializer.WriteObject(stream, source);
+                // Rewind so that ReadObject starts at the beginning of what was just written.
+                stream.Seek(0, SeekOrigin.Begin);
+                return (T)serializer.ReadObject(stream);
+            }
+  
+       
+    }
+}

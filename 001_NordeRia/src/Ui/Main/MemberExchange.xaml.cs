@@ -1,0 +1,124 @@
+using NordeRia.Controls;
+using NordeRia.Entity;
+using NordeRia.Service;
+using NordeRia.Utils;
+using Newtonsoft.Json;
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace NordeRia.Ui.Main
+{
+    /// <summary>
+    /// MemberExchange.xaml 的交互逻辑
+    /// 积分兑换
+    /// </summary>
+    public partial class MemberExchange : NewWindow
+    {
+        #region 属性定义
+        public memberinfo m_meminfo;
+        public virtual memberinfo meminfo
+        {
+            get { return m_meminfo; }
+            set
+            {
+                m_meminfo = value;
+                NotifyPropertyChanged("meminfo");
+            }
+        }
+
+        public ObservableCollection<MemberExchangeInfo> MemberExchangeInfoList { get; set; }
+        #endregion
+
+        #region 方法集合
+        public MemberExchange()
+        {
+            InitializeComponent();
+        }
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            MemberExchangeInfoList = new ObservableCollection<MemberExchangeInfo>();
+            meminfo = new memberinfo();
+        }
+        /// <summary>
+        /// 查询可兑换会员商品
+        /// </summary>
+        public void ShortCutSearch()
+        {
+            string memInfo = TxtMemberInfo.Text.Trim();
+            if (!string.IsNullOrEmpty(memInfo))
+            {
+                MemberExchangeInfoList.Clear();
+                //查询会员余额，可兑换的商品
+                 if (ClientSynRequest.GetMemberExchange(memInfo, meminfo, MemberExchangeInfoList))
+                 {
+                
+                 }
+            }
+            else
+            {
+                CMessageBox.Show(Constants.MemberInfoInputWarning);
+            }
+        }
+        /// <summary>
+        /// 发送兑换指令
+        /// </summary>
+        public void ShortCutExchange()
+        {
+                  int selectCount= MemberExchangeInfoList.Where(c => c.select > 0).ToList().Count;
+                  if (selectCount <= 0)
+                  {
+                      CMessageBox.Show(Constants.SelectProductBeforeExchange);
+                      return;
+                  }
+                  decimal sumPoints = MemberExchangeInfoList.Where(c => c.select > 0).ToList().Sum(c => c.needcount);
+                  if (sumPoints > meminfo.useablepoint)
+                  {
+                      CMessageBox.Show(Constants.PointsNotEnoughPay);
+                      return;
+                  }
+                  string msg = "当前已选择[" + selectCount + "]件礼品，需要消耗[" + sumPoints + "]积分，是否继续？";
+                  CMessageBoxResult resultMsgBox = CMessageBox.Show(msg, "提示", CMessageBoxButton.YesNO);
+                  if (resultMsgBox == CMessageBoxResult.Yes)
+                  {
+                      decimal usePoints = 0;//共兑换的积分
+                      int failRowNo = 0;   //出现错误的行号
+                      foreach (MemberExchangeInfo items in this.MemberExchangeInfoList)
+                      {
+                          if (items.select == 1)
+                          {
+                              if (ClientSynRequest.UpdateMemberExchange(meminfo, items))
+                              {
+                                  usePoints += items.needcount;
+                              }
+                              else
+                              {
+                                  failRowNo = items.rowno;
+                                  break; 
+                              }
+                          }
+                      }
+                      string msgtoshow = string.Empty;
+                      if (usePoints > 0)
+                      {
+                           msgtoshow = "兑换已完成，共消耗[" + usePoints + "]积分！";
+                           meminfo.useablepoint = meminfo.useablepoint - Convert.ToInt32(usePoints);
+                      }
+                      if (failRowNo > 0)
+                      {
+                          msgtoshow += "\r\n第[" + failRowNo + "]条商品兑换失败！";
+                      }
+                      CMessageBox.Show(msgtoshow);
+                  }
+        }
+
+        #endregion
+
+        private void BtnCFancel_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}
