@@ -21,8 +21,8 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.NumKeyboard
         private static Window ScreenKeyboardWindow;
         /// <summary>
         /// The original look of the highlighted field. Only one set is kept, so it belongs to the
-        /// field that last called OpenScreenKeyboard and ExitScreenKeyboard puts it back on the
-        /// field that loses focus.
+        /// field that opened the keypad window and ExitScreenKeyboard puts it back on the field
+        /// that loses focus.
         /// </summary>
         private static Brush PreviousTextBoxBackground;
         private static Brush PreviousTextBoxBorderBrush;
@@ -82,16 +82,19 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.NumKeyboard
 
         /// <summary>
         /// Highlights the field and opens the keypad if no keypad window is open yet. The field's
-        /// look is saved before the highlight is applied. A second call on the same field therefore
-        /// saves the highlight itself as the look to restore.
+        /// look is saved before the highlight is applied, and only while no keypad window is open,
+        /// so a second call on the same field keeps the original look to restore.
         /// </summary>
         public static void OpenScreenKeyboard(object sender)
         {
             Control control = sender as Control;
 
-            PreviousTextBoxBackground = control.Background;
-            PreviousTextBoxBorderBrush = control.BorderBrush;
-            PreviousTextBoxBorderThickness = control.BorderThickness;
+            if (ScreenKeyboardWindow == null)
+            {
+                PreviousTextBoxBackground = control.Background;
+                PreviousTextBoxBorderBrush = control.BorderBrush;
+                PreviousTextBoxBorderThickness = control.BorderThickness;
+            }
 
             control.Background = GetControlBackground(control);
             control.BorderBrush = GetControlBorderBrush(control);
@@ -160,13 +163,13 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.NumKeyboard
 
         /// <summary>
         /// Setting KeyboardShow to true hooks focus handling onto the element, and false removes
-        /// it. Elements that are not a FrameworkElement are ignored.
+        /// it. Elements that are not a Control are ignored.
         /// </summary>
         private static void KeyboardShowPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             if (bool.Parse(e.NewValue.ToString()))
             {
-                FrameworkElement element = sender as FrameworkElement;
+                Control element = sender as Control;
                 if (element != null)
                 {
                     element.GotFocus += OnGotFocus;

@@ -246,6 +246,8 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.NumKeyboard
                 else if (CurrentControl is PasswordBox)
                     (CurrentControl as PasswordBox).Password = value;
                 else { }
+                // Setting Text puts the caret at the start, so it is put back at the end.
+                (CurrentControl as TextBox)?.Select(value.Length, 0);
             }
         }
     }

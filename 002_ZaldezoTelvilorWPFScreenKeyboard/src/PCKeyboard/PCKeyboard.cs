@@ -598,6 +598,8 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.PCKeyboard
                 else
                 {
                 }
+                // Setting Text puts the caret at the start, so it is put back at the end.
+                (CurrentControl as TextBox)?.Select(value.Length, 0);
             }
         }
         /// <summary>
@@ -796,11 +798,11 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.PCKeyboard
             // detaches them. The default false attaches nothing, so fields must opt in.
             if (bool.Parse(e.NewValue.ToString()))
             {
-                var element = sender as FrameworkElement;
+                var element = sender as Control;
                 if (element != null)
                 {
-                    // Only FrameworkElements get handlers. OnGotFocus and OnLostFocus later cast
-                    // the sender to Control.
+                    // Only Controls get handlers, because OnGotFocus and OnLostFocus cast the
+                    // sender to Control.
                     element.GotFocus += OnGotFocus;
                     element.LostFocus += OnLostFocus;
                 }

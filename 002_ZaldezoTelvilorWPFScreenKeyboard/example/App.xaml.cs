@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ZaldezoTelvilorWPFScreenKeyboard.Example
+{
+    public partial class App : Application
+    {
+    }
+}
