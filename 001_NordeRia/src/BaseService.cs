@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using Dapper;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using NordeRia.Entity;
 using NordeRia.Service;
 using NordeRia.Utils;
@@ -180,6 +182,37 @@ namespace NordeRia
         public static string GetSQLVersion()
         {
             return GetSysparmKeyValue(-1, Constants.SQL_VERSION);
+        }
+
+        /// <summary>
+        /// 电子秤设置：服务器返回的键值对存为登录门店的 Para_Set 参数
+        /// </summary>
+        public static List<Sysparms> UpdateEleInfo(JObject data)
+        {
+            List<Sysparms> list = new List<Sysparms>();
+            if (data == null)
+            {
+                return list;
+            }
+            long storeid = LoginStore();
+            foreach (JProperty item in data.Properties())
+            {
+                list.Add(new Sysparms(storeid, item.Name, item.Value.ToString(), Constants.Para_Set));
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 读取同步保存的促销信息
+        /// </summary>
+        public static List<promotioninfo> BuildPromotionInfo()
+        {
+            string json = GetSysparmKeyValue(LoginStore(), Constants.PROMOTION_INFO_JSON);
+            if (string.IsNullOrWhiteSpace(json))
+            {
+                return new List<promotioninfo>();
+            }
+            return JsonConvert.DeserializeObject<List<promotioninfo>>(json) ?? new List<promotioninfo>();
         }
 
         /// <summary>

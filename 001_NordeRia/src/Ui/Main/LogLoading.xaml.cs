@@ -53,6 +53,7 @@ namespace NordeRia.Ui.Main
         private bool isShowMainWindow = true;
 
         private Thread t;
+        private volatile bool canceled;
 
         public LogLoading()
         {
@@ -108,7 +109,7 @@ namespace NordeRia.Ui.Main
                     goodsListAll.AddRange(data);
                     page++;
                     NowValue = NowValue + 0.2;
-                } while (isHasData);
+                } while (isHasData && !canceled);
 
                 NowValue = NowValue + 3;
                 // The goods import runs on its own thread. The loop below only paces the progress
@@ -144,7 +145,7 @@ namespace NordeRia.Ui.Main
                     isHasData = data.Count == pageSize;
                     categoriesListAll.AddRange(data);
                     page++;
-                } while (isHasData);
+                } while (isHasData && !canceled);
 
                 Thread t3 = new Thread(new ThreadStart(() =>
                 {
@@ -168,7 +169,7 @@ namespace NordeRia.Ui.Main
                     isHasData = data.Count == pageSize;
                     goodsMultCodesAll.AddRange(data);
                     page++;
-                } while (isHasData);
+                } while (isHasData && !canceled);
 
                 Thread t4 = new Thread(new ThreadStart(() =>
                 {
@@ -227,7 +228,7 @@ namespace NordeRia.Ui.Main
                 isHasData = data.Count == pageSize;
                 datamAll.AddRange(data);
                 page++;
-            } while (isHasData);
+            } while (isHasData && !canceled);
             Thread t7 = new Thread(new ThreadStart(() =>
             {
                 CompareSynVersion.InsertMembers(datamAll);
@@ -247,7 +248,7 @@ namespace NordeRia.Ui.Main
                 isHasData = data.Count == pageSize;
                 datasAll.AddRange(data);
                 page++;
-            } while (isHasData);
+            } while (isHasData && !canceled);
             Thread t8 = new Thread(new ThreadStart(() =>
             {
                 CompareSynVersion.InsertCashier(datasAll);
@@ -267,7 +268,7 @@ namespace NordeRia.Ui.Main
                 isHasData = data.Count == pageSize;
                 dataeAll.AddRange(data);
                 page++;
-            } while (isHasData);
+            } while (isHasData && !canceled);
 
             Thread t9 = new Thread(new ThreadStart(() =>
             {
@@ -344,7 +345,7 @@ namespace NordeRia.Ui.Main
                 isHasData = data.Count == pageSize;
                 payMethodAll.AddRange(data);
                 page++;
-            } while (isHasData);
+            } while (isHasData && !canceled);
 
             Thread t6 = new Thread(new ThreadStart(() =>
             {
@@ -361,7 +362,7 @@ namespace NordeRia.Ui.Main
             NowValue = this.MaxValue;
             this.Tips = "同步完成..";
 
-            if (isShowMainWindow)
+            if (isShowMainWindow && !canceled)
             {
                 // Windows must be created on the UI thread, not on this background thread. The
                 // second screen window opens only when more than one screen exists and OtherScreen
@@ -387,14 +388,15 @@ namespace NordeRia.Ui.Main
         }
 
         /// <summary>
-        /// Aborts only the loading thread. Store threads it already started keep running. When this
-        /// window was meant to open the till screen, cancelling returns to MainWindow instead.
+        /// Stops the loading thread's paging and keeps it from opening the till screen. Store threads
+        /// it already started keep running. When this window was meant to open the till screen,
+        /// cancelling returns to MainWindow instead.
         /// </summary>
         public void ShortCutCancel()
         {
             if (t != null)
             {
-                t.Abort();
+                canceled = true;
             }
             if (isShowMainWindow)
             {

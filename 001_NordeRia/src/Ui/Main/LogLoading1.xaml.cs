@@ -22,6 +22,7 @@ namespace NordeRia.Ui.Main
         private double m_NowValue;
         bool update = false;
         Thread t;
+        private volatile bool canceled;
 
         public virtual double MaxValue
         {
@@ -108,7 +109,7 @@ namespace NordeRia.Ui.Main
                     goodsListAll.AddRange(listdata);
                     pageNumber++;
                     NowValue += 0.2;
-                } while (flag);
+                } while (flag && !canceled);
                 NowValue += 3;
                 Thread thread = new Thread(() => { CompareSynVersion.UpdateGoods(goodsListAll, delList); });
                 thread.SetApartmentState(ApartmentState.STA);
@@ -133,7 +134,7 @@ namespace NordeRia.Ui.Main
                     flag = listdata.Count == pageSize;
                     categoriesListAll.AddRange(listdata);
                     pageNumber++;
-                } while (flag);
+                } while (flag && !canceled);
                 Thread thread1 = new Thread(() => { CompareSynVersion.InsertCategories(categoriesListAll); });
                 thread1.SetApartmentState(ApartmentState.STA);
                 thread1.IsBackground = true;
@@ -150,7 +151,7 @@ namespace NordeRia.Ui.Main
                     flag = listdata.Count == pageSize;
                     goodsMultCodesAll.AddRange(listdata);
                     pageNumber++;
-                } while (flag);
+                } while (flag && !canceled);
                 Thread thread2 = new Thread(() => { CompareSynVersion.InsertGoodsMultCode(goodsMultCodesAll); });
                 thread2.SetApartmentState(ApartmentState.STA);
                 thread2.IsBackground = true;
@@ -195,7 +196,7 @@ namespace NordeRia.Ui.Main
                 flag = listdata.Count == pageSize;
                 datamAll.AddRange(listdata);
                 pageNumber++;
-            } while (flag);
+            } while (flag && !canceled);
             Thread thread5 = new Thread(() => { CompareSynVersion.InsertMembers(datamAll); });
             thread5.SetApartmentState(ApartmentState.STA);
             thread5.IsBackground = true;
@@ -214,7 +215,7 @@ namespace NordeRia.Ui.Main
                 flag = listdata.Count == pageSize;
                 datasAll.AddRange(listdata);
                 pageNumber++;
-            } while (flag);
+            } while (flag && !canceled);
             Thread thread6 = new Thread(() => { CompareSynVersion.InsertCashier(datasAll); });
             thread6.SetApartmentState(ApartmentState.STA);
             thread6.IsBackground = true;
@@ -232,7 +233,7 @@ namespace NordeRia.Ui.Main
                 flag = listdata.Count == pageSize;
                 dataeAll.AddRange(listdata);
                 pageNumber++;
-            } while (flag);
+            } while (flag && !canceled);
             Thread thread7 = new Thread(() => { CompareSynVersion.InsertSaleUsers(dataeAll); });
             thread7.SetApartmentState(ApartmentState.STA);
             thread7.IsBackground = true;
@@ -350,7 +351,7 @@ namespace NordeRia.Ui.Main
 
                 pageNumber++;
 
-            } while (flag);
+            } while (flag && !canceled);
 
             Thread thread13 = new Thread(() => { CompareSynVersion.InsertPayMethods(payMethodAll); });
             thread13.SetApartmentState(ApartmentState.STA);
@@ -363,7 +364,7 @@ namespace NordeRia.Ui.Main
             Tips = "同步完成..";
 
             //启动主界面需要的其他数据
-            if (isShowMainWindow)
+            if (isShowMainWindow && !canceled)
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
                     {
@@ -392,7 +393,7 @@ namespace NordeRia.Ui.Main
         {
             if (t != null)
             {
-                t.Abort();
+                canceled = true;
             }
             if (isShowMainWindow)
             {
