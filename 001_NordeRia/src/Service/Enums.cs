@@ -151,8 +151,8 @@ namespace NordeRia.Service
         /// </summary>
         public enum SellInfoStatus
         {
-            CHECKOUT = 1,
-            SETTLEMENT = 2
+            CHECKOUT = 0,
+            SETTLEMENT = 1
         }
     }
 }
