@@ -12,9 +12,9 @@ namespace NordeRia
     public partial class App : Application
     {
         private Mutex mut;
+        public bool createdNew;
         public App()
         {
-            bool createdNew;
             bool win1_mutex = true;
             string ProcessName = Path.GetFileName(Assembly.GetEntryAssembly().GetName().Name);
             mut = new Mutex(win1_mutex, ProcessName,out createdNew);

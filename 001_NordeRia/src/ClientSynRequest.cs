@@ -1,3 +1,4 @@
+using NordeRia;
 using NordeRia.Controls;
 using NordeRia.Entity;
 using NordeRia.Service;

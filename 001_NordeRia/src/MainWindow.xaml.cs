@@ -1,7 +1,6 @@
 using NordeRia.Controls;
 using NordeRia.Entity;
 using NordeRia.Service;
-using NordeRia.Ui.Login;
 using NordeRia.Ui.Main;
 using NordeRia.Utils;
 using Newtonsoft.Json;
@@ -330,7 +329,7 @@ namespace NordeRia
                             Sysparms userid1 = new Sysparms(0, Constants.LAST_LOGIN_USERID, userid.ToString());
                             list.Add(userid1);
                         }
-                        Sysparms pw = new Sysparms(0, Constants.LAST_LOGIN_PW, SP == true ? EncryptionUtils.DESEncode(param[2].ToString()) : "");
+                        Sysparms pw = new Sysparms(0, Constants.LAST_LOGIN_PW, SP == true ? EncryptionUtils.DESEncode(param[Array.IndexOf(paramKey, "pwd")].ToString()) : "");
                         list.Add(pw);
 
                         JToken mindiscount = data["mindiscount"];
@@ -591,7 +590,7 @@ namespace NordeRia
         {
             try
             {
-                System.Diagnostics.Process.Start(Constants.RegisterURI);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Constants.RegisterURI) { UseShellExecute = true });
             }
             catch
             { }
@@ -601,7 +600,7 @@ namespace NordeRia
         {
             try
             {
-                System.Diagnostics.Process.Start(Constants.ForgetPassURI);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Constants.ForgetPassURI) { UseShellExecute = true });
             }
             catch
             { }

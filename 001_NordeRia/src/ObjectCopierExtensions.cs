@@ -117,7 +117,7 @@ public static class ObjectCopierExtensions
 
             // No known types, up to int.MaxValue objects, extension data kept, and object
             // references preserved, so shared and cyclic references survive the copy.
-            XmlObjectSerializer serializer = new DataContractSerializer(typeof(T), null, int.MaxValue, false, true, null);
+            XmlObjectSerializer serializer = new DataContractSerializer(typeof(T), new DataContractSerializerSettings { MaxItemsInObjectGraph = int.MaxValue, IgnoreExtensionDataObject = false, PreserveObjectReferences = true });
             Stream stream = new MemoryStream();
             using (stream)
             {

@@ -1,4 +1,3 @@
-using NordeRia.Ui.Window;
 using System;
 using System.Windows;
 using System.Windows.Controls;

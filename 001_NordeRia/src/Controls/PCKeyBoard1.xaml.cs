@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using NordeRia.Service;
-using NordeRia.Properties;
 
 namespace NordeRia.Controls
 {

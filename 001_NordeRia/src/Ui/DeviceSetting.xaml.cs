@@ -1,5 +1,3 @@
-using NordeRia.BLL.Service;
-using NordeRia.Helper;
 using NordeRia.Service;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ namespace NordeRia.Ui.Main
     using NordeRia.Service;
     using NordeRia.Entity;
     using NordeRia.Controls;
-    using NordeRia.Ui.Setting;
 
 
     //银行卡支付

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using NordeRia.Entity;
 using NordeRia.Controls;
 using NordeRia.Service;
-using NordeRia.Util;
 using System.Web;
 using MessageBox = NordeRia.Controls.CMessageBox;
 

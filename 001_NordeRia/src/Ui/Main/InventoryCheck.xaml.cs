@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using NordeRia.Entity;
 using NordeRia.Controls;
 using NordeRia.Service;
-using NordeRia.Util;
 using System.Collections.ObjectModel;
 using System.Web;
 using MessageBox = NordeRia.Controls.CMessageBox;

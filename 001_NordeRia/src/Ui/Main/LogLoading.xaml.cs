@@ -14,7 +14,6 @@ using NordeRia.Entity;
 using System.Resources;
 using log4net;
 using Newtonsoft.Json;
-using NordeRia.Util;
 using MessageBox = NordeRia.Controls.CMessageBox;
 
 namespace NordeRia.Ui.Main

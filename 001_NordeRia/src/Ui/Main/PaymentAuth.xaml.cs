@@ -3,15 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using NordeRia.Service;
 using NordeRia.Controls;
-using NordeRia.BLL;
 using NordeRia.Entity;
-using NordeRia.Common;
 using log4net;
 using System.Windows.Threading;
-using NordeRia.Vendor.Printer;
 using System.IO.Ports;
 using log4net;
-using IARESYS6100;
 
 namespace NordeRia.Ui.Main
 {

@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using NordeRia.Ui.Vip;
 using ZXing.QrCode;
-using NordeRia.Common;
 using ZXing;
 using System.Windows.Threading;
 using System.Windows.Input;

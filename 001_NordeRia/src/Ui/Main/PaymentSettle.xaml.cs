@@ -7,7 +7,6 @@ using System.Windows.Media;
 using NordeRia.Controls;
 using NordeRia.Service;
 using NordeRia.Entity;
-using NordeRia.Common;
 
 namespace NordeRia.Ui.Main
 {

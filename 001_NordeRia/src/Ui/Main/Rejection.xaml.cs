@@ -6,7 +6,6 @@ using NordeRia.Service;
 using System.Collections.ObjectModel;
 using NordeRia.Entity;
 using NordeRia.Controls;
-using NordeRia.Ui.Member;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using log4net;

@@ -29,7 +29,7 @@ namespace NordeRia.Ui.Main
         {
             if (t != null)
             {
-                t.Abort();
+                canceled = true;
             }
             this.Close();
             
@@ -74,7 +74,7 @@ namespace NordeRia.Ui.Main
                     Byte[] by = new byte[10000];
                     int readSize = -1;
 
-                    while ((readSize = s.Read(by, 0, by.Length)) > 0)
+                    while (!canceled && (readSize = s.Read(by, 0, by.Length)) > 0)
                     {
                         fileStream.Write(by, 0, readSize);
 
@@ -163,6 +163,7 @@ namespace NordeRia.Ui.Main
         #endregion
 
         private Thread t;
+        private volatile bool canceled;
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {

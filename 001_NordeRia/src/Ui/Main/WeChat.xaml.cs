@@ -1,7 +1,6 @@
 using NordeRia.Controls;
 using NordeRia.Entity;
 using NordeRia.Service;
-using NordeRia.Ui.Window;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Windows;

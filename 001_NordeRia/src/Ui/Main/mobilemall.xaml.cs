@@ -1,11 +1,9 @@
 namespace NordeRia.Ui.Main
 {
     using NordeRia.Controls;
-    using NordeRia.DAO;
     using NordeRia.Entity;
     using NordeRia.Service;
     using NordeRia.Ui;
-    using NordeRia.Util;
     using log4net;
     using System;
     using System.Collections.ObjectModel;

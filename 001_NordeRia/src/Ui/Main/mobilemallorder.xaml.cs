@@ -4,11 +4,8 @@ namespace NordeRia.Ui.Main
     using System.Windows;
 
     using NordeRia.Controls;
-    using NordeRia.DAO;
     using NordeRia.Entity;
     using NordeRia.Service;
-    using NordeRia.Ui.VEntity;
-    using NordeRia.Util;
 
     using log4net;
 

@@ -1,0 +1,28 @@
+// Stand-in for Excel's Sheets collection: a workbook's worksheets by 1-based position or by name.
+using System;
+using ClosedXML.Excel;
+
+namespace Microsoft.Office.Interop.Excel
+{
+    public class Sheets
+    {
+        private readonly XLWorkbook m_book;
+
+        internal Sheets(XLWorkbook book)
+        {
+            m_book = book;
+        }
+
+        public object this[object Index]
+        {
+            get
+            {
+                if (Index is string name)
+                {
+                    return new Worksheet(m_book.Worksheet(name));
+                }
+                return new Worksheet(m_book.Worksheet(Convert.ToInt32(Index)));
+            }
+        }
+    }
+}
