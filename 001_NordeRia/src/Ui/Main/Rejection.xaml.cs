@@ -73,7 +73,9 @@ namespace NordeRia.Ui.Main
             queryinfo.userid = int.Parse(BaseService.GetLoginUserId());
             // Starts at the highest stored receipt number, so the window opens on the latest sale.
             queryinfo.note = DbService.GetMaxPaymentNote();
-            // Set after every collection exists, so the bindings never see null.
+            // Set after every collection exists, so the bindings never see null. NewWindow set it
+            // already on load, so it is cleared first or the bindings would keep the nulls.
+            DataContext = null;
             DataContext = this;
             Tips = Constants.RetreatGoodsTips;
             Search();
@@ -87,9 +89,11 @@ namespace NordeRia.Ui.Main
             }
             SellInfo = DbService.GetPaymentInfo(null, queryinfo);
             // A return record cannot be returned again, so its items and payment lines are not
-            // loaded.
+            // loaded, and the lines of the last receipt are cleared.
             if (SellInfo.paymethod == tradetype.retreat)
             {
+                SellInfoRelaList.Clear();
+                paydetail.Clear();
                 return;
             }
             if (SellInfo.paymethod == tradetype.sale)
@@ -372,8 +376,8 @@ namespace NordeRia.Ui.Main
         }
 
         /// <summary>
-        /// sell is created once per window and reused. Every return overwrites these fields. total
-        /// and received are both the negative refund.
+        /// sell is created once per window and reused. Every return overwrites these fields. total,
+        /// original and received are all the negative refund, so a reprint has an original to show.
         /// </summary>
         private void BuildSellJson()
         {
@@ -389,6 +393,7 @@ namespace NordeRia.Ui.Main
             sell.membercode = SellInfo.membercode;
             sell.bak = SellInfo.bak;
             sell.total = detail.total;
+            sell.original = detail.total;
             sell.received = detail.total;
         }
 
@@ -411,6 +416,7 @@ namespace NordeRia.Ui.Main
                     sellrela.IsPromo = item.IsPromo;
                     sellrela.PromoId = item.PromoId;
                     sellrela.price = item.price;
+                    sellrela.original = item.original;
                     sellrela.total = sellrela.count * sellrela.price;
                     sellrela.PaymentId = sell.Id;
                     // Zero, so the return's own lines offer nothing further to return.
