@@ -53,6 +53,8 @@ namespace NordeRia.Ui.Main
             queryinfo.maxdate = DateTime.Now.AddDays(+0).ToString("yyyy-MM-dd HH:mm:ss");
             queryinfo.mindate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
             
+            //NewWindow已在加载时设过DataContext，先清空才能让绑定重新取到queryinfo等
+            this.DataContext = null;
             this.DataContext = this;
 
             this.DataGirdPayment.ItemsSource = this.SellInfoList;
