@@ -110,6 +110,16 @@ namespace NordeRia.Ui.Main
         /// </summary>
         private void BtnCheck_Click(object sender, RoutedEventArgs e)
         {
+            // A date picked in a DatePicker comes back through the binding in the culture's own
+            // format, so both bounds are written again as "yyyy-MM-dd HH:mm:ss" before the query.
+            if (DateMin.SelectedDate != null)
+            {
+                queryinfo.mindate = DateMin.SelectedDate.Value.ToString("yyyy-MM-dd HH:mm:ss");
+            }
+            if (DateMax.SelectedDate != null)
+            {
+                queryinfo.maxdate = DateMax.SelectedDate.Value.ToString("yyyy-MM-dd HH:mm:ss");
+            }
             DbService.GetWithDraw(this.withdrawinfoList, queryinfo);
             DbService.GetPaymentInfo(null, SellInfoList, queryinfo,true);
 
