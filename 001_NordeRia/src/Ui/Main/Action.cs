@@ -318,6 +318,12 @@ namespace NordeRia.Ui.Main
                 CMessageBox.Show("请选择打印机！");
                 return;
             }
+            int printnum;
+            if (!int.TryParse(PrintNum, out printnum))
+            {
+                CMessageBox.Show("请输入打印份数！");
+                return;
+            }
 
             //设置打印机
             printdocument.PrinterSettings.PrinterName = SelectPrinter;
@@ -340,7 +346,7 @@ namespace NordeRia.Ui.Main
                 {
                     case "EAN8": writer.Format = ZXing.BarcodeFormat.EAN_8; break;
                     case "EAN13": writer.Format = ZXing.BarcodeFormat.EAN_13; break;
-                    case "EAN128": writer.Format = ZXing.BarcodeFormat.EAN_13; break;
+                    case "EAN128": writer.Format = ZXing.BarcodeFormat.CODE_128; break;
                     case "Code39": writer.Format = ZXing.BarcodeFormat.CODE_39; break;
                     case "Code128": writer.Format = ZXing.BarcodeFormat.CODE_128; break;
                     case "UPCVersionA": writer.Format = ZXing.BarcodeFormat.UPC_A; break;
@@ -354,7 +360,7 @@ namespace NordeRia.Ui.Main
                     // that item.
                     System.Drawing.Bitmap bitmap = writer.Write(barcontent);
                     this.pictureBox.Image = bitmap;
-                    for (int j = 1; j <= int.Parse(PrintNum); j++)
+                    for (int j = 1; j <= printnum; j++)
                     {
                         // BitmapBuffer and ItemsBuffer are parallel and read by the same index, so
                         // add to both together. The same Bitmap instance is queued once per copy,
