@@ -39,6 +39,9 @@ namespace NordeRia.Ui.Main
             queryinfo = new tradequeryInfo();
             // int.Parse throws if the login store id is not numeric.
             queryinfo.storeid = int.Parse(BaseService.GetLoginStoreId());
+            // NewWindow set the DataContext already on load, so it is cleared first or the note
+            // box would stay bound to the null queryinfo.
+            this.DataContext = null;
             this.DataContext = this;
             // ItemsSource is given this instance directly, not through a binding. Search results
             // must therefore be added to this same collection; assigning a new one to

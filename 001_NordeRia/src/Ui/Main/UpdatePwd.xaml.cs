@@ -39,6 +39,8 @@ namespace NordeRia.Ui.Main
             // int.Parse throws if the login user id is not numeric text.
             queryinfo.userid = int.Parse(BaseService.GetLoginUserId());
             // Set only after queryinfo is assigned, so the bindings find it when they resolve.
+            // NewWindow set it already on load, so it is cleared first or they keep the null.
+            this.DataContext = null;
             this.DataContext = this;
         }
 
