@@ -130,10 +130,9 @@ namespace NordeRia.Service
                     OVERLAPPED myoverlapped = new OVERLAPPED();
 
                     int myWriteBytes = 0;
-                    // Encoding.Default is the system ANSI code page, so the receipt text is sent
-                    // in whatever encoding that code page gives. The printer must expect the same
-                    // one.
-                    byte[] mybyte = System.Text.Encoding.Default.GetBytes(Mystring);
+                    // Receipt printers take Chinese text as GB2312, so the text is sent in that
+                    // code page; Encoding.Default on .NET is UTF-8.
+                    byte[] mybyte = System.Text.Encoding.GetEncoding("GB2312").GetBytes(Mystring);
 
                     bool retB = WriteFile(iHandle, /// 端口句柄
                                           mybyte, /// 内存数据字符串 
@@ -202,7 +201,7 @@ namespace NordeRia.Service
         {
             if (!Port.ToLower().Contains("usb"))
             {
-                // Each char is cast to a byte instead of going through Encoding.Default. Command
+                // Each char is cast to a byte instead of going through a text encoding. Command
                 // values parsed from configuration then reach the printer byte for byte, without
                 // code-page translation. Only the low 8 bits of each char are kept. Example:
                 // "1,2,3" becomes the chars U+0001..U+0003, which become the bytes 01 02 03.
@@ -224,7 +223,9 @@ namespace NordeRia.Service
             }
             else
             {
-                RawPrinterHelper.SendStringToPrinter(printerName, Printstr);
+                // The same byte-for-byte cast for the Windows printer, so values above 127 such as
+                // the drawer's 128 are not turned into other bytes by a text encoding.
+                RawPrinterHelper.SendBytesToPrinter(printerName, Printstr.Select(c => (byte)c).ToArray());
                 return true;
             }
 
@@ -1066,6 +1067,13 @@ namespace NordeRia.Service
             {
                 return;
             }
+            // A "text" port has no raw port to open; like the sales receipt, the order goes
+            // through the Windows print spooler, with the store name drawn as its title.
+            if (Program.SysParainfo.PrinterPort.ToLower().Contains("text"))
+            {
+                USBPrint(BaseService.GetLoginStoreName(), BuildMallOrderInfoStrForUSB(SellInfo));
+                return;
+            }
             if (!OpenPort(Program.SysParainfo.PrinterPort))
             {
                 CMessageBox.Show(Constants.ParaSetPrinterNotSetWarning);
@@ -1091,6 +1099,14 @@ namespace NordeRia.Service
         {
             if (Program.SysParainfo.PrinterPort.ToLower() == "none")
             {
+                return;
+            }
+
+            // A "text" port prints the statement through the Windows print spooler; it carries its
+            // own title.
+            if (Program.SysParainfo.PrinterPort.ToLower().Contains("text"))
+            {
+                USBPrint(string.Empty, str.ToString());
                 return;
             }
 
