@@ -213,6 +213,84 @@ namespace NordeRia
         {
             return Environment.MachineName;
         }
+
+        /// <summary>
+        /// 用同步保存的硬件字典（HARDWEAR_INFO_JSON）填充设备设置窗口的各设备列表
+        /// </summary>
+        public static void BuildHardwearInfo()
+        {
+            Dictionary<string, List<HardWare>> dict = ReadHardwearInfo();
+            NordeRia.Ui.DeviceSetting window = Program.WindowDeviceSetting;
+            FillHardwear(window.HWinfoPRT, dict, "PRT");
+            FillHardwear(window.HWinfoCSD, dict, "CSD");
+            FillHardwear(window.HWinfoCBX, dict, "CBX");
+            FillHardwear(window.HWinfoELC, dict, "ELC");
+            FillHardwear(window.HWinfoCAR, dict, "CAR");
+            FillHardwear(window.HWinfoEXP, dict, "EXP");
+        }
+
+        private static void FillHardwear(System.Collections.ObjectModel.ObservableCollection<HardWare> list, Dictionary<string, List<HardWare>> dict, string devType)
+        {
+            list.Clear();
+            List<HardWare> items;
+            if (dict.TryGetValue(devType, out items))
+            {
+                foreach (HardWare item in items)
+                {
+                    list.Add(item);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 读取保存的硬件字典，按设备类型（PRT、CSD、CBX、ELC、CAR、EXP）分组
+        /// </summary>
+        public static Dictionary<string, List<HardWare>> ReadHardwearInfo()
+        {
+            return ReadHardwearInfo(GetSysparmKeyValue(0, Constants.HARDWEAR_INFO_JSON));
+        }
+
+        /// <summary>
+        /// 解析硬件字典：对象的每个键是设备类型，值是 HardWare 数组；条目带 DevType 时按 DevType 归类
+        /// </summary>
+        public static Dictionary<string, List<HardWare>> ReadHardwearInfo(string json)
+        {
+            Dictionary<string, List<HardWare>> dict = new Dictionary<string, List<HardWare>>(StringComparer.OrdinalIgnoreCase);
+            if (string.IsNullOrWhiteSpace(json))
+            {
+                return dict;
+            }
+            Newtonsoft.Json.Linq.JObject data = Newtonsoft.Json.JsonConvert.DeserializeObject(json) as Newtonsoft.Json.Linq.JObject;
+            if (data == null)
+            {
+                return dict;
+            }
+            foreach (Newtonsoft.Json.Linq.JProperty prop in data.Properties())
+            {
+                Newtonsoft.Json.Linq.JArray array = prop.Value as Newtonsoft.Json.Linq.JArray;
+                if (array == null)
+                {
+                    continue;
+                }
+                foreach (Newtonsoft.Json.Linq.JToken token in array)
+                {
+                    if (!(token is Newtonsoft.Json.Linq.JObject))
+                    {
+                        continue;
+                    }
+                    HardWare item = token.ToObject<HardWare>();
+                    string devType = string.IsNullOrWhiteSpace(item.DevType) ? prop.Name : item.DevType;
+                    List<HardWare> list;
+                    if (!dict.TryGetValue(devType, out list))
+                    {
+                        list = new List<HardWare>();
+                        dict[devType] = list;
+                    }
+                    list.Add(item);
+                }
+            }
+            return dict;
+        }
         #endregion
     }
 }

@@ -26,11 +26,12 @@ namespace NordeRia
     }
 
     /// <summary>
-    /// Returns the parameter whatever the bound bool is.
+    /// Returns the parameter when the button is checked. An unchecked button changes nothing, so
+    /// the other button of its group is not overwritten.
     /// </summary>
     public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
     {
-        return parameter;
+        return (value is bool && (bool)value) ? parameter : Binding.DoNothing;
     }
 }
 }

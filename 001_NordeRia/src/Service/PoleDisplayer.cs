@@ -8,12 +8,12 @@ namespace NordeRia.Service
 {
     /// <summary>
     /// Customer pole display on a serial port. The port is opened once and kept in a static field.
-    /// Settings are re-read on each call, but a new port name or baud rate takes effect only after
-    /// restart.
+    /// Settings are re-read on each call; a new port name or baud rate reopens the port.
     /// </summary>
     public class PoleDisplayer
     {
         private static SerialPort serialPort = null;
+        private static readonly object portLock = new object();
         private static string DISPLAY_NAME = "";   //显示器的型号
         private static string PORT_NAME = "COM2";   //串口名称
         private static Int32 BAUD_RATE = 2400;      //波特率
@@ -29,8 +29,8 @@ namespace NordeRia.Service
         public static void Display(string _text, PoleDisplayType _type)
         {
             // Each call writes on its own background thread, so Display returns at once and two
-            // close calls may reach the port in either order. text and type are shared statics, so
-            // concurrent calls can overwrite each other's values.
+            // close calls may reach the port in either order; DisplayHandle lets one write at a
+            // time.
             Thread thread = new Thread(() =>
             {
                 DisplayHandle(_text, _type);
@@ -42,6 +42,15 @@ namespace NordeRia.Service
         }
 
         public static void DisplayHandle(string _text, PoleDisplayType _type)
+        {
+            // One write at a time, so a reopen never closes the port under another thread's write.
+            lock (portLock)
+            {
+                DisplayHandleLocked(_text, _type);
+            }
+        }
+
+        private static void DisplayHandleLocked(string _text, PoleDisplayType _type)
         {
             text = _text;
             type = _type;
@@ -59,13 +68,22 @@ namespace NordeRia.Service
                     return;
                 }
 
+                // A changed port or baud rate (the device-setting test, a saved change) reopens the
+                // port with the new values.
+                if (serialPort != null && (serialPort.PortName != PORT_NAME || serialPort.BaudRate != BAUD_RATE))
+                {
+                    serialPort.Close();
+                    serialPort = null;
+                }
+
                 if (serialPort == null)
                 {
                     serialPort = new SerialPort(PORT_NAME, BAUD_RATE, Parity.None, 8);
-                    // If Open throws, serialPort stays assigned and closed, so later calls skip
-                    // the write until restart.
+                }
+                // A port that failed to open is tried again on the next call.
+                if (!serialPort.IsOpen)
+                {
                     serialPort.Open();
-
                 }
 
                 if (serialPort.IsOpen)

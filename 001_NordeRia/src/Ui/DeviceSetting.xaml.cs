@@ -34,6 +34,8 @@ namespace NordeRia.Ui
         private ObservableCollection<Categories> m_Categories_SRC;
         private ObservableCollection<Categories> m_Categories_DEST;
         private ObservableCollection<Goods> m_masterGoodsList;
+        private List<string> m_PrinterPorts;
+        private string m_DefaultPrinterName;
         private Button CurBtn;
 
         #region 收银设备设置
@@ -102,6 +104,22 @@ namespace NordeRia.Ui
             get { return m_masterGoodsList; }
             set { m_masterGoodsList = value; NotifyPropertyChanged("masterGoodsList"); }
         }
+        /// <summary>
+        /// 打印机端口列表
+        /// </summary>
+        public List<string> PrinterPorts
+        {
+            get { return m_PrinterPorts; }
+            set { m_PrinterPorts = value; NotifyPropertyChanged("PrinterPorts"); }
+        }
+        /// <summary>
+        /// Windows默认打印机（USB、TEXT端口经它打印）
+        /// </summary>
+        public string DefaultPrinterName
+        {
+            get { return m_DefaultPrinterName; }
+            set { m_DefaultPrinterName = value; NotifyPropertyChanged("DefaultPrinterName"); }
+        }
         #endregion
 
 
@@ -162,21 +180,22 @@ namespace NordeRia.Ui
             // The settings store only the printer name and port, so the command strings and
             // receipt length are copied here from the matching hardware entry. The port is
             // compared case-insensitively, so "None" and "NONE" also skip this step.
-            if(info.PrinterPort.ToLower() != "none")
+            // A model missing from the dictionary keeps the stored commands.
+            HardWare PRTinfo = HWinfoPRT.FirstOrDefault(c => c.Name == printername);
+            if(info.PrinterPort.ToLower() != "none" && PRTinfo != null)
             {
-                HardWare PRTinfo = HWinfoPRT.FirstOrDefault(c => c.Name == printername);
                 info.PrinterStartCmd = PRTinfo.StartCmd;
                 info.PrinterEndCmd = PRTinfo.EndCmd;
-                info.PrinterAutoCut = PRTinfo.CutpageCmd;
+                info.PrinterAutoCutCmd = PRTinfo.CutpageCmd;
                 info.ReceiptLength = PRTinfo.ReceiptLength;
             }
 
             string elecname = info.DigitalScaleType;
             // Scale commands are looked up only when a scale type other than "无电子秤" is chosen and
             // its port is not "none"; otherwise the stored command is left as it was.
-            if (info.DigitalScaleType != "无电子秤" && info.DigitalScalePort.ToLower() != "none")
+            HardWare ELCinfo = HWinfoELC.FirstOrDefault(c => c.Name == elecname);
+            if (info.DigitalScaleType != "无电子秤" && info.DigitalScalePort.ToLower() != "none" && ELCinfo != null)
             {
-                HardWare ELCinfo = HWinfoELC.FirstOrDefault(c => c.Name == elecname);
                 info.DigitalScaleCmd = ELCinfo.ElcCmd;
             }
 
@@ -231,12 +250,49 @@ namespace NordeRia.Ui
 
             masterGoodsList = new ObservableCollection<Goods>();
 
+            DefaultPrinterName = new System.Drawing.Printing.PrinterSettings().PrinterName;
+            BuildPrinterPorts();
         }
 
         private void InitialData()
         {
             ParaSetService.GetParaSet(info);
+            // Some setters (NeedShopName and the other normalised flags) raise no notification, so
+            // the bindings are refreshed once after loading.
+            NotifyPropertyChanged("info");
         }
+
+        /// <summary>
+        /// 端口：NONE、硬件字典中各打印机的端口、常用并口串口；装有Windows打印机时另有USB与TEXT
+        /// </summary>
+        private void BuildPrinterPorts()
+        {
+            List<string> ports = new List<string>();
+            ports.Add("NONE");
+            List<string> others = new List<string>();
+            foreach (HardWare PRTinfo in HWinfoPRT)
+            {
+                if (PRTinfo.Ports != null)
+                {
+                    others.AddRange(PRTinfo.Ports);
+                }
+            }
+            others.AddRange(new string[] { "LPT1", "LPT2", "COM1", "COM2", "COM3", "COM4" });
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+            {
+                others.Add("USB");
+                others.Add("TEXT");
+            }
+            foreach (string port in others)
+            {
+                if (!string.IsNullOrWhiteSpace(port) && !ports.Any(c => c.ToLower() == port.ToLower()))
+                {
+                    ports.Add(port);
+                }
+            }
+            PrinterPorts = ports;
+        }
+
 
         private void BtnPrinterCheck_Click(object sender, RoutedEventArgs e)
         {
@@ -249,16 +305,19 @@ namespace NordeRia.Ui
                 string old_PrinterPort = Program.SysParainfo.PrinterPort;
                 string old_PrinterStartCmd = Program.SysParainfo.PrinterStartCmd;
                 string old_PrinterEndCmd = Program.SysParainfo.PrinterEndCmd;
-                string old_PrinterAutoCut = Program.SysParainfo.PrinterAutoCut;
+                string old_PrinterAutoCut = Program.SysParainfo.PrinterAutoCutCmd;
                 string old_ReceiptLength = Program.SysParainfo.ReceiptLength;
 
                 Program.SysParainfo.PrinterName = info.PrinterName;
                 Program.SysParainfo.PrinterPort = info.PrinterPort;
                 HardWare PRTinfo = HWinfoPRT.FirstOrDefault(c => c.Name == Program.SysParainfo.PrinterName);
-                Program.SysParainfo.PrinterStartCmd = PRTinfo.StartCmd;
-                Program.SysParainfo.PrinterEndCmd = PRTinfo.EndCmd;
-                Program.SysParainfo.PrinterAutoCut = PRTinfo.CutpageCmd;
-                Program.SysParainfo.ReceiptLength = PRTinfo.ReceiptLength;
+                if (PRTinfo != null)
+                {
+                    Program.SysParainfo.PrinterStartCmd = PRTinfo.StartCmd;
+                    Program.SysParainfo.PrinterEndCmd = PRTinfo.EndCmd;
+                    Program.SysParainfo.PrinterAutoCutCmd = PRTinfo.CutpageCmd;
+                    Program.SysParainfo.ReceiptLength = PRTinfo.ReceiptLength;
+                }
 
                 // A fixed sample receipt: one item, 1.00 × 10.00 = 10.00, paid 10.00 in cash at
                 // rate 1.0, so header, payment and line totals agree.
@@ -302,7 +361,7 @@ namespace NordeRia.Ui
                 Program.SysParainfo.PrinterPort = old_PrinterPort;
                 Program.SysParainfo.PrinterStartCmd = old_PrinterStartCmd;
                 Program.SysParainfo.PrinterEndCmd = old_PrinterEndCmd;
-                Program.SysParainfo.PrinterAutoCut = old_PrinterAutoCut;
+                Program.SysParainfo.PrinterAutoCutCmd = old_PrinterAutoCut;
                 Program.SysParainfo.ReceiptLength = old_ReceiptLength;
             }
         }
@@ -503,7 +562,7 @@ namespace NordeRia.Ui
 
             if (info.DigitalScaleBarCodeExportName == Constants.DigitalScaleBarCodeExportName_DaHua && info.DigitalScaleBarCodeExportFormat == "格式1")
             {
-                if (suffix != ".xlsx" || suffix != ".xls")
+                if (suffix != ".xlsx" && suffix != ".xls")
                 {
                     info.DigitalScaleDefaultExport = info.DigitalScaleDefaultExport.Replace(suffix, ".xls");
                 }
@@ -615,7 +674,7 @@ namespace NordeRia.Ui
         /// Valuationtype is "1" or "2". Goods are kept unique by Code, so when a good appears under
         /// two categories, the first category in the list wins.
         /// </summary>
-        private void GetMasterGoodsList()
+        public void GetMasterGoodsList()
         {
             masterGoodsList.Clear();
 
@@ -807,8 +866,15 @@ namespace NordeRia.Ui
             var index = this.comboxExpName.SelectedIndex;
             if(index >= 0)
             {
+                // The saved format is kept when the vendor offers it, so reopening the window does
+                // not reset it.
+                string format = info.DigitalScaleBarCodeExportFormat;
                 this.comboxExpFormat.ItemsSource = this.HWinfoEXP[index].ExpFormat;
                 this.comboxExpFormat.SelectedIndex = 0;
+                if (this.HWinfoEXP[index].ExpFormat != null && this.HWinfoEXP[index].ExpFormat.Contains(format))
+                {
+                    this.comboxExpFormat.SelectedItem = format;
+                }
             }
         }
 

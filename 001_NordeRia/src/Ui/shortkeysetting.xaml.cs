@@ -66,6 +66,7 @@ namespace NordeRia.Ui
             parmlist = new ObservableCollection<Sysparms>();
             this.DataContext = this;
             Tips = Constants.WelcomeShortCutKeySet;
+            ShortCutKeyService.BuildKeys();
             BindShortKeyInitial();
             BindTBFocus();
         }
@@ -95,11 +96,19 @@ namespace NordeRia.Ui
 
         void tb_KeyDown(object sender, KeyEventArgs e)
         {
-            string keyStr= e.Key.ToString();
+            // F10 and Alt combinations arrive as Key.System; the real key is in SystemKey.
+            string keyStr= (e.Key == Key.System ? e.SystemKey : e.Key).ToString();
             TextBox tb = sender as TextBox;
+            // While keys are being set, Esc typed into a box is taken as a key and does not also
+            // cancel the window.
+            if (SettingPanel2.Visibility == Visibility.Visible && e.Key == Key.Escape)
+            {
+                e.Handled = true;
+            }
             // Deferred so the key name overwrites any character the key press types into the box.
+            // SetCurrentValue keeps the box's binding, so a later swap or default set still shows.
             tb.Dispatcher.BeginInvoke(new Action(() => {
-                tb.Text =keyStr;
+                tb.SetCurrentValue(TextBox.TextProperty, keyStr);
             }));
         }
 
@@ -113,7 +122,13 @@ namespace NordeRia.Ui
         #endregion
         private void BindShortKeyInitial()
         {
-            DbService.GetParamsForShorCutKey(BaseService.GetLoginParentStoreId(), Constants.SHORT_CUT_KEY, shortcutkeyinfoList);
+            // Read under the login store id, the id SaveShortKeys writes under; with nothing saved
+            // yet the defaults are shown.
+            DbService.GetParamsForShorCutKey(BaseService.GetLoginStoreId(), Constants.SHORT_CUT_KEY, shortcutkeyinfoList);
+            if (shortcutkeyinfoList.Count == 0)
+            {
+                ShortCutKeyService.GetDefaultShortCutKey(shortcutkeyinfoList);
+            }
         }
         
         private void Command_Fun_Execute(object sender, ExecutedRoutedEventArgs e)
@@ -156,8 +171,6 @@ namespace NordeRia.Ui
         private void SaveShortKeys()
         {
             BuildParms();
-            // Saved under the login store id, while BindShortKeyInitial reads with the login
-            // parent store id.
             string storeId = BaseService.GetLoginStoreId();
             DbService.InsertSysParams(parmlist, storeId, Constants.SHORT_CUT_KEY);
         }
@@ -282,7 +295,7 @@ namespace NordeRia.Ui
                     // Deferred because the text is being changed inside its own TextChanged event.
                     tb.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        tb.Text = Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value;
+                        tb.SetCurrentValue(TextBox.TextProperty, Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value);
                     }));
                     e.Handled = false;
                     tb.Dispatcher.BeginInvoke(new Action(() =>
@@ -293,7 +306,7 @@ namespace NordeRia.Ui
                 }
                 // The item being edited is excluded, so re-entering its own key is not a
                 // duplicate.
-                var xxx = shortcutkeyinfoList.FirstOrDefault(c => c.ShortCutKey == key && c.Id != keyinfo.Id);
+                var xxx = ShortCutKeyService.GetKeyOwner(shortcutkeyinfoList, key, keyinfo.Id);
                 if (xxx != null)
                 {
                     var fun1 = Enum.GetName(typeof(EnumShortKeyCH), xxx.FunCh);
@@ -301,7 +314,7 @@ namespace NordeRia.Ui
                    Tips =  "当前"+keyvalue + "按键已经被“" + fun1 + "”功能使用，请使用其他按键！";
                    tb.Dispatcher.BeginInvoke(new Action(() =>
                    {
-                       tb.Text = Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value;
+                       tb.SetCurrentValue(TextBox.TextProperty, Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value);
                    }));
                     e.Handled = false;
                     tb.Dispatcher.BeginInvoke(new Action(() =>
@@ -311,7 +324,7 @@ namespace NordeRia.Ui
                     return;
                 }
                 keyinfo.ShortCutKey = key;
-                tb.Text = Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value;
+                tb.SetCurrentValue(TextBox.TextProperty, Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value);
             }
             catch
             {
@@ -326,7 +339,7 @@ namespace NordeRia.Ui
                 {
                     var keyinfo = (shortcutkeyinfo)tb.Tag;
                     Tips = Constants.ShortCutKeyWarning;
-                    tb.Text = Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value;
+                    tb.SetCurrentValue(TextBox.TextProperty, Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value);
                     e.Handled = false;
                     tb.Dispatcher.BeginInvoke(new Action(() =>
                     {
