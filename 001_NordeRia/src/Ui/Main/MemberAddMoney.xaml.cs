@@ -121,7 +121,13 @@ namespace NordeRia.Ui.Main
                 return;
                 }
             }
-            //没有设备信息，无法发起查询
+            else
+            {
+                //没有设备信息，无法收款
+                CMessageBox.Show("终端号或终端密钥无效," + Constants.PaymentSetWarning);
+                return;
+            }
+            //二维码支付成功后记录充值
             if (AddMoney() > 0)
             {
                 PayOK();
@@ -175,7 +181,13 @@ namespace NordeRia.Ui.Main
                 return;
                 }
             }
-            //没有设备信息，无法发起查询
+            else
+            {
+                //没有设备信息，无法收款
+                CMessageBox.Show("终端号或终端密钥无效," + Constants.PaymentSetWarning);
+                return;
+            }
+            //二维码支付成功后记录充值
             if (AddMoney() > 0)
             {
                 PayOK();
