@@ -5,9 +5,11 @@ using NordeRia.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace NordeRia.Ui.Main
 {
@@ -40,6 +42,7 @@ namespace NordeRia.Ui.Main
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             MemberExchangeInfoList = new ObservableCollection<MemberExchangeInfo>();
+            NotifyPropertyChanged("MemberExchangeInfoList");
             meminfo = new memberinfo();
         }
         /// <summary>
@@ -119,6 +122,22 @@ namespace NordeRia.Ui.Main
         private void BtnCFancel_Click(object sender, RoutedEventArgs e)
         {
             Close();
+        }
+    }
+
+    /// <summary>
+    /// 礼品勾选：select 为 1 时勾选，取消勾选为 0
+    /// </summary>
+    public class ExchangeSelectConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value != null && value.ToString() == "1";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (value is bool && (bool)value) ? 1 : 0;
         }
     }
 }
