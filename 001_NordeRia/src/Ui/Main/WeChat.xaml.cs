@@ -92,7 +92,8 @@ namespace NordeRia.Ui.Main
             }
 
             Boolean bSucPay = false;
-            bSucPay = CallWeChat(Program.main.BillId, total);
+            // 同一单第二笔起单号加序号，避免与前一笔冲突
+            bSucPay = CallWeChat(Program.WindowPayment.paydetail.Count > 0 ? Program.main.BillId + "_" + Program.WindowPayment.paydetail.Count : Program.main.BillId, total);
 
             if (bSucPay)
             {
@@ -248,6 +249,7 @@ namespace NordeRia.Ui.Main
                         if (queryResult.OrderStatus == "PAID")
                         {
                             bSucPay = true;
+                            result = queryResult;
                             Tips = "本次收款成功";
                         }
                         else if (queryResult.OrderStatus == "CREATED")
