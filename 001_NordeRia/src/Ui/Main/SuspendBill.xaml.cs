@@ -100,8 +100,15 @@ namespace NordeRia.Ui.Main
                     Program.main.CurrentBillItem = it;
                     Program.main.CurrentBillItem.IsSelected = true;
                 }
-                Program.main.meminfo = new memberinfo();
-                Program.main.meminfo.code = info.membercode;
+                // 挂单只存了会员号，取回完整会员（含等级）再挂到单上
+                if (!string.IsNullOrEmpty(info.membercode))
+                {
+                    memberinfo recalled = new memberinfo();
+                    if (ClientSynRequest.GetMemberinfo(info.membercode, recalled))
+                    {
+                        Program.main.meminfo = recalled;
+                    }
+                }
                 //删除挂单
                 DbService.DeleteBillInfo(info.Billno);
                 DbService.DeleteSaleInfo(info.Billno);
