@@ -343,9 +343,9 @@ namespace NordeRia.Ui.Main
                     continue;
                 }
                 Button button = new Button();
-                button.Style = style;
                 button.Command = command;
                 button.CommandParameter = method;
+                button.Style = style;
                 button.Content = Enum.GetName(typeof(EnumShortKeyCH), info.FunCh) + (keytext.Length > 0 ? "\n" + keytext : "");
                 if (info.Id <= 10)
                 {
