@@ -281,6 +281,39 @@ namespace NordeRia.Service
         }
 
         /// <summary>
+        /// 按商品条码查商品
+        /// </summary>
+        public static Goods GetGoodsByCode(string code)
+        {
+            using (SQLiteConnection conn = DbUtils.getConnection())
+            {
+                return conn.QueryFirstOrDefault<Goods>("SELECT * FROM goods WHERE Code = @code LIMIT 1", new { code });
+            }
+        }
+
+        /// <summary>
+        /// 按一品多码查商品
+        /// </summary>
+        public static Goods GetGoodsByMultCode(string code)
+        {
+            using (SQLiteConnection conn = DbUtils.getConnection())
+            {
+                return conn.QueryFirstOrDefault<Goods>("SELECT g.* FROM goods g INNER JOIN goodsmultcodes m ON m.Goodsid = g.Id WHERE m.Code = @code LIMIT 1", new { code });
+            }
+        }
+
+        /// <summary>
+        /// 按条码秤商品码查商品：PLU、商品码或条码秤商品的编号
+        /// </summary>
+        public static Goods GetGoodsByScaleCode(string code)
+        {
+            using (SQLiteConnection conn = DbUtils.getConnection())
+            {
+                return conn.QueryFirstOrDefault<Goods>("SELECT * FROM goods WHERE PluCode = @code OR Code = @code OR Code IN (SELECT item_no FROM goodsbranchinfo WHERE branchid = @code OR partno = @code) LIMIT 1", new { code });
+            }
+        }
+
+        /// <summary>
         /// 按计价方式查询门店商品，onlyPromo 为 true 时只取促销商品
         /// </summary>
         public static List<Goods> QueryGoods(int parentstoreid, EnumValuationType valuationtype, bool onlyPromo)

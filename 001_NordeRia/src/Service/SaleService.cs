@@ -298,10 +298,7 @@ namespace NordeRia.Service
             bill.Salemoney = GetTotal(items);
             bill.CreateTime = now;
             DbService.InsertBillInfo(bill);
-            foreach (SaleFlows flow in flows)
-            {
-                DbService.InsertSaleInfo(flow);
-            }
+            DbService.InsertSaleInfo(flows);
             return billno;
         }
         #endregion

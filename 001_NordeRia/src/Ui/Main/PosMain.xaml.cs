@@ -301,7 +301,7 @@ namespace NordeRia.Ui.Main
         private void BindShortCutKey()
         {
             shortcutkeyinfoList.Clear();
-            DbService.GetParamsForShorCutKey(BaseService.GetLoginParentStoreId(), Constants.SHORT_CUT_KEY, shortcutkeyinfoList);
+            DbService.GetParamsForShorCutKey(BaseService.GetLoginStoreId(), Constants.SHORT_CUT_KEY, shortcutkeyinfoList);
             if (shortcutkeyinfoList.Count == 0)
             {
                 ShortCutKeyService.GetDefaultShortCutKey(shortcutkeyinfoList);
