@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using NordeRia.Entity;
+using NordeRia.Service;
+using NordeRia.Utils;
+using Xunit;
+
+namespace NordeRia.Tests
+{
+    public class MemberTests : TillTestBase
+    {
+        public MemberTests()
+        {
+            BaseService.SetLoginStoreId("101");
+            BaseService.SetLoginParentStoreId("100");
+            CompareSynVersion.UpdateSysParams(new List<Sysparms>
+            {
+                new Sysparms(0, Constants.LAST_LOGIN_USERID, "1001"),
+                new Sysparms(0, Constants.LAST_LOGIN_CODE, "001"),
+                new Sysparms(101, Constants.DEVICE_CODE, "01"),
+                new Sysparms(101, Constants.VIP_MONEY, "1")
+            });
+        }
+
+        /// <summary>
+        /// The lookup ClientSynRequest.GetMemberinfo sends, read back through its GetMember;
+        /// GetMemberinfo itself calls CMessageBox, so it cannot run without WPF.
+        /// </summary>
+        private static memberinfo Member(string code)
+        {
+            int storeid = int.Parse(BaseService.GetLoginStoreId());
+            memberinfo query = new memberinfo();
+            query.code = code;
+            query.Storeid = storeid;
+            query.ParentStoreid = int.Parse(BaseService.GetLoginParentStoreId());
+            query.usercode = BaseService.GetLoginCode();
+            query.devicecode = BaseService.GetDeviceCode(storeid);
+            JObject reply = JObject.Parse(HttpUtils.request(Constants.SERVER_URL + "/memberinfo/query.do", new[] { "json" }, new[] { JsonConvert.SerializeObject(query) }));
+            Assert.Equal("1", reply["type"].ToString());
+            memberinfo meminfo = new memberinfo();
+            ClientSynRequest.GetMember((JObject)reply["data"], meminfo);
+            return meminfo;
+        }
+
+        /// <summary>
+        /// The top-up MemberAddMoney.AddMoney builds for the member window's member.
+        /// </summary>
+        private static JObject TopUp(memberinfo meminfo, string billno, decimal addmoney, decimal sendmoney)
+        {
+            membersales sale = new membersales();
+            sale.membercode = meminfo.code;
+            sale.storeid = int.Parse(BaseService.GetLoginStoreId());
+            sale.userid = int.Parse(BaseService.GetLoginUserId());
+            sale.billno = billno;
+            sale.paymethod = "1";
+            sale.type = "1";
+            sale.ywmoney = addmoney;
+            sale.realmoney = addmoney + sendmoney;
+            sale.sendmoney = sendmoney;
+            sale.nowmoney = meminfo.nowmoney + addmoney + sendmoney;
+            sale.memo = "会员充值";
+            sale.operatorcode = BaseService.LoginCode;
+            string reply = HttpUtils.request(Constants.SERVER_URL + "/memberinfo/ywmx.do", new[] { "json" }, new[] { JsonConvert.SerializeObject(sale) });
+            return JObject.Parse(reply);
+        }
+
+        /// <summary>
+        /// The points change MemberPoints.ButtonOK_Click posts.
+        /// </summary>
+        private static JObject ChangePoints(memberinfo meminfo, string operation, string score)
+        {
+            string reply = HttpUtils.request(Constants.SERVER_URL + "/memberinfo/integralop.do",
+                new[] { "userid", "storeid", "cashier", "membercode", "operation", "score", "remark" },
+                new[] { BaseService.GetLoginUserId(), BaseService.GetLoginStoreId(), BaseService.GetLoginCode(), meminfo.code, operation, score, "" });
+            return JObject.Parse(reply);
+        }
+
+        [Fact]
+        public void AMemberReadForTheSaleRepricesTheLinesByItsType()
+        {
+            Program.promotion = null;
+            Program.SysParainfo.memberPercent = "1";
+            Program.SysParainfo.MantissaMethod = "0";
+            memberinfo gold = Member("M0002");
+            Assert.Equal("陈静", gold.name);
+            Assert.Equal(88m, gold.nowmoney);
+
+            BillItems line = SaleService.BuildBillItem(new Goods { Id = 5, Code = "6901234500059", Name = "巧克力", Sellprice = 12.80m, ChangePrice = "1" }, tradetype.sale, 2, null);
+            SaleService.RepriceBillItem(line, gold);
+            Assert.Equal(11.52m, line.GoodsPrice);
+            Assert.Equal(23.04m, line.TotalPrice);
+
+            BillItems fixedPrice = SaleService.BuildBillItem(new Goods { Id = 11, Code = "6901234500073", Name = "洗衣液", Sellprice = 39.90m, ChangePrice = "0" }, tradetype.sale, 1, gold);
+            Assert.Equal(39.90m, fixedPrice.GoodsPrice);
+
+            memberinfo plain = Member("M0001");
+            BillItems special = SaleService.BuildBillItem(new Goods { Id = 2, Code = "6901234500028", Name = "可乐", Sellprice = 3.50m, Vipprice = 3.00m, ChangePrice = "1" }, tradetype.sale, 1, plain);
+            Assert.Equal(3.00m, special.GoodsPrice);
+            SaleService.RepriceBillItem(special, null);
+            Assert.Equal(3.50m, special.GoodsPrice);
+        }
+
+        [Fact]
+        public void ATopUpRaisesTheBalanceAndTheNextTopUpTakesTheNextNumber()
+        {
+            memberinfo meminfo = Member("M0001");
+            string first = MemberService.GetOperBillNo();
+            Assert.Equal("01001" + System.DateTime.Now.ToString("yyMMdd") + "0001", first);
+
+            Assert.Equal("1", TopUp(meminfo, first, 100m, 10m)["type"].ToString());
+            MemberService.UpdateBillNoCounter();
+            meminfo = Member("M0001");
+            Assert.Equal(310m, meminfo.nowmoney);
+            Assert.Equal("1", BaseService.GetLastAddMoneyNo(101));
+
+            string second = MemberService.GetOperBillNo();
+            Assert.EndsWith("0002", second);
+            Assert.Equal("1", TopUp(meminfo, second, 50m, 0m)["type"].ToString());
+            Assert.Equal(360m, Member("M0001").nowmoney);
+        }
+
+        [Fact]
+        public void PointsGoUpAndDownAndADecreaseBelowZeroIsRefused()
+        {
+            memberinfo meminfo = Member("M0001");
+            Assert.Equal("1", ChangePoints(meminfo, "increase", "50")["type"].ToString());
+            Assert.Equal("1", ChangePoints(meminfo, "decrease", "20")["type"].ToString());
+            Assert.Equal(530, Member("M0001").totalpoint);
+
+            Assert.Equal("0", ChangePoints(meminfo, "decrease", "531")["type"].ToString());
+            Assert.Equal(530, Member("M0001").totalpoint);
+        }
+
+        [Fact]
+        public void AnExchangeLowersTheUsablePointsAndOneBeyondThemIsRefused()
+        {
+            memberinfo meminfo = Member("M0001");
+            MemberExchangeInfo tissue = new MemberExchangeInfo { productid = 10, needcount = 300, count = 2, select = 1 };
+
+            Assert.True(ClientSynRequest.UpdateMemberExchange(meminfo, tissue));
+            Assert.Equal(200, Member("M0001").useablepoint);
+            Assert.False(ClientSynRequest.UpdateMemberExchange(meminfo, tissue));
+            Assert.Equal(200, Member("M0001").useablepoint);
+        }
+    }
+}
