@@ -122,8 +122,8 @@ namespace NordeRia.Entity
 
         /// <summary>
         /// Rebuilds a line from a stored sale flow. The recorded unit price, line total and
-        /// quantity are kept as they are, not recomputed. Importprice, Minprice, IsPromo, PromoId,
-        /// GoodsImage and Type are not copied and stay at their defaults.
+        /// quantity are kept as they are, not recomputed. Importprice, IsPromo, PromoId, GoodsImage
+        /// and Type are not copied and stay at their defaults.
         /// </summary>
         public BillItems(SaleFlows goods)
         {
@@ -138,6 +138,7 @@ namespace NordeRia.Entity
                 this.Shortname = goods.ShortName;
                 this.Sellprice = goods.OriginalPrice;
                 this.Vipprice = goods.VipPrice;
+                this.Minprice = goods.MinPrice;
                 this.PriceChange = goods.PriceChange;
                 this.promo = goods.Promo;
             }
@@ -163,13 +164,11 @@ namespace NordeRia.Entity
         //计算合计
         public void Caluate()
         {
-            // Line total is price times quantity, rounded to 2 places with Math.Round's default
-            // to-even rule. For example, 3.35 × 1.237 = 4.14395 gives 4.14, and 2.125 gives 2.12.
-            // AmountHandleService may then adjust it further.
-            this.TotalPrice = Math.Round(this.GoodsPrice * this.GoodsNum, 2);
-            // A property cannot be passed by ref, so the total goes through a local. Assigning it
-            // back also raises the change notifications.
-            decimal tempPrice = this.TotalPrice;
+            // Line total is price times quantity, rounded once by the mantissa setting
+            // (AmountHandleService). For example, 9.80 × 0.125 = 1.225 gives 1.23 when rounding
+            // half up to the fen. A property cannot be passed by ref, so the total goes through a
+            // local; assigning it back raises the change notifications.
+            decimal tempPrice = this.GoodsPrice * this.GoodsNum;
             AmountHandleService.UpdateAmount(ref tempPrice);
             this.TotalPrice = tempPrice;
         }

@@ -446,6 +446,8 @@ namespace NordeRia.Entity
                 // GoodsPrice, so the two can differ on a created line.
                 this.OriginalPrice = info.Sellprice;
                 this.VipPrice = info.Vipprice;
+                this.MinPrice = info.Minprice;
+                this.Promo = info.promo;
                 // StoreId, BranchId, salesman fields and discount fields are not set from
                 // BillItems. They keep 0 or null until assigned.
                 this.PriceChange = info.PriceChange;
