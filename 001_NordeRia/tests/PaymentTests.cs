@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using NordeRia.Entity;
+using NordeRia.Service;
+using NordeRia.Utils;
+using Xunit;
+
+namespace NordeRia.Tests
+{
+    public class PaymentTests : TillTestBase
+    {
+        private const long Store = 101;
+
+        public PaymentTests()
+        {
+            BaseService.SetLoginStoreId("101");
+            BaseService.SetLoginParentStoreId("100");
+            BaseService.LoginCode = "001";
+            CompareSynVersion.UpdateSysParams(new List<Sysparms>
+            {
+                new Sysparms(0, Constants.LAST_LOGIN_USERID, "1001"),
+                new Sysparms(0, Constants.LAST_LOGIN_CODE, "001"),
+                new Sysparms(Store, Constants.DEVICE_CODE, "01"),
+                new Sysparms(Store, Constants.WOSAI_STOREID, "80001234"),
+                new Sysparms(Store, Constants.WOSAI_APP_ID, "91800001"),
+                new Sysparms(Store, Constants.WOSAI_APP_KEY, "5d41402abc4b2a76b9719d911017c592"),
+                new Sysparms(Store, Constants.WOSAI_CHANNEL_CODE, "2018000001")
+            });
+            List<Goods> goods = new List<Goods>();
+            List<long> deleted = new List<long>();
+            bool checkdel = false;
+            ClientSynRequest.CheckInfos(1, 5000, goods, ref deleted, ref checkdel);
+            CompareSynVersion.UpdateGoods(goods, deleted);
+        }
+
+        private static BillItems Line(string code, decimal num)
+        {
+            return SaleService.BuildBillItem(SaleService.FindGoods(code), tradetype.sale, num, null);
+        }
+
+        private static PaymentDetail Paid(paymentmethod method, decimal total, string bak = null)
+        {
+            return new PaymentDetail { paymethod = method, total = total, bak = bak };
+        }
+
+        /// <summary>
+        /// Stores a fully paid sale with the calls and values of the payment window's UpdatePaymentDB.
+        /// </summary>
+        private static SellInfo StoreSale(string billid, IList<BillItems> lines, params PaymentDetail[] paid)
+        {
+            decimal total = SaleService.GetTotal(lines);
+            SellInfo sell = new SellInfo { original = total, total = total, received = paid.Sum(p => p.total), change = 0, duein = 0 };
+            sell.userid = 1001;
+            sell.cashier = 1001;
+            sell.storeid = 101;
+            sell.parentstoreid = 100;
+            sell.note = billid;
+            sell.paymethod = tradetype.sale;
+            sell.IsUpdate = 0;
+            sell.CreateTime = DateTime.Now;
+            ObservableCollection<SellInfoRela> rela = new ObservableCollection<SellInfoRela>();
+            foreach (BillItems item in lines)
+            {
+                rela.Add(new SellInfoRela
+                {
+                    rowno = rela.Count + 1, productid = item.Id, shopcode = item.GoodsCode, goodsname = item.GoodsName, count = item.GoodsNum,
+                    Rcount = item.GoodsNum, price = item.GoodsPrice, original = item.Sellprice, total = item.TotalPrice, CreateTime = sell.CreateTime
+                });
+            }
+            DbService.InsertPaymentInfo(sell);
+            foreach (SellInfoRela item in rela)
+            {
+                item.PaymentId = sell.Id;
+            }
+            DbService.InsertPaymentRelaInfo(rela);
+            for (int i = 0; i < paid.Length; i++)
+            {
+                paid[i].rowno = i + 1;
+                paid[i].PaymentId = sell.Id;
+                paid[i].CreateTime = sell.CreateTime;
+            }
+            DbService.InsertPaymentDetailInfo(paid.ToList());
+            return sell;
+        }
+
+        /// <summary>
+        /// The payment window's upload after a sale: this sale, then any earlier ones not yet sent.
+        /// </summary>
+        private static void Upload(SellInfo sell)
+        {
+            if (ClientSynRequest.CheckIsOnline())
+            {
+                ClientSynRequest.UploadPaymentInfo(sell);
+                ClientSynRequest.UploadPaymentInfo();
+            }
+        }
+
+        private static int ServerStock(string code)
+        {
+            return ClientSynRequest.GetInventoryInfos(new tradequeryInfo { storeid = 101, note = code }).Single().count;
+        }
+
+        [Fact]
+        public void ASalePaidPartCashPartBankCardIsStoredWithItsLinesAndPaymentsAndUploaded()
+        {
+            List<BillItems> lines = new List<BillItems> { Line("6901234500028", 2), Line("6901234500059", 1) };
+            SellInfo sell = StoreSale("202503010001", lines, Paid(paymentmethod.Cash, 10m), Paid(paymentmethod.BankCard, 9.80m, "6222020200112233"));
+            Upload(sell);
+
+            List<SellInfoRela> stored = DbService.GetPaymentRelaInfo(sell.Id.ToString());
+            Assert.Equal(new[] { "6901234500028", "6901234500059" }, stored.Select(r => r.shopcode));
+            Assert.Equal(2m, stored[0].Rcount);
+            Assert.Equal(7.00m, stored[0].total);
+            List<PaymentDetail> payments = DbService.GetPaymentDetailInfo(sell.Id.ToString());
+            Assert.Equal(new[] { paymentmethod.Cash, paymentmethod.BankCard }, payments.Select(p => p.paymethod));
+            Assert.Equal(9.80m, payments[1].total);
+            Assert.Equal("6222020200112233", payments[1].bak);
+
+            Assert.Empty(DbService.GetPaymentInfo("0"));
+            Assert.Equal(178, ServerStock("6901234500028"));
+            Assert.Equal(29, ServerStock("6901234500059"));
+        }
+
+        [Fact]
+        public void ASaleStoredWhileTheServerIsUnreachableGoesUpInTheNextBatch()
+        {
+            Constants.SERVER_URL = "http://127.0.0.1:1";
+            SellInfo offline = StoreSale("202503010001", new[] { Line("6901234500028", 2) }, Paid(paymentmethod.Cash, 7m));
+            Upload(offline);
+            Assert.Equal(offline.Id, DbService.GetPaymentInfo("0").Single().Id);
+
+            Constants.SERVER_URL = Url;
+            SellInfo online = StoreSale("202503010002", new[] { Line("6901234500028", 1) }, Paid(paymentmethod.Cash, 3.50m));
+            Upload(online);
+            Assert.Empty(DbService.GetPaymentInfo("0"));
+            Assert.Equal(177, ServerStock("6901234500028"));
+        }
+
+        private static JObject ActivateTerminal()
+        {
+            JObject terminal = PaymentService.ShowQianBaV2_activate(BaseService.GetWoSaiAppId(Store), BaseService.GetWoSaiAppKey(Store),
+                BaseService.GetWoSaiStoreId(Store), BaseService.GetWoSaiChannelCode(Store));
+            CompareSynVersion.UpdateSysParams(new List<Sysparms>
+            {
+                new Sysparms(Store, Constants.WOSAI_TERMINAL_SN, terminal["terminal_sn"].ToString()),
+                new Sysparms(Store, Constants.WOSAI_TERMINAL_KEY, terminal["terminal_key"].ToString())
+            });
+            return terminal;
+        }
+
+        [Fact]
+        public void TheTerminalIsActivatedWithTheLoginVendorValuesAndChecksInForANewKey()
+        {
+            Assert.Null(PaymentService.ShowQianBaV2_activate(BaseService.GetWoSaiAppId(Store), BaseService.GetWoSaiAppKey(Store), "00000000", BaseService.GetWoSaiChannelCode(Store)));
+
+            JObject terminal = ActivateTerminal();
+            JObject checkin = PaymentService.ShowQianBaV2_checkin(BaseService.GetWoSaiTerminalSN(Store), BaseService.GetWoSaiTerminalKey(Store));
+            Assert.Equal(terminal["terminal_sn"].ToString(), checkin["terminal_sn"].ToString());
+            Assert.NotEqual(terminal["terminal_key"].ToString(), checkin["terminal_key"].ToString());
+            Assert.Null(PaymentService.ShowQianBaV2_checkin("unknown", "key"));
+        }
+
+        private void CustomerPays(string clientSn)
+        {
+            using (HttpClient http = new HttpClient())
+            {
+                http.PostAsync(Url + "/__test/pay?sn=" + clientSn, null).Result.EnsureSuccessStatusCode();
+            }
+        }
+
+        [Fact]
+        public void AWeChatBarcodePaymentCompletesOnceTheCustomerHasPaid()
+        {
+            string billno = "202503010001";
+            Assert.False(PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").Success);
+            ActivateTerminal();
+
+            Assert.False(PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").Success);
+            CustomerPays(billno);
+            Assert.Equal("CLIENT_SN_CONFLICT", PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").ErrorCode);
+            PaymentService.PaymentResult query = PaymentService.ShowQianBav2_query("", billno);
+            Assert.True(query.Success);
+            Assert.Equal("PAID", query.OrderStatus);
+            Assert.Equal(billno, query.ClientSN);
+            Assert.False(string.IsNullOrEmpty(query.OrderNo));
+        }
+
+        [Fact]
+        public void AWeChatBarcodePaymentLeftUnpaidIsCancelledAndRetriedUnderANewNumber()
+        {
+            ActivateTerminal();
+            string billno = "202503010001";
+            Assert.False(PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").Success);
+            Assert.Equal("CLIENT_SN_CONFLICT", PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").ErrorCode);
+            PaymentService.PaymentResult query = PaymentService.ShowQianBav2_query("", billno);
+            Assert.Equal("CREATED", query.OrderStatus);
+            PaymentService.PaymentResult cancel = PaymentService.ShowQianBav2_cancel(query.OrderNo, "");
+            Assert.True(cancel.Success);
+            Assert.Equal("PAY_CANCELED", PaymentService.ShowQianBav2_query("", billno).OrderStatus);
+
+            string retrySn = billno + "_" + DateTime.Now.TimeOfDay.ToString("hhmmss");
+            Assert.Equal("", PaymentService.ShowQianBaV2_pay(retrySn, "1980", "134567890123456789", "", "3").ErrorCode);
+            Assert.Equal("CREATED", PaymentService.ShowQianBav2_query("", retrySn).OrderStatus);
+        }
+
+        private static object MemberService(string method)
+        {
+            return typeof(SaleService).Assembly.GetType("NordeRia.Service.MemberService").GetMethod(method).Invoke(null, null);
+        }
+
+        /// <summary>
+        /// The member-pay window's request: a type "3" movement of a negative amount under a new
+        /// operation number, which moves on only when the server accepts it.
+        /// </summary>
+        private static JObject PayFromCard(memberinfo member, decimal amount)
+        {
+            membersales sales = new membersales();
+            sales.membercode = member.code;
+            sales.storeid = Convert.ToInt32(BaseService.GetLoginStoreId());
+            sales.userid = int.Parse(BaseService.GetLoginUserId());
+            sales.billno = (string)MemberService("GetOperBillNo");
+            sales.paymethod = "10";
+            sales.type = "3";
+            sales.ywmoney = -amount;
+            sales.realmoney = -amount;
+            sales.sendmoney = 0;
+            sales.nowmoney = member.nowmoney - amount;
+            sales.memo = "202503010001";
+            sales.operatorcode = BaseService.LoginCode;
+            sales.pwd = member.pwd;
+            string result = HttpUtils.request(Constants.SERVER_URL + "/memberinfo/ywmx.do", new[] { "json" }, new[] { JsonConvert.SerializeObject(sales) });
+            JObject reply = JObject.Parse(result);
+            if (reply["type"].ToString() == "1")
+            {
+                MemberService("UpdateBillNoCounter");
+            }
+            return reply;
+        }
+
+        [Fact]
+        public void MemberPayLowersTheBalanceAndIsRefusedPastIt()
+        {
+            memberinfo member = new memberinfo { code = "M0001", pwd = "123456", nowmoney = 200m };
+            Assert.Equal("1", PayFromCard(member, 150m)["type"].ToString());
+            Assert.Equal("0", PayFromCard(member, 60m)["type"].ToString());
+            Assert.Equal("1", PayFromCard(member, 50m)["type"].ToString());
+        }
+    }
+}
