@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -180,8 +182,11 @@ namespace NordeRia.Tests
             Assert.False(PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").Success);
             ActivateTerminal();
 
-            Assert.False(PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").Success);
+            Task<PaymentService.PaymentResult> pay = Task.Run(() => PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3"));
+            Thread.Sleep(500);
             CustomerPays(billno);
+            Assert.True(pay.Result.Success);
+            Assert.Equal(billno, pay.Result.ClientSN);
             Assert.Equal("CLIENT_SN_CONFLICT", PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "", "3").ErrorCode);
             PaymentService.PaymentResult query = PaymentService.ShowQianBav2_query("", billno);
             Assert.True(query.Success);

@@ -12,7 +12,8 @@ using Xunit;
 namespace NordeRia.Tests
 {
     /// <summary>
-    /// Each test gets an empty local database in its own folder and its own server stand-in on a free loopback port.
+    /// Each test gets an empty local database in its own folder and its own server stand-in on a free loopback port,
+    /// whose barcode payments wait 3 s for the customer.
     /// </summary>
     public abstract class TillTestBase : IDisposable
     {
@@ -30,7 +31,7 @@ namespace NordeRia.Tests
             BaseService.SetLoginParentStoreId(null);
             BaseService.LoginAccount = BaseService.LoginCode = BaseService.LoginID = BaseService.LoginShort = null;
             Url = "http://127.0.0.1:" + FreePort();
-            Server = PosServerHost.Start(Url);
+            Server = PosServerHost.Start(Url, null, 3);
             Constants.SERVER_URL = Url;
             Constants.ShouQianBa_URI = Url;
         }

@@ -25,10 +25,11 @@ namespace PosServer
         /// <summary>
         /// Builds a server with its own state loaded from the seed, starts it on url and returns it.
         /// </summary>
-        public static WebApplication Start(string url, string seedPath = null)
+        public static WebApplication Start(string url, string seedPath = null, int payWaitSeconds = 38)
         {
             string dir = Path.GetDirectoryName(typeof(PosServerHost).Assembly.Location);
             PosState state = PosState.Load(seedPath ?? Path.Combine(dir, "seed.json"));
+            state.PayWaitSeconds = payWaitSeconds;
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = dir });
             builder.Logging.SetMinimumLevel(LogLevel.Warning);

@@ -28,6 +28,10 @@ namespace PosServer
         public Dictionary<string, Terminal> Terminals = new Dictionary<string, Terminal>();
         public List<GatewayOrder> Orders = new List<GatewayOrder>();
         public long NextTerminal = 1, NextOrder = 1;
+        /// <summary>
+        /// How long a barcode payment waits for the customer before it answers "in progress".
+        /// </summary>
+        public int PayWaitSeconds = 38;
 
         public static PosState Load(string path)
         {

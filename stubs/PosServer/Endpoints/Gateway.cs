@@ -79,6 +79,10 @@ namespace PosServer.Endpoints
                     {
                         biz = handler(body, sn);
                     }
+                    if (path == "/upay/v2/pay" && biz.S("result_code") == "PAY_IN_PROGRESS")
+                    {
+                        biz = await WaitForCustomer(s, ((JsonObject)biz["data"]).S("sn"), biz);
+                    }
                     reply = new JsonObject { ["result_code"] = "200", ["error_code"] = "", ["error_message"] = "", ["biz_response"] = biz };
                 }
                 catch (GatewayException e)
@@ -91,6 +95,28 @@ namespace PosServer.Endpoints
                 }
                 return Js.Write(reply);
             });
+        }
+
+        /// <summary>
+        /// A barcode payment waits for the customer's "paid" (or a cancel) up to PayWaitSeconds,
+        /// as the real gateway holds the request; after that it answers "in progress".
+        /// </summary>
+        private static async Task<JsonObject> WaitForCustomer(PosState s, string sn, JsonObject waiting)
+        {
+            DateTime end = DateTime.Now.AddSeconds(s.PayWaitSeconds);
+            while (DateTime.Now < end)
+            {
+                await Task.Delay(200);
+                lock (s.Sync)
+                {
+                    GatewayOrder o = Find(s, sn, null);
+                    if (o == null || o.Status != "CREATED")
+                    {
+                        return o != null && o.Status == "PAID" ? Biz("PAY_SUCCESS", o) : waiting;
+                    }
+                }
+            }
+            return waiting;
         }
 
         private static JsonObject Activate(PosState s, JsonObject b, string vendorSn)
