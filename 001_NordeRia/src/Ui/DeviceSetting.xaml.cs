@@ -475,13 +475,13 @@ namespace NordeRia.Ui
         }
 
         /// <summary>
-        /// Loads the weighed goods of the parent store, not the login store, and adds them to the
-        /// scale goods list when any exist.
+        /// Loads the weighed goods of the login store, the store the sync saves goods under, and
+        /// adds them to the scale goods list when any exist.
         /// </summary>
         public void ShortCutSelQ()
         {
-            var Pparentstoreid = int.Parse(BaseService.GetLoginParentStoreId());
-            List<Goods> glist = DbService.QueryGoods(Pparentstoreid, EnumValuationType.Weigh, false);
+            var Pstoreid = int.Parse(BaseService.GetLoginStoreId());
+            List<Goods> glist = DbService.QueryGoods(Pstoreid, EnumValuationType.Weigh, false);
             if (glist.Count > 0)
             {
                 ElectronicService.BuildEList(glist, goodsbranchInfoList);
@@ -564,28 +564,28 @@ namespace NordeRia.Ui
             {
                 if (suffix != ".xlsx" && suffix != ".xls")
                 {
-                    info.DigitalScaleDefaultExport = info.DigitalScaleDefaultExport.Replace(suffix, ".xls");
+                    info.DigitalScaleDefaultExport = Path.ChangeExtension(info.DigitalScaleDefaultExport, ".xls");
                 }
             }
             else if (info.DigitalScaleBarCodeExportName == Constants.DigitalScaleBarCodeExportName_DingJian && !info.DigitalScaleBarCodeExportFormat.Contains("新SDK格式"))
             {
                 if (suffix != ".txp")
                 {
-                    info.DigitalScaleDefaultExport = info.DigitalScaleDefaultExport.Replace(suffix, ".txp");
+                    info.DigitalScaleDefaultExport = Path.ChangeExtension(info.DigitalScaleDefaultExport, ".txp");
                 }
             }
             else if (info.DigitalScaleBarCodeExportName == Constants.DigitalScaleBarCodeExportName_YouSheng)
             {
                 if (suffix != ".tms")
                 {
-                    info.DigitalScaleDefaultExport = info.DigitalScaleDefaultExport.Replace(suffix, ".tms");
+                    info.DigitalScaleDefaultExport = Path.ChangeExtension(info.DigitalScaleDefaultExport, ".tms");
                 }
             }
             else
             {
                 if (suffix != ".txt")
                 {
-                    info.DigitalScaleDefaultExport = info.DigitalScaleDefaultExport.Replace(suffix, ".txt");
+                    info.DigitalScaleDefaultExport = Path.ChangeExtension(info.DigitalScaleDefaultExport, ".txt");
                 }
             }
 
