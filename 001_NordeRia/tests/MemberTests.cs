@@ -83,7 +83,7 @@ namespace NordeRia.Tests
             Program.promotion = null;
             Program.SysParainfo.memberPercent = "1";
             Program.SysParainfo.MantissaMethod = "0";
-            memberinfo gold = Member("M0002");
+            memberinfo gold = Member("80000002");
             Assert.Equal("陈静", gold.name);
             Assert.Equal(88m, gold.nowmoney);
 
@@ -95,7 +95,7 @@ namespace NordeRia.Tests
             BillItems fixedPrice = SaleService.BuildBillItem(new Goods { Id = 11, Code = "6901234500073", Name = "洗衣液", Sellprice = 39.90m, ChangePrice = "0" }, tradetype.sale, 1, gold);
             Assert.Equal(39.90m, fixedPrice.GoodsPrice);
 
-            memberinfo plain = Member("M0001");
+            memberinfo plain = Member("80000001");
             BillItems special = SaleService.BuildBillItem(new Goods { Id = 2, Code = "6901234500028", Name = "可乐", Sellprice = 3.50m, Vipprice = 3.00m, ChangePrice = "1" }, tradetype.sale, 1, plain);
             Assert.Equal(3.00m, special.GoodsPrice);
             SaleService.RepriceBillItem(special, null);
@@ -105,44 +105,44 @@ namespace NordeRia.Tests
         [Fact]
         public void ATopUpRaisesTheBalanceAndTheNextTopUpTakesTheNextNumber()
         {
-            memberinfo meminfo = Member("M0001");
+            memberinfo meminfo = Member("80000001");
             string first = MemberService.GetOperBillNo();
             Assert.Equal("01001" + System.DateTime.Now.ToString("yyMMdd") + "0001", first);
 
             Assert.Equal("1", TopUp(meminfo, first, 100m, 10m)["type"].ToString());
             MemberService.UpdateBillNoCounter();
-            meminfo = Member("M0001");
+            meminfo = Member("80000001");
             Assert.Equal(310m, meminfo.nowmoney);
             Assert.Equal("1", BaseService.GetLastAddMoneyNo(101));
 
             string second = MemberService.GetOperBillNo();
             Assert.EndsWith("0002", second);
             Assert.Equal("1", TopUp(meminfo, second, 50m, 0m)["type"].ToString());
-            Assert.Equal(360m, Member("M0001").nowmoney);
+            Assert.Equal(360m, Member("80000001").nowmoney);
         }
 
         [Fact]
         public void PointsGoUpAndDownAndADecreaseBelowZeroIsRefused()
         {
-            memberinfo meminfo = Member("M0001");
+            memberinfo meminfo = Member("80000001");
             Assert.Equal("1", ChangePoints(meminfo, "increase", "50")["type"].ToString());
             Assert.Equal("1", ChangePoints(meminfo, "decrease", "20")["type"].ToString());
-            Assert.Equal(530, Member("M0001").totalpoint);
+            Assert.Equal(530, Member("80000001").totalpoint);
 
             Assert.Equal("0", ChangePoints(meminfo, "decrease", "531")["type"].ToString());
-            Assert.Equal(530, Member("M0001").totalpoint);
+            Assert.Equal(530, Member("80000001").totalpoint);
         }
 
         [Fact]
         public void AnExchangeLowersTheUsablePointsAndOneBeyondThemIsRefused()
         {
-            memberinfo meminfo = Member("M0001");
+            memberinfo meminfo = Member("80000001");
             MemberExchangeInfo tissue = new MemberExchangeInfo { productid = 10, needcount = 300, count = 2, select = 1 };
 
             Assert.True(ClientSynRequest.UpdateMemberExchange(meminfo, tissue));
-            Assert.Equal(200, Member("M0001").useablepoint);
+            Assert.Equal(200, Member("80000001").useablepoint);
             Assert.False(ClientSynRequest.UpdateMemberExchange(meminfo, tissue));
-            Assert.Equal(200, Member("M0001").useablepoint);
+            Assert.Equal(200, Member("80000001").useablepoint);
         }
     }
 }

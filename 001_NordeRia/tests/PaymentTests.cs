@@ -250,7 +250,7 @@ namespace NordeRia.Tests
         [Fact]
         public void MemberPayLowersTheBalanceAndIsRefusedPastIt()
         {
-            memberinfo member = new memberinfo { code = "M0001", pwd = "123456", nowmoney = 200m };
+            memberinfo member = new memberinfo { code = "80000001", pwd = "123456", nowmoney = 200m };
             Assert.Equal("1", PayFromCard(member, 150m)["type"].ToString());
             Assert.Equal("0", PayFromCard(member, 60m)["type"].ToString());
             Assert.Equal("1", PayFromCard(member, 50m)["type"].ToString());

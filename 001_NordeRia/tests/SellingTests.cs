@@ -101,8 +101,8 @@ namespace NordeRia.Tests
         [Fact]
         public void AMemberPriceChangesTheLinePriceByTheMemberType()
         {
-            memberinfo special = new memberinfo { code = "M0001", prefetype = 2, percent = 100 };
-            memberinfo percent = new memberinfo { code = "M0002", prefetype = 3, percent = 90 };
+            memberinfo special = new memberinfo { code = "80000001", prefetype = 2, percent = 100 };
+            memberinfo percent = new memberinfo { code = "80000002", prefetype = 3, percent = 90 };
 
             Assert.Equal(3.20m, SaleService.BuildBillItem(SaleService.FindGoods("6901234500028"), tradetype.sale, 1, special).GoodsPrice);
             BillItems chocolate = SaleService.BuildBillItem(SaleService.FindGoods("6901234500059"), tradetype.sale, 2, percent);
@@ -123,14 +123,14 @@ namespace NordeRia.Tests
                 SaleService.BuildBillItem(SaleService.FindGoods("6901234500028"), tradetype.sale, 2, null),
                 SaleService.BuildBillItem(SaleService.FindGoods("2000001"), tradetype.sale, 0.125m, null)
             };
-            string billno = SaleService.SuspendBill(lines, "M0001", 101);
+            string billno = SaleService.SuspendBill(lines, "80000001", 101);
             string other = SaleService.SuspendBill(new[] { SaleService.BuildTempBillItem(5m, 1, tradetype.sale) }, "", 101);
             Assert.NotEqual(billno, other);
 
             ObservableCollection<Billinfo> bills = new ObservableCollection<Billinfo>();
             DbService.GetBillInfo(101, bills);
             Billinfo bill = bills.Single(b => b.Billno == billno);
-            Assert.Equal("M0001", bill.membercode);
+            Assert.Equal("80000001", bill.membercode);
             Assert.Equal(8.23m, bill.Salemoney);
 
             ObservableCollection<SaleFlows> flows = new ObservableCollection<SaleFlows>();

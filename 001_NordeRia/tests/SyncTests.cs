@@ -64,7 +64,7 @@ namespace NordeRia.Tests
             using (var conn = DbUtils.getConnection())
             {
                 Assert.Equal(3, conn.ExecuteScalar<int>("SELECT COUNT(*) FROM memberinfo"));
-                Assert.Equal(200m, conn.ExecuteScalar<decimal>("SELECT nowmoney FROM memberinfo WHERE code = 'M0001'"));
+                Assert.Equal(200m, conn.ExecuteScalar<decimal>("SELECT nowmoney FROM memberinfo WHERE code = '80000001'"));
                 Assert.Equal(1L, conn.ExecuteScalar<long>("SELECT Goodsid FROM goodsmultcodes WHERE Code = '6901234500127'"));
             }
             Assert.False(string.IsNullOrEmpty(BaseService.GetSysparmKeyValue(101, "DigitalScaleBarCodeType")));
