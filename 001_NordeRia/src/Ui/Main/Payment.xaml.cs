@@ -516,17 +516,6 @@ namespace NordeRia.Ui.Main
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
-            if (IsFinished)
-            {
-                // 清空主界面，准备下一单
-                Program.main.MBillItemsList.Clear();
-                Program.main.meminfo = null;
-                Program.main.CalculateTotalPrice();
-                if (Program.WindowPosSecondMain != null)
-                {
-                    Program.WindowPosSecondMain.InitialPanel();
-                }
-            }
             Program.WindowPayment = null;
         }
         #endregion
