@@ -663,14 +663,14 @@ namespace NordeRia.Service
                                 // Only the "PAID" status changes the sale.
                                 if ("PAID".Equals(paymentresult.OrderStatus))
                                 {
-                                    // Converts minor units to currency: "1250" becomes 12.50. The
-                                    // pole display gets the raw total_amount string.
+                                    // Converts minor units to currency: "1250" becomes 12.50.
                                     decimal paymoney = Convert.ToDecimal(total_amount) / 100;
-                                    PoleDisplayer.Display(total_amount, PoleDisplayType.Payment);
+                                    PoleDisplayer.Display(paymoney.ToString(), PoleDisplayType.Payment);
                                     // The payment is posted only when it covers the whole
                                     // outstanding amount. A smaller paid amount leaves the sale
-                                    // unchanged.
-                                    if (paymoney >= Program.WindowPayment.sell.duein && Program.WindowPayment.sell.duein != null)
+                                    // unchanged. A member top-up has no payment window; its caller
+                                    // records it.
+                                    if (Program.WindowPayment != null && paymoney >= Program.WindowPayment.sell.duein && Program.WindowPayment.sell.duein != null)
                                     {
                                         Program.WindowPayment.sell.received += paymoney;
                                         Program.WindowPayment.sell.duein = 0;
