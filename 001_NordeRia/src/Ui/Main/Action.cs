@@ -324,6 +324,8 @@ namespace NordeRia.Ui.Main
                 CMessageBox.Show("请输入打印份数！");
                 return;
             }
+            // The checkbox's trigger only shows the saved value, so its state is read here.
+            PrintPrice = chkPrtPrice.IsChecked == true ? "1" : "0";
 
             //设置打印机
             printdocument.PrinterSettings.PrinterName = SelectPrinter;
