@@ -112,13 +112,14 @@ namespace NordeRia.Ui.Main
         {
             // A date picked in a DatePicker comes back through the binding in the culture's own
             // format, so both bounds are written again as "yyyy-MM-dd HH:mm:ss" before the query.
+            // A picked date is midnight, so the end bound runs to the end of that day.
             if (DateMin.SelectedDate != null)
             {
                 queryinfo.mindate = DateMin.SelectedDate.Value.ToString("yyyy-MM-dd HH:mm:ss");
             }
             if (DateMax.SelectedDate != null)
             {
-                queryinfo.maxdate = DateMax.SelectedDate.Value.ToString("yyyy-MM-dd HH:mm:ss");
+                queryinfo.maxdate = DateMax.SelectedDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss");
             }
             DbService.GetWithDraw(this.withdrawinfoList, queryinfo);
             DbService.GetPaymentInfo(null, SellInfoList, queryinfo,true);
