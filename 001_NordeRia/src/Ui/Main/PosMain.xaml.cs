@@ -300,6 +300,7 @@ namespace NordeRia.Ui.Main
         /// </summary>
         private void BindShortCutKey()
         {
+            ShortCutKeyService.BuildKeys();
             shortcutkeyinfoList.Clear();
             DbService.GetParamsForShorCutKey(BaseService.GetLoginStoreId(), Constants.SHORT_CUT_KEY, shortcutkeyinfoList);
             if (shortcutkeyinfoList.Count == 0)
