@@ -93,7 +93,7 @@ namespace NordeRia.Tests
             Assert.Equal(new[] { "通用58mm热敏打印机", "通用80mm热敏打印机" }, printers.Select(p => p.Name));
             HardWare wide = printers.Single(p => p.Name == "通用80mm热敏打印机");
             Assert.Equal("48", wide.ReceiptLength);
-            Assert.Equal("1D 56 00", wide.CutpageCmd);
+            Assert.Equal("29,86,66,0,0,0", wide.CutpageCmd);
             Assert.Contains("COM1", wide.Ports);
             Assert.Contains("格式1", dict["EXP"].Single(e => e.Name == Constants.DigitalScaleBarCodeExportName_DaHua).ExpFormat);
             Assert.Equal("R", dict["ELC"].Single().ElcCmd);
