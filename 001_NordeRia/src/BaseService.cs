@@ -19,10 +19,37 @@ namespace NordeRia
         private static string m_LoginStoreId;
         private static string m_LoginParentStoreId;
 
-        public static string LoginAccount { get; set; }
-        public static string LoginCode { get; set; }
-        public static string LoginID { get; set; }
-        public static string LoginShort { get; set; }
+        private static string m_LoginAccount;
+        private static string m_LoginCode;
+        private static string m_LoginID;
+        private static string m_LoginShort;
+
+        /// <summary>
+        /// 本次登录的值；本地登录时取上次联网登录保存的值
+        /// </summary>
+        public static string LoginAccount
+        {
+            get { return string.IsNullOrWhiteSpace(m_LoginAccount) ? GetSysparmKeyValue(0, Constants.LAST_LOGIN_ACCOUNT) : m_LoginAccount; }
+            set { m_LoginAccount = value; }
+        }
+
+        public static string LoginCode
+        {
+            get { return string.IsNullOrWhiteSpace(m_LoginCode) ? GetSysparmKeyValue(0, Constants.LAST_LOGIN_CODE) : m_LoginCode; }
+            set { m_LoginCode = value; }
+        }
+
+        public static string LoginID
+        {
+            get { return string.IsNullOrWhiteSpace(m_LoginID) ? GetSysparmKeyValue(0, Constants.LAST_LOGIN_ID) : m_LoginID; }
+            set { m_LoginID = value; }
+        }
+
+        public static string LoginShort
+        {
+            get { return string.IsNullOrWhiteSpace(m_LoginShort) ? GetSysparmKeyValue(0, Constants.LAST_LOGIN_SHORT) : m_LoginShort; }
+            set { m_LoginShort = value; }
+        }
 
         #region 参数读取
         /// <summary>
@@ -83,17 +110,17 @@ namespace NordeRia
 
         public static string GetLoginCode()
         {
-            return string.IsNullOrWhiteSpace(LoginCode) ? GetSysparmKeyValue(0, Constants.LAST_LOGIN_CODE) : LoginCode;
+            return LoginCode;
         }
 
         public static string GetLoginAccount()
         {
-            return string.IsNullOrWhiteSpace(LoginAccount) ? GetSysparmKeyValue(0, Constants.LAST_LOGIN_ACCOUNT) : LoginAccount;
+            return LoginAccount;
         }
 
         public static string GetLoginShort()
         {
-            return string.IsNullOrWhiteSpace(LoginShort) ? GetSysparmKeyValue(0, Constants.LAST_LOGIN_SHORT) : LoginShort;
+            return LoginShort;
         }
 
         public static string GetLoginPW()
