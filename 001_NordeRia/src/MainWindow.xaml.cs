@@ -163,6 +163,7 @@ namespace NordeRia
             {
                 CMessageBox.Show(Constants.ForceGetLastestVersion);
                 System.Windows.Application.Current.Shutdown();
+                return;
             }
             String username = userName.Text;
             String password = Pass;
