@@ -106,6 +106,7 @@ namespace NordeRia.Ui.Main
                         return;
                     }
                 }
+                return;
             }
             else if (key == "keyClear")
             {
@@ -126,6 +127,7 @@ namespace NordeRia.Ui.Main
                     input.SelectionStart = input.Text.Length;
                     return;
                 }
+                return;
             }
             else if (key == "keyOk")
             {
