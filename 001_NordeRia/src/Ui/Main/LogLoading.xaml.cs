@@ -77,8 +77,9 @@ namespace NordeRia.Ui.Main
         /// <summary>
         /// Runs on the background thread t. Each data set is pulled page by page, then handed to
         /// its own STA background thread to store, so the download continues while earlier sets are
-        /// written. None of these store threads is joined. Tips and NowValue are set from this
-        /// thread and reach the bound controls through NotifyPropertyChanged.
+        /// written. Only the promotion save is waited for, by the thread that reads it back. Tips
+        /// and NowValue are set from this thread and reach the bound controls through
+        /// NotifyPropertyChanged.
         /// </summary>
         private void UpdateServiceData()
         {
@@ -324,6 +325,7 @@ namespace NordeRia.Ui.Main
             Thread t14 = new Thread(new ThreadStart(() =>
             {
                 //同步促销方案到全局变量
+                t13.Join();
                 Program.promotion = BaseService.BuildPromotionInfo();
                 GoodsService.UpdateGoodsFalse();
                 GoodsService.UpdateGoodsTrue();

@@ -274,6 +274,7 @@ namespace NordeRia.Ui.Main
             Thread thread10 = new Thread(() =>
             {
                 //促销数据构建 提取前台直接可用数据
+                thread9.Join();
                 Program.promotion = BaseService.BuildPromotionInfo();
                 //初始化前台促销状态，等信息促销完成后用它改变is_promotion标志
                 GoodsService.UpdateGoodsFalse();
