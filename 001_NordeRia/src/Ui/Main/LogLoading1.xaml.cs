@@ -371,6 +371,7 @@ namespace NordeRia.Ui.Main
                     {
                         Program.main = new PosMain();
                         Program.main.Show();// 显示主窗口
+                        ParaSetService.GetParaSet(Program.SysParainfo);
                         Screen[] sc;
                         sc = Screen.AllScreens;
                         if (sc.Length > 1 && Program.SysParainfo.OtherScreen == "1")
