@@ -315,6 +315,8 @@ namespace NordeRia.Ui.Main
                     this.InputBindings.RemoveAt(i);
                 }
             }
+            // 条码框自带 Delete、Home、End、PageUp 等编辑键，同样的按键也绑在条码框上才先于它生效
+            TxtBarCode.InputBindings.Clear();
             MainFunPanel.Children.Clear();
             MoreFunPanel.Children.Clear();
             foreach (shortcutkeyinfo info in shortcutkeyinfoList.OrderBy(c => c.Id))
@@ -328,6 +330,11 @@ namespace NordeRia.Ui.Main
                     binding.Key = info.ShortCutKey;
                     binding.CommandParameter = method;
                     this.InputBindings.Add(binding);
+                    KeyBinding boxbinding = new KeyBinding();
+                    boxbinding.Command = command;
+                    boxbinding.Key = info.ShortCutKey;
+                    boxbinding.CommandParameter = method;
+                    TxtBarCode.InputBindings.Add(boxbinding);
 
                     string keyname = Enum.GetName(typeof(Key), info.ShortCutKey);
                     string keylabel;
@@ -1105,6 +1112,7 @@ namespace NordeRia.Ui.Main
         {
             Program.WindowShortKeySetting = new ShortKeySetting();
             ShowDialogWindow(Program.WindowShortKeySetting);
+            BindShortCutKey();
         }
 
         /// <summary>
