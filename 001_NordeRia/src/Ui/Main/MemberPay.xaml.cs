@@ -145,7 +145,7 @@ namespace NordeRia.Ui.Main
             membersales.sendmoney = 0;
             membersales.nowmoney = Program.main.meminfo.nowmoney - payTotal;
             membersales.memo = Program.main.BillId;
-            membersales.operatorcode = BaseService.LoginCode;
+            membersales.operatorcode = BaseService.GetLoginCode();
             membersales.pwd = this.TxtPwd.Text.Trim();
 
             string jsons = Newtonsoft.Json.JsonConvert.SerializeObject(membersales);
