@@ -13,15 +13,7 @@ namespace NordeRia.Tests
     {
         public AfterSaleTests()
         {
-            BaseService.SetLoginStoreId("101");
-            BaseService.SetLoginParentStoreId("100");
-            CompareSynVersion.UpdateSysParams(new List<Sysparms>
-            {
-                new Sysparms(0, Constants.LAST_LOGIN_USERID, "1001"),
-                new Sysparms(0, Constants.LAST_LOGIN_CODE, "001"),
-                new Sysparms(0, Constants.LAST_LOGIN_ACCOUNT, "nordemart"),
-                new Sysparms(101, Constants.StoreCode, "NR0101")
-            });
+            LogIn(new Sysparms(0, Constants.LAST_LOGIN_ACCOUNT, "nordemart"), new Sysparms(101, Constants.StoreCode, "NR0101"));
         }
 
         private static SellInfo Receipt(string note, tradetype type, int userid, DateTime time)

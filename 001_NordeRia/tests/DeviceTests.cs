@@ -15,9 +15,7 @@ namespace NordeRia.Tests
         public DeviceTests()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            BaseService.SetLoginStoreId("101");
-            BaseService.SetLoginParentStoreId("100");
-            Program.SysParainfo = new parainfo();
+            LogIn();
         }
 
         /// <summary>
@@ -26,11 +24,7 @@ namespace NordeRia.Tests
         /// </summary>
         private static void SyncStore()
         {
-            List<Goods> goods = new List<Goods>();
-            List<long> deleted = new List<long>();
-            bool checkdel = false;
-            ClientSynRequest.CheckInfos(1, 5000, goods, ref deleted, ref checkdel);
-            CompareSynVersion.UpdateGoods(goods, deleted);
+            SyncGoods();
             CompareSynVersion.InsertCategories(ClientSynRequest.CheckTypes(1, 20));
             CompareSynVersion.UpdateSysParams(ClientSynRequest.CheckElescale());
             CompareSynVersion.SaveSysParams(new Sysparms(0, Constants.HARDWEAR_INFO_JSON, ClientSynRequest.GetHardwearInfo()));

@@ -13,15 +13,7 @@ namespace NordeRia.Tests
     {
         public MemberTests()
         {
-            BaseService.SetLoginStoreId("101");
-            BaseService.SetLoginParentStoreId("100");
-            CompareSynVersion.UpdateSysParams(new List<Sysparms>
-            {
-                new Sysparms(0, Constants.LAST_LOGIN_USERID, "1001"),
-                new Sysparms(0, Constants.LAST_LOGIN_CODE, "001"),
-                new Sysparms(101, Constants.DEVICE_CODE, "01"),
-                new Sysparms(101, Constants.VIP_MONEY, "1")
-            });
+            LogIn(new Sysparms(101, Constants.DEVICE_CODE, "01"), new Sysparms(101, Constants.VIP_MONEY, "1"));
         }
 
         /// <summary>

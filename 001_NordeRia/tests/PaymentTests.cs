@@ -20,24 +20,12 @@ namespace NordeRia.Tests
 
         public PaymentTests()
         {
-            BaseService.SetLoginStoreId("101");
-            BaseService.SetLoginParentStoreId("100");
-            BaseService.LoginCode = "001";
-            CompareSynVersion.UpdateSysParams(new List<Sysparms>
-            {
-                new Sysparms(0, Constants.LAST_LOGIN_USERID, "1001"),
-                new Sysparms(0, Constants.LAST_LOGIN_CODE, "001"),
-                new Sysparms(Store, Constants.DEVICE_CODE, "01"),
+            LogIn(new Sysparms(Store, Constants.DEVICE_CODE, "01"),
                 new Sysparms(Store, Constants.WOSAI_STOREID, "80001234"),
                 new Sysparms(Store, Constants.WOSAI_APP_ID, "91800001"),
                 new Sysparms(Store, Constants.WOSAI_APP_KEY, "5d41402abc4b2a76b9719d911017c592"),
-                new Sysparms(Store, Constants.WOSAI_CHANNEL_CODE, "2018000001")
-            });
-            List<Goods> goods = new List<Goods>();
-            List<long> deleted = new List<long>();
-            bool checkdel = false;
-            ClientSynRequest.CheckInfos(1, 5000, goods, ref deleted, ref checkdel);
-            CompareSynVersion.UpdateGoods(goods, deleted);
+                new Sysparms(Store, Constants.WOSAI_CHANNEL_CODE, "2018000001"));
+            SyncGoods();
         }
 
         private static BillItems Line(string code, decimal num)

@@ -8,27 +8,13 @@ using Xunit;
 
 namespace NordeRia.Tests
 {
-    public class SellingTests : TillTestBase, IDisposable
+    public class SellingTests : TillTestBase
     {
         public SellingTests()
         {
-            BaseService.SetLoginStoreId("101");
-            BaseService.SetLoginParentStoreId("100");
-            CompareSynVersion.UpdateSysParams(new List<Sysparms> { new Sysparms(0, Constants.LAST_LOGIN_USERID, "1001") });
-            Program.SysParainfo = new parainfo();
-            Program.promotion = null;
-            List<Goods> goods = new List<Goods>();
-            List<long> deleted = new List<long>();
-            bool checkdel = false;
-            ClientSynRequest.CheckInfos(1, 5000, goods, ref deleted, ref checkdel);
-            CompareSynVersion.UpdateGoods(goods, deleted);
+            LogIn();
+            SyncGoods();
             CompareSynVersion.InsertGoodsMultCode(ClientSynRequest.CheckProductMultcodes(1, 5000));
-        }
-
-        void IDisposable.Dispose()
-        {
-            Program.SysParainfo = new parainfo();
-            Dispose();
         }
 
         [Fact]

@@ -14,8 +14,7 @@ namespace NordeRia.Tests
     {
         public SyncTests()
         {
-            BaseService.SetLoginStoreId("101");
-            BaseService.SetLoginParentStoreId("100");
+            LogIn();
         }
 
         private static List<Goods> PullGoods(int pageSize, out List<long> deleted, out int pages)
