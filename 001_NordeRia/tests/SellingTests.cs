@@ -52,23 +52,25 @@ namespace NordeRia.Tests
             parainfo para = new parainfo();
             DbService.GetParamsForParaSet("101", Constants.Para_Set, para);
 
-            string itemcode;
+            Goods apple;
             decimal weight;
             decimal amount;
-            Assert.True(SaleService.ParseScaleBarcode("2000001001250", para, out itemcode, out weight, out amount));
+            Assert.True(SaleService.ParseScaleBarcode("2000001001250", para, out apple, out weight, out amount));
             Assert.Equal(0.125m, weight);
-            Goods apple = SaleService.FindScaleGoods(itemcode);
             Assert.True(SaleService.IsWeighGoods(apple));
             BillItems line = SaleService.BuildBillItem(apple, tradetype.sale, weight, null);
             Assert.True(line.IsElectScale);
             Assert.Equal(1.23m, line.TotalPrice);
+            Goods eggs;
+            Assert.True(SaleService.ParseScaleBarcode("2000004000120", para, out eggs, out weight, out amount));
+            Assert.Equal(12m, weight);
 
             para.DigitalScaleBarCodeType = "17";
-            Assert.True(SaleService.ParseScaleBarcode("200000101234012090", para, out itemcode, out weight, out amount));
+            Assert.True(SaleService.ParseScaleBarcode("200000101234012090", para, out apple, out weight, out amount));
             Assert.Equal(1.234m, weight);
             Assert.Equal(12.09m, amount);
-            Assert.False(SaleService.ParseScaleBarcode("210000101234012090", para, out itemcode, out weight, out amount));
-            Assert.False(SaleService.ParseScaleBarcode("2000001001250", para, out itemcode, out weight, out amount));
+            Assert.False(SaleService.ParseScaleBarcode("210000101234012090", para, out apple, out weight, out amount));
+            Assert.False(SaleService.ParseScaleBarcode("2000001001250", para, out apple, out weight, out amount));
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace NordeRia.Entity
         public BillItems() { }
         /// <summary>
         /// Builds a one-unit sale line at the goods' sell price. A null goods leaves every value at
-        /// its default. Type is not set here, so it stays at enum value 0, which need not be sales.
+        /// its default. Type is not set here, so it stays at enum value 0, tradetype.sale.
         /// </summary>
         public BillItems(Goods goods)
         {

@@ -57,15 +57,16 @@ namespace NordeRia.Service
 
         /// <summary>
         /// The handle is opened with flags 0, without FILE_FLAG_OVERLAPPED, so WriteFile completes
-        /// synchronously. A zeroed structure is all it needs.
+        /// synchronously. A zeroed structure is all it needs; Internal, InternalHigh and hEvent are
+        /// pointer-sized, so WriteFile reads it whole in a 32- or 64-bit process.
         /// </summary>
         struct OVERLAPPED
         {
-            int Internal;
-            int InternalHigh;
+            IntPtr Internal;
+            IntPtr InternalHigh;
             int Offset;
             int OffSetHigh;
-            int hEvent;
+            IntPtr hEvent;
         }
         #endregion
 

@@ -55,11 +55,12 @@ namespace NordeRia.Service
         /// <summary>
         /// 解析条码秤条码：前缀(DigitalScaleBarCodeId) + 商品码(5位) + 重量(DigitalScaleWeightLength位，默认5)
         /// + 金额(余下各位，可无) + 校验位；条码长度为 DigitalScaleBarCodeType 位加1位校验，类型12即13位条码。
-        /// 重量、金额按 DigitalScaleWeightPrecision / DigitalScaleAmountPrecision 位小数
+        /// 重量、金额按 DigitalScaleWeightPrecision / DigitalScaleAmountPrecision 位小数；计件商品的重量位为件数。
+        /// 按商品码查不到商品时不是条码秤条码
         /// </summary>
-        public static bool ParseScaleBarcode(string barcode, parainfo para, out string itemcode, out decimal weight, out decimal amount)
+        public static bool ParseScaleBarcode(string barcode, parainfo para, out Goods goods, out decimal weight, out decimal amount)
         {
-            itemcode = null;
+            goods = null;
             weight = 0;
             amount = 0;
             string prefix = para.DigitalScaleBarCodeId;
@@ -99,10 +100,18 @@ namespace NordeRia.Service
             {
                 return false;
             }
-            itemcode = barcode.Substring(prefix.Length, ScaleItemCodeLength);
+            goods = FindScaleGoods(barcode.Substring(prefix.Length, ScaleItemCodeLength));
+            if (goods == null)
+            {
+                return false;
+            }
             if (weightlength > 0)
             {
-                weight = decimal.Parse(barcode.Substring(prefix.Length + ScaleItemCodeLength, weightlength)) / Pow10(weightprecision);
+                weight = decimal.Parse(barcode.Substring(prefix.Length + ScaleItemCodeLength, weightlength));
+                if (goods.Valuationtype != ((int)EnumValuationType.Count).ToString())
+                {
+                    weight = weight / Pow10(weightprecision);
+                }
             }
             if (amountlength > 0)
             {

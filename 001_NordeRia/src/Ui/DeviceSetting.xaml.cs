@@ -858,8 +858,8 @@ namespace NordeRia.Ui
 
         /// <summary>
         /// The index maps straight into HWinfoEXP because this combo's ItemsSource is bound to that
-        /// collection. It is -1 while nothing is selected. The format list resets to its first
-        /// entry for each new vendor.
+        /// collection. It is -1 while nothing is selected. The format list shows the saved format
+        /// when the vendor offers it, else its first entry.
         /// </summary>
         private void comboxExpName_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

@@ -79,7 +79,7 @@ namespace NordeRia.Ui
             foreach (var child in children)
             {
                 child.GotFocus += new RoutedEventHandler(tb_GotFocus);
-                child.KeyDown += new KeyEventHandler(tb_KeyDown);
+                child.AddHandler(UIElement.KeyDownEvent, new KeyEventHandler(tb_KeyDown), true);
                 child.PreviewMouseUp += new MouseButtonEventHandler(tb_PreviewMouseUp);
             }
         }

@@ -350,7 +350,7 @@ namespace NordeRia.Ui.Main
 
         #region 保存--------------------------
         /// <summary>
-        /// 付清后保存销售单、打印小票、开钱箱、上传，单号加一，稍后关闭窗口并清空主界面
+        /// 付清后保存销售单、打印小票、开钱箱、上传，单号加一，稍后关闭窗口；主界面在窗口关闭后清空
         /// </summary>
         public void UpdatePaymentDB()
         {

@@ -534,7 +534,7 @@ namespace NordeRia.Ui.Main
             BillGrid.ScrollIntoView(CurrentBillItem);
         }
 
-        private void BillGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void BillGrid_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
             FocusBarCode();
         }
@@ -586,22 +586,17 @@ namespace NordeRia.Ui.Main
                 return;
             }
 
-            string itemcode;
             decimal scaleweight;
             decimal amount;
-            if (SaleService.ParseScaleBarcode(code, Program.SysParainfo, out itemcode, out scaleweight, out amount))
+            if (SaleService.ParseScaleBarcode(code, Program.SysParainfo, out goods, out scaleweight, out amount))
             {
-                goods = SaleService.FindScaleGoods(itemcode);
-                if (goods != null)
+                // 只有金额的条码按售价折算重量
+                if (scaleweight == 0 && goods.Sellprice > 0)
                 {
-                    // 只有金额的条码按售价折算重量
-                    if (scaleweight == 0 && goods.Sellprice > 0)
-                    {
-                        scaleweight = Math.Round(amount / goods.Sellprice, 3);
-                    }
-                    AddGoods(goods, scaleweight, true);
-                    return;
+                    scaleweight = Math.Round(amount / goods.Sellprice, 3);
                 }
+                AddGoods(goods, scaleweight, true);
+                return;
             }
 
             decimal price;
@@ -855,11 +850,16 @@ namespace NordeRia.Ui.Main
 
             Payment payment = new Payment();
             Program.WindowPayment = payment;
+            if (Program.WindowPosSecondMain != null)
+            {
+                Program.WindowPosSecondMain.txtreceived.DataContext = payment;
+                Program.WindowPosSecondMain.txtchange.DataContext = payment;
+            }
             ShowDialogWindow(payment);
             Program.WindowPayment = null;
 
-            // 付款窗口保存销售后：单号已推进、清单已清空，或已收齐
-            bool paid = BillId != billid || MBillItemsList.Count == 0
+            // 付款窗口保存销售后单号已推进，或已收齐；清空单据在此
+            bool paid = BillId != billid
                 || (payment.sell != null && payment.paydetail != null && payment.paydetail.Count > 0 && payment.sell.duein == 0);
             if (paid)
             {
@@ -920,6 +920,11 @@ namespace NordeRia.Ui.Main
             if (Program.SysParainfo.ChangePrice != "1")
             {
                 CMessageBox.Show("门店未允许改价！");
+                return false;
+            }
+            if (CurrentBillItem.PriceChange == "0")
+            {
+                CMessageBox.Show("该商品不允许改价！");
                 return false;
             }
             return true;
@@ -1158,6 +1163,7 @@ namespace NordeRia.Ui.Main
         public void ShortCutSync()
         {
             ShowDialogWindow(new LogLoading(false));
+            ParaSetService.GetParaSet(Program.SysParainfo);
             ReloadSuspendBill();
         }
 

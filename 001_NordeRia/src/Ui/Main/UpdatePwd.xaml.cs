@@ -34,7 +34,7 @@ namespace NordeRia.Ui.Main
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // queryinfo stays null until Loaded runs, and the OK handler reads it without a check.
+            // queryinfo is made here, when the window loads, before the OK button can be clicked.
             queryinfo = new UpPassInfo();
             // int.Parse throws if the login user id is not numeric text.
             queryinfo.userid = int.Parse(BaseService.GetLoginUserId());
