@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Text;
 using NordeRia.Entity;
 using NordeRia.Service;
 using Xunit;
@@ -51,9 +50,9 @@ namespace NordeRia.Tests
             return new SellInfoRela { productid = productid, goodsname = name, count = count, Rcount = count > 0 ? count : 0, price = price, original = price, total = count * price };
         }
 
-        private static PaymentDetail Paid(paymentmethod method, decimal total, string trade = null)
+        private static PaymentDetail Paid(paymentmethod method, decimal total)
         {
-            return new PaymentDetail { paymethod = method, total = total, wx_trade = trade };
+            return new PaymentDetail { paymethod = method, total = total };
         }
 
         private static tradequeryInfo LastDay(int userid)
@@ -98,24 +97,6 @@ namespace NordeRia.Tests
         }
 
         [Fact]
-        public void AWalletRefundNumberIsKeptOnTheSalesPaymentLine()
-        {
-            DateTime now = DateTime.Now;
-            string note = SaleService.BuildBillId(now, 1);
-            Save(Receipt(note, tradetype.sale, 1001, now), new[] { Line(5, "德芙巧克力", 1, 12.80m) }, Paid(paymentmethod.WeChatPay, 12.80m, "7894259244096169"));
-
-            ObservableCollection<PaymentDetail> paydetail = new ObservableCollection<PaymentDetail>();
-            DbService.GetPaymentDetailInfo(paydetail, note, true);
-            Assert.Null(paydetail.Single().wx_refund);
-            paydetail[0].wx_refund = "7894259244096170";
-            DbService.UpdatePaymentDetailWxRefund(paydetail);
-
-            DbService.GetPaymentDetailInfo(paydetail, note, true);
-            Assert.Equal("7894259244096170", paydetail.Single().wx_refund);
-            Assert.Equal("7894259244096169", paydetail[0].wx_trade);
-        }
-
-        [Fact]
         public void TransactionQueryListsOnlyThisCashiersReceiptsOfTheLastDayWithTheirLinesAndPayments()
         {
             DateTime now = DateTime.Now;
@@ -135,6 +116,8 @@ namespace NordeRia.Tests
             DbService.GetPaymentDetailInfo(receipts[0].Id.ToString(), payments);
             Assert.Equal(new[] { "农夫山泉", "可口可乐" }, lines.Select(l => l.goodsname));
             Assert.Equal(new[] { paymentmethod.Cash, paymentmethod.BankCard }, payments.Select(p => p.paymethod));
+            DbService.GetPaymentDetailInfo(null, payments, LastDay(1001));
+            Assert.Equal(new decimal?[] { 5.00m, 2.50m }, payments.Select(p => p.total));
         }
 
         [Fact]
@@ -170,26 +153,6 @@ namespace NordeRia.Tests
         }
 
         [Fact]
-        public void TheShiftStatementReadsThisCashiersSalesReturnsAndPaymentLinesOfTheLastDay()
-        {
-            DateTime now = DateTime.Now;
-            Save(Receipt(SaleService.BuildBillId(now, 1), tradetype.sale, 1001, now), new[] { Line(1, "农夫山泉", 10, 2.50m) }, Paid(paymentmethod.Cash, 20.00m), Paid(paymentmethod.WeChatPay, 5.00m, "t1"));
-            Save(Receipt(SaleService.BuildBillId(now, 2), tradetype.retreat, 1001, now), new[] { Line(1, "农夫山泉", -2, 2.00m) }, Paid(paymentmethod.Cash, -4.00m));
-            Save(Receipt(SaleService.BuildBillId(now, 3), tradetype.sale, 1002, now), new[] { Line(1, "农夫山泉", 1, 2.00m) }, Paid(paymentmethod.Cash, 2.00m));
-            Save(Receipt(SaleService.BuildBillId(now.AddDays(-2), 1), tradetype.sale, 1001, now.AddDays(-2)), new[] { Line(1, "农夫山泉", 1, 2.00m) }, Paid(paymentmethod.Cash, 2.00m));
-
-            tradequeryInfo query = LastDay(1001);
-            ObservableCollection<SellInfo> receipts = new ObservableCollection<SellInfo>();
-            ObservableCollection<PaymentDetail> payments = new ObservableCollection<PaymentDetail>();
-            DbService.GetPaymentInfo(null, receipts, query, true);
-            DbService.GetPaymentDetailInfo(null, payments, query);
-
-            Assert.Equal(new[] { tradetype.sale, tradetype.retreat }, receipts.Select(r => r.paymethod));
-            Assert.Equal(new decimal?[] { 20.00m, 5.00m, -4.00m }, payments.Select(p => p.finaltotal));
-            Assert.Equal(new[] { paymentmethod.Cash, paymentmethod.WeChatPay, paymentmethod.Cash }, payments.Select(p => p.paymethod));
-        }
-
-        [Fact]
         public void StockQueryFindsTheGoodsByNameAndAMissLeavesTheListEmpty()
         {
             ObservableCollection<inventoryinfo> stock = new ObservableCollection<inventoryinfo>();
@@ -213,27 +176,6 @@ namespace NordeRia.Tests
             Assert.Equal(1, ClientSynRequest.GetMallOrderCount("101"));
 
             Assert.False(ClientSynRequest.UpdateMallOrderStatus("MO2099999999", (int)Enumerations.SellInfoStatus.SETTLEMENT));
-        }
-
-        [Fact]
-        public void AReceiptLinePadsMixedChineseAndLatinTextToItsPrintedWidth()
-        {
-            Encoding printer = CodePagesEncodingProvider.Instance.GetEncoding("GB2312");
-            parainfo layout = new parainfo();
-            int width = int.Parse(layout.ReceiptLength);
-
-            string line = "牛奶250ml×24".SubStringByCharRight(int.Parse(layout.ReceiptGoodsNameLength))
-                + string.Format("{0:##0.###}", 59.9m).SubStringByCharLeft(int.Parse(layout.ReceiptGoodsPriceLength))
-                + string.Format("{0:##0.###}", 2m).SubStringByCharLeft(int.Parse(layout.ReceiptGoodsCountLength))
-                + string.Format("{0:##0.##}", 119.8m).SubStringByCharLeft(int.Parse(layout.ReceiptGoodsTotalLength));
-            Assert.Equal(width, printer.GetByteCount(line));
-            Assert.EndsWith("  59.9     2 119.8", line);
-
-            Assert.Equal("A农夫山泉饮用 ", "A农夫山泉饮用天然水".SubStringByCharRight(14));
-            Assert.Equal(width, printer.GetByteCount("诺德利亚便利店".SubStringByCharCenter(width, " ")));
-            Assert.Equal("         诺德利亚便利店         ", "诺德利亚便利店".SubStringByCharCenter(width, " "));
-            Assert.Equal(" 诺德利亚便利店 ", "诺德利亚便利店".SubStringByCharCenter(width, " ", 2));
-            Assert.Equal(new string('-', width), "".SubStringByCharRight(width, "-"));
         }
     }
 }

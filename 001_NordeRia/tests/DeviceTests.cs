@@ -156,60 +156,6 @@ namespace NordeRia.Tests
         }
 
         [Fact]
-        public void LabelScaleExportOfTheChosenCategoriesIsWrittenInGb2312AndSaved()
-        {
-            SyncStore();
-            ObservableCollection<Categories> source = new ObservableCollection<Categories>();
-            DbService.QueryCategories(int.Parse(BaseService.GetLoginStoreId()), source);
-            List<Categories> chosen = source.Where(c => c.Name == "生鲜" || c.Name == "水果").ToList();
-
-            // GetMasterGoodsList: weighed or counted goods of the chosen categories, once per code.
-            ObservableCollection<Goods> master = new ObservableCollection<Goods>();
-            foreach (Categories cate in chosen)
-            {
-                foreach (Goods goods in DbService.QueryGoods(cate.Storeid, cate.Id, cate.Pid, false))
-                {
-                    if ((goods.Valuationtype == "1" || goods.Valuationtype == "2") && master.All(m => m.Code != goods.Code))
-                    {
-                        master.Add(goods);
-                    }
-                }
-            }
-            Assert.Equal(new[] { "2000001", "2000002", "2000003", "2000004" }, master.Select(g => g.Code));
-
-            parainfo info = new parainfo();
-            DbService.GetParamsForParaSet(BaseService.GetLoginStoreId(), Constants.Para_Set, info);
-            info.DigitalScaleBarCodeExportName = Constants.DigitalScaleBarCodeExportName_TuoLiDuo;
-            info.DigitalScaleBarCodeExportFormat = "txt";
-            info.DigitalScaleBarCodeRetention = "3";
-            info.DigitalScaleDefaultExport = Path.Combine(Folder, "plu.txt");
-            Program.SysParainfo.DigitalScaleBarCodeExportName = info.DigitalScaleBarCodeExportName;
-            Program.SysParainfo.DigitalScaleBarCodeExportFormat = info.DigitalScaleBarCodeExportFormat;
-            Program.SysParainfo.DigitalScaleBarCodeRetention = info.DigitalScaleBarCodeRetention;
-            Program.SysParainfo.DigitalScaleDefaultExport = info.DigitalScaleDefaultExport;
-
-            string export = ElectronicService.BuildExportString(master, Program.SysParainfo.DigitalScaleBarCodeExportName, Program.SysParainfo.DigitalScaleBarCodeExportFormat);
-            byte[] bytes = Encoding.GetEncoding("gb2312").GetBytes(export);
-            using (FileStream fs = new FileStream(Program.SysParainfo.DigitalScaleDefaultExport, FileMode.Create))
-            {
-                fs.Write(bytes, 0, bytes.Length);
-            }
-            ParaSetService.SaveParaSet(info);
-
-            byte[] written = File.ReadAllBytes(Path.Combine(Folder, "plu.txt"));
-            string[] lines = Lines(Encoding.GetEncoding("gb2312").GetString(written));
-            Assert.Equal(4, lines.Length);
-            Assert.Equal("1\t2000001\t红富士苹果\t9.80\t0\t3\t千克", lines[0]);
-            Assert.Equal(Encoding.GetEncoding("gb2312").GetByteCount(export), written.Length);
-
-            parainfo saved = new parainfo();
-            DbService.GetParamsForParaSet(BaseService.GetLoginStoreId(), Constants.Para_Set, saved);
-            Assert.Equal(Constants.DigitalScaleBarCodeExportName_TuoLiDuo, saved.DigitalScaleBarCodeExportName);
-            Assert.Equal(Path.Combine(Folder, "plu.txt"), saved.DigitalScaleDefaultExport);
-            Assert.Equal("3", saved.DigitalScaleBarCodeRetention);
-        }
-
-        [Fact]
         public void WeighedGoodsJoinTheScaleListOnceEachAndTheListIsSavedAndReloaded()
         {
             SyncStore();

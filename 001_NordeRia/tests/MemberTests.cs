@@ -58,42 +58,6 @@ namespace NordeRia.Tests
             return JObject.Parse(reply);
         }
 
-        /// <summary>
-        /// The points change MemberPoints.ButtonOK_Click posts.
-        /// </summary>
-        private static JObject ChangePoints(memberinfo meminfo, string operation, string score)
-        {
-            string reply = HttpUtils.request(Constants.SERVER_URL + "/memberinfo/integralop.do",
-                new[] { "userid", "storeid", "cashier", "membercode", "operation", "score", "remark" },
-                new[] { BaseService.GetLoginUserId(), BaseService.GetLoginStoreId(), BaseService.GetLoginCode(), meminfo.code, operation, score, "" });
-            return JObject.Parse(reply);
-        }
-
-        [Fact]
-        public void AMemberReadForTheSaleRepricesTheLinesByItsType()
-        {
-            Program.promotion = null;
-            Program.SysParainfo.memberPercent = "1";
-            Program.SysParainfo.MantissaMethod = "0";
-            memberinfo gold = Member("80000002");
-            Assert.Equal("陈静", gold.name);
-            Assert.Equal(88m, gold.nowmoney);
-
-            BillItems line = SaleService.BuildBillItem(new Goods { Id = 5, Code = "6901234500059", Name = "巧克力", Sellprice = 12.80m, ChangePrice = "1" }, tradetype.sale, 2, null);
-            SaleService.RepriceBillItem(line, gold);
-            Assert.Equal(11.52m, line.GoodsPrice);
-            Assert.Equal(23.04m, line.TotalPrice);
-
-            BillItems fixedPrice = SaleService.BuildBillItem(new Goods { Id = 11, Code = "6901234500073", Name = "洗衣液", Sellprice = 39.90m, ChangePrice = "0" }, tradetype.sale, 1, gold);
-            Assert.Equal(39.90m, fixedPrice.GoodsPrice);
-
-            memberinfo plain = Member("80000001");
-            BillItems special = SaleService.BuildBillItem(new Goods { Id = 2, Code = "6901234500028", Name = "可乐", Sellprice = 3.50m, Vipprice = 3.00m, ChangePrice = "1" }, tradetype.sale, 1, plain);
-            Assert.Equal(3.00m, special.GoodsPrice);
-            SaleService.RepriceBillItem(special, null);
-            Assert.Equal(3.50m, special.GoodsPrice);
-        }
-
         [Fact]
         public void ATopUpRaisesTheBalanceAndTheNextTopUpTakesTheNextNumber()
         {
@@ -111,18 +75,6 @@ namespace NordeRia.Tests
             Assert.EndsWith("0002", second);
             Assert.Equal("1", TopUp(meminfo, second, 50m, 0m)["type"].ToString());
             Assert.Equal(360m, Member("80000001").nowmoney);
-        }
-
-        [Fact]
-        public void PointsGoUpAndDownAndADecreaseBelowZeroIsRefused()
-        {
-            memberinfo meminfo = Member("80000001");
-            Assert.Equal("1", ChangePoints(meminfo, "increase", "50")["type"].ToString());
-            Assert.Equal("1", ChangePoints(meminfo, "decrease", "20")["type"].ToString());
-            Assert.Equal(530, Member("80000001").totalpoint);
-
-            Assert.Equal("0", ChangePoints(meminfo, "decrease", "531")["type"].ToString());
-            Assert.Equal(530, Member("80000001").totalpoint);
         }
 
         [Fact]

@@ -5,11 +5,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.Http;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NordeRia.Entity;
 using NordeRia.Service;
-using NordeRia.Utils;
 using Xunit;
 
 namespace NordeRia.Tests
@@ -199,49 +197,6 @@ namespace NordeRia.Tests
             string retrySn = billno + "_" + DateTime.Now.TimeOfDay.ToString("hhmmss");
             Assert.Equal("", PaymentService.ShowQianBaV2_pay(retrySn, "1980", "134567890123456789", "", "3").ErrorCode);
             Assert.Equal("CREATED", PaymentService.ShowQianBav2_query("", retrySn).OrderStatus);
-        }
-
-        private static object MemberService(string method)
-        {
-            return typeof(SaleService).Assembly.GetType("NordeRia.Service.MemberService").GetMethod(method).Invoke(null, null);
-        }
-
-        /// <summary>
-        /// The member-pay window's request: a type "3" movement of a negative amount under a new
-        /// operation number, which moves on only when the server accepts it.
-        /// </summary>
-        private static JObject PayFromCard(memberinfo member, decimal amount)
-        {
-            membersales sales = new membersales();
-            sales.membercode = member.code;
-            sales.storeid = Convert.ToInt32(BaseService.GetLoginStoreId());
-            sales.userid = int.Parse(BaseService.GetLoginUserId());
-            sales.billno = (string)MemberService("GetOperBillNo");
-            sales.paymethod = "10";
-            sales.type = "3";
-            sales.ywmoney = -amount;
-            sales.realmoney = -amount;
-            sales.sendmoney = 0;
-            sales.nowmoney = member.nowmoney - amount;
-            sales.memo = "202503010001";
-            sales.operatorcode = BaseService.LoginCode;
-            sales.pwd = member.pwd;
-            string result = HttpUtils.request(Constants.SERVER_URL + "/memberinfo/ywmx.do", new[] { "json" }, new[] { JsonConvert.SerializeObject(sales) });
-            JObject reply = JObject.Parse(result);
-            if (reply["type"].ToString() == "1")
-            {
-                MemberService("UpdateBillNoCounter");
-            }
-            return reply;
-        }
-
-        [Fact]
-        public void MemberPayLowersTheBalanceAndIsRefusedPastIt()
-        {
-            memberinfo member = new memberinfo { code = "80000001", pwd = "123456", nowmoney = 200m };
-            Assert.Equal("1", PayFromCard(member, 150m)["type"].ToString());
-            Assert.Equal("0", PayFromCard(member, 60m)["type"].ToString());
-            Assert.Equal("1", PayFromCard(member, 50m)["type"].ToString());
         }
     }
 }

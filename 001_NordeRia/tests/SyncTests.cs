@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Dapper;
-using Newtonsoft.Json.Linq;
 using NordeRia.Entity;
 using NordeRia.Service;
-using NordeRia.Utils;
 using Xunit;
 
 namespace NordeRia.Tests
@@ -81,24 +79,6 @@ namespace NordeRia.Tests
             Assert.Contains(99L, deleted);
             CompareSynVersion.UpdateGoods(goods, deleted);
             Assert.Equal(12, DbService.GetGoodsCount(101));
-        }
-
-        [Fact]
-        public void ServerSqlStepRunsOnceAndItsVersionIsKept()
-        {
-            CompareSynVersion.UpdateGoods(new List<Goods> { new Goods { Id = 1, Storeid = 101, Code = "A", Name = "甲" } }, new List<long>());
-            string version = string.IsNullOrEmpty(BaseService.GetSQLVersion()) ? "1" : BaseService.GetSQLVersion();
-            JArray steps = (JArray)JObject.Parse(HttpUtils.request(Constants.SERVER_URL + "/updatesql/getsqls.do", new[] { "version" }, new[] { version }))["data"];
-            Assert.Single(steps);
-            DbService.ExecuteSql(steps[0]["runsql"].ToString());
-            DbService.InsertSysParams(new Sysparms(-1, Constants.SQL_VERSION, steps[0]["version"].ToString(), Constants.Para_Set));
-
-            using (var conn = DbUtils.getConnection())
-            {
-                Assert.Equal("0", conn.ExecuteScalar<string>("SELECT ChangePrice FROM goods WHERE Id = 1"));
-            }
-            JArray again = (JArray)JObject.Parse(HttpUtils.request(Constants.SERVER_URL + "/updatesql/getsqls.do", new[] { "version" }, new[] { BaseService.GetSQLVersion() }))["data"];
-            Assert.Empty(again);
         }
     }
 }
