@@ -1,4 +1,4 @@
-// Stand-in for Excel's Font of a Range: the font size of the ClosedXML range's style.
+// Stand-in for Excel's Font of a Range: sets the font size of the ClosedXML range's style.
 using System;
 using ClosedXML.Excel;
 
@@ -14,11 +14,10 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Points. Reading gives the size of the range's first cell.
+        /// Points.
         /// </summary>
         public object Size
         {
-            get { return m_range.FirstCell().Style.Font.FontSize; }
             set { m_range.Style.Font.FontSize = Convert.ToDouble(value); }
         }
     }

@@ -14,17 +14,16 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// The cell at RowIndex, ColumnIndex (1-based, from this range's top left corner). Getting
-        /// gives that cell as a Range; setting stores the value as it is typed in .NET: a string
-        /// stays text, a number a number; null or an empty string empties the cell, as in Excel.
+        /// Sets the cell at RowIndex, ColumnIndex (1-based, from this range's top left corner) to
+        /// the value as it is typed in .NET: a string stays text, a number a number; an empty
+        /// string empties the cell, as in Excel.
         /// </summary>
         public object this[object RowIndex, object ColumnIndex]
         {
-            get { return new Range(CellAt(RowIndex, ColumnIndex).AsRange()); }
             set
             {
-                IXLCell cell = CellAt(RowIndex, ColumnIndex);
-                if (value == null || (value is string text && text.Length == 0))
+                IXLCell cell = m_range.Cell(Convert.ToInt32(RowIndex), Convert.ToInt32(ColumnIndex));
+                if (value is string text && text.Length == 0)
                 {
                     cell.Value = Blank.Value;
                 }
@@ -54,30 +53,14 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Widens or narrows each column to its content. As in Excel, the range must be whole
-        /// columns (EntireColumn).
+        /// Widens or narrows each column of the range to its content.
         /// </summary>
         public object AutoFit()
         {
-            if (!m_range.IsEntireColumn())
-            {
-                throw new InvalidOperationException("AutoFit needs whole columns; use EntireColumn.");
-            }
             int first = m_range.RangeAddress.FirstAddress.ColumnNumber;
             int last = m_range.RangeAddress.LastAddress.ColumnNumber;
             m_range.Worksheet.Columns(first, last).AdjustToContents();
             return true;
-        }
-
-        private IXLCell CellAt(object row, object column)
-        {
-            int r = Convert.ToInt32(row);
-            int c = Convert.ToInt32(column);
-            if (r < 1 || c < 1)
-            {
-                throw new ArgumentOutOfRangeException(r < 1 ? nameof(row) : nameof(column), "Cell indexes start at 1.");
-            }
-            return m_range.Cell(r, c);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Excel's Sheets collection: a workbook's worksheets by 1-based position or by name.
+// Stand-in for Excel's Sheets collection: a workbook's worksheets by 1-based position.
 using System;
 using ClosedXML.Excel;
 
@@ -15,14 +15,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public object this[object Index]
         {
-            get
-            {
-                if (Index is string name)
-                {
-                    return new Worksheet(m_book.Worksheet(name));
-                }
-                return new Worksheet(m_book.Worksheet(Convert.ToInt32(Index)));
-            }
+            get { return new Worksheet(m_book.Worksheet(Convert.ToInt32(Index))); }
         }
     }
 }

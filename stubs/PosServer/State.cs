@@ -12,7 +12,7 @@ namespace PosServer
 
         public JsonObject Store;
         public JsonObject Client;
-        public List<JsonObject> Users, Employees, Categories, Brands, Goods, Barcodes, MemberTypes, Members;
+        public List<JsonObject> Users, Employees, Categories, Goods, Barcodes, MemberTypes, Members;
         public List<JsonObject> PayMethods, Promotions, Gifts, MallOrders, SqlSteps;
         public Dictionary<long, decimal> Stock = new Dictionary<long, decimal>();
 
@@ -42,7 +42,6 @@ namespace PosServer
             s.Users = Js.Objects(seed["users"]).ToList();
             s.Employees = Js.Objects(seed["employees"]).ToList();
             s.Categories = Js.Objects(seed["categories"]).ToList();
-            s.Brands = Js.Objects(seed["brands"]).ToList();
             s.Goods = Js.Objects(seed["goods"]).ToList();
             s.Barcodes = Js.Objects(seed["barcodes"]).ToList();
             s.MemberTypes = Js.Objects(seed["membertypes"]).ToList();
@@ -148,11 +147,6 @@ namespace PosServer
         public void AddStock(long productid, decimal delta)
         {
             Stock[productid] = StockOf(productid) + delta;
-        }
-
-        public void BumpDataVersion()
-        {
-            Store["dataversion"] = (Store.L("dataversion") + 1).ToString();
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Part of the stand-in for the till's server: sales upload, stock lookup and product upload.
+// Part of the stand-in for the till's server: sales upload and stock lookup.
 using System.Text.Json.Nodes;
 
 namespace PosServer.Endpoints
@@ -31,7 +31,6 @@ namespace PosServer.Endpoints
                 return Js.Ok("已接收" + taken.Count + "笔", taken);
             });
             app.Till(s, "/productstock/query.do", r => StockQuery(s, r));
-            app.Till(s, "/product/info/add.do", r => AddProduct(s, r));
         }
 
         /// <summary>
@@ -94,55 +93,6 @@ namespace PosServer.Endpoints
                 ["productcode"] = g.S("code"),
                 ["productname"] = g.S("name")
             })));
-        }
-
-        /// <summary>
-        /// Inserts or updates a product sent as the till's Goods object (found by Id, else by Code);
-        /// its Inventory is the quantity taken into stock. The store's data version moves on.
-        /// </summary>
-        private static JsonObject AddProduct(PosState s, Req r)
-        {
-            JsonObject g = r.Json("json");
-            string storeid = g.S("Storeid");
-            s.CheckStore(storeid == "0" ? "" : storeid, g.S("parentstoreid") == "0" ? "" : g.S("parentstoreid"));
-            string code = g.S("Code"), name = g.S("Name");
-            if (code == "" || name == "")
-            {
-                throw new PosException("商品编码和名称不能为空");
-            }
-            if (g.D("Sellprice") < 0 || (g.D("Minprice") > 0 && g.D("Sellprice") < g.D("Minprice")))
-            {
-                throw new PosException("售价不能低于最低售价");
-            }
-            JsonObject product = s.GoodsById(g.L("Id")) ?? s.Goods.Find(x => x.S("code") == code && !s.IsDeleted(x));
-            if (product != null && s.Goods.Any(x => x != product && !s.IsDeleted(x) && x.S("code") == code))
-            {
-                throw new PosException("商品编码已存在");
-            }
-            if (product == null)
-            {
-                product = new JsonObject { ["id"] = s.Goods.Max(x => x.L("id")) + 1 };
-                s.Goods.Add(product);
-            }
-            foreach (string key in new[] { "code", "name", "helpcode", "shortname", "unitname", "selltype", "valuationtype", "changeprice", "packcode", "image", "size", "plucode" })
-            {
-                if (g[key] != null)
-                {
-                    product[key] = g.S(key);
-                }
-            }
-            foreach (string key in new[] { "unitid", "typeid", "brandid", "state", "venderid", "specification" })
-            {
-                product[key] = g.L(key);
-            }
-            foreach (string key in new[] { "importprice", "sellprice", "minprice", "packminprice", "packsellprice", "packvipprice" })
-            {
-                product[key] = g.D(key);
-            }
-            product["memberprice"] = g.D("Vipprice");
-            s.AddStock(product.L("id"), g.D("Inventory"));
-            s.BumpDataVersion();
-            return Js.Ok("提交信息成功！", new JsonObject { ["id"] = product.L("id") });
         }
     }
 }

@@ -20,17 +20,6 @@ namespace PosServer.Endpoints
                 var live = s.Barcodes.Where(b => s.GoodsById(b.L("productinfoid")) != null);
                 return Js.Ok("", Js.Array(Js.Page(live, r).Select(b => WithStore(s, b))));
             });
-            app.Till(s, "/product/brand/list.do", r =>
-            {
-                s.CheckStore(r["storeid"]);
-                return Js.Ok("", Js.Array(Js.Page(s.Brands, r).Select(b => new JsonObject
-                {
-                    ["Id"] = b.I("id"),
-                    ["Storeid"] = s.StoreId,
-                    ["Name"] = b.S("name"),
-                    ["Code"] = b.S("code")
-                })));
-            });
             app.Till(s, "/membertype/list.do", r =>
             {
                 s.CheckStore("", r["parentstoreid"]);
