@@ -14,7 +14,7 @@ namespace PosServer
         {
             int at = Array.IndexOf(args, "--urls");
             string url = at >= 0 && at + 1 < args.Length ? args[at + 1] : "http://127.0.0.1:5080";
-            WebApplication app = PosServerHost.Start(url);
+            WebApplication app = PosServerHost.Start(url, keepTerminals: true);
             Console.WriteLine("PosServer listening on " + string.Join(", ", app.Urls));
             app.WaitForShutdown();
         }
@@ -23,13 +23,18 @@ namespace PosServer
     public static class PosServerHost
     {
         /// <summary>
-        /// Builds a server with its own state loaded from the seed, starts it on url and returns it.
+        /// Builds a server with its own state loaded from the seed, starts it on url and returns it;
+        /// keepTerminals keeps the gateway's activated terminals in terminals.json beside it.
         /// </summary>
-        public static WebApplication Start(string url, string seedPath = null, int payWaitSeconds = 38)
+        public static WebApplication Start(string url, string seedPath = null, int payWaitSeconds = 38, bool keepTerminals = false)
         {
             string dir = Path.GetDirectoryName(typeof(PosServerHost).Assembly.Location);
             PosState state = PosState.Load(seedPath ?? Path.Combine(dir, "seed.json"));
             state.PayWaitSeconds = payWaitSeconds;
+            if (keepTerminals)
+            {
+                state.KeepTerminalsIn(Path.Combine(dir, "terminals.json"));
+            }
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = dir });
             builder.Logging.SetMinimumLevel(LogLevel.Warning);

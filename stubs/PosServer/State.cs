@@ -1,7 +1,8 @@
-// Part of the stand-in for the till's server: the in-memory data of one instance, loaded from the seed.
+// Part of the stand-in for the till's server: the in-memory data of one instance, loaded from the seed (a standalone server also keeps its gateway terminals in a file).
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace PosServer
@@ -28,6 +29,10 @@ namespace PosServer
         public Dictionary<string, Terminal> Terminals = new Dictionary<string, Terminal>();
         public List<GatewayOrder> Orders = new List<GatewayOrder>();
         public long NextTerminal = 1, NextOrder = 1;
+        /// <summary>
+        /// The file that keeps the activated terminals across restarts; null keeps them in memory only.
+        /// </summary>
+        public string TerminalsFile;
         /// <summary>
         /// How long a barcode payment waits for the customer before it answers "in progress".
         /// </summary>
@@ -147,6 +152,30 @@ namespace PosServer
         public void AddStock(long productid, decimal delta)
         {
             Stock[productid] = StockOf(productid) + delta;
+        }
+
+        /// <summary>
+        /// Reads back the terminals (number and current key) kept in file, which from now on keeps them.
+        /// </summary>
+        public void KeepTerminalsIn(string file)
+        {
+            TerminalsFile = file;
+            if (File.Exists(file))
+            {
+                foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)))
+                {
+                    Terminals[kv.Key] = new Terminal { Sn = kv.Key, Key = kv.Value };
+                }
+                NextTerminal = Terminals.Count + 1;
+            }
+        }
+
+        public void SaveTerminals()
+        {
+            if (TerminalsFile != null)
+            {
+                File.WriteAllText(TerminalsFile, JsonSerializer.Serialize(Terminals.ToDictionary(t => t.Key, t => t.Value.Key)));
+            }
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Part of the stand-in for the payment gateway: terminals and their orders, kept per instance.
+// Part of the stand-in for the payment gateway: signed calls, terminals and their orders, kept per instance.
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 
@@ -21,25 +21,25 @@ namespace PosServer.Endpoints
 
         public static void Map(WebApplication app, PosState s)
         {
-            Post(app, s, "/terminal/activate", (b, sn) => Activate(s, b, sn));
-            Post(app, s, "/terminal/checkin", (b, sn) =>
+            Post(app, s, "/terminal/activate", b => Activate(s, b));
+            Post(app, s, "/terminal/checkin", b =>
             {
                 Terminal t = TerminalOf(s, b);
                 t.Key = NewKey();
                 t.DeviceId = b.S("device_id");
+                s.SaveTerminals();
                 return new JsonObject { ["terminal_sn"] = t.Sn, ["terminal_key"] = t.Key };
             });
-            Post(app, s, "/upay/v2/pay", (b, sn) => Create(s, b, false));
-            Post(app, s, "/upay/v2/precreate", (b, sn) => Create(s, b, true));
-            Post(app, s, "/upay/v2/query", (b, sn) =>
+            Post(app, s, "/upay/v2/pay", b => Create(s, b, false));
+            Post(app, s, "/upay/v2/precreate", b => Create(s, b, true));
+            Post(app, s, "/upay/v2/query", b =>
             {
                 TerminalOf(s, b);
                 GatewayOrder o = Find(s, b.S("sn"), b.S("client_sn"));
                 return o == null ? NotFound() : Biz("SUCCESS", o);
             });
-            Post(app, s, "/upay/v2/cancel", (b, sn) => Cancel(s, b, "CANCEL_SUCCESS"));
-            Post(app, s, "/upay/v2/revoke", (b, sn) => Cancel(s, b, "REVOKE_SUCCESS"));
-            Post(app, s, "/upay/v2/refund", (b, sn) => Refund(s, b));
+            Post(app, s, "/upay/v2/cancel", b => Cancel(s, b));
+            Post(app, s, "/upay/v2/refund", b => Refund(s, b));
             app.MapPost("/__test/pay", (string sn) =>
             {
                 lock (s.Sync)
@@ -61,10 +61,11 @@ namespace PosServer.Endpoints
         }
 
         /// <summary>
-        /// Maps a gateway call: a JSON body with the header "Authorization: sn sign" (the sign is not
-        /// checked); the handler gives biz_response, which goes into the 200 envelope.
+        /// Maps a gateway call: a JSON body with the header "Authorization: sn sign", whose sign must
+        /// be the MD5 of the exact body followed by the key of sn (see CheckSign); the handler gives
+        /// biz_response, which goes into the 200 envelope.
         /// </summary>
-        private static void Post(WebApplication app, PosState s, string path, Func<JsonObject, string, JsonObject> handler)
+        private static void Post(WebApplication app, PosState s, string path, Func<JsonObject, JsonObject> handler)
         {
             app.MapPost(path, async (HttpContext ctx) =>
             {
@@ -73,11 +74,12 @@ namespace PosServer.Endpoints
                 {
                     string text = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
                     JsonObject body = Js.ParseObject(text) ?? throw new GatewayException("INVALID_PARAMS", "请求内容不是有效的JSON");
-                    string sn = ctx.Request.Headers.Authorization.ToString().Trim().Split(' ')[0];
+                    string[] auth = ctx.Request.Headers.Authorization.ToString().Trim().Split(' ');
                     JsonObject biz;
                     lock (s.Sync)
                     {
-                        biz = handler(body, sn);
+                        CheckSign(s, path, auth[0], auth[auth.Length - 1], text);
+                        biz = handler(body);
                     }
                     if (path == "/upay/v2/pay" && biz.S("result_code") == "PAY_IN_PROGRESS")
                     {
@@ -119,12 +121,31 @@ namespace PosServer.Endpoints
             return waiting;
         }
 
-        private static JsonObject Activate(PosState s, JsonObject b, string vendorSn)
+        /// <summary>
+        /// Activation is signed by the vendor (sn and key of the store's vendor), every other call by
+        /// the terminal sn with its current key.
+        /// </summary>
+        private static void CheckSign(PosState s, string path, string sn, string sign, string body)
         {
-            if (vendorSn != s.Store.S("vendorsn"))
+            string key;
+            if (path == "/terminal/activate")
             {
-                throw new GatewayException("INVALID_VENDOR", "服务商序列号无效");
+                key = sn == s.Store.S("vendorsn") ? s.Store.S("vendorkey")
+                    : throw new GatewayException("INVALID_VENDOR", "服务商序列号无效");
             }
+            else
+            {
+                key = s.Terminals.TryGetValue(sn, out Terminal t) ? t.Key
+                    : throw new GatewayException("ILLEGAL_TERMINAL", "终端号不存在或未激活");
+            }
+            if (!string.Equals(PosState.Md5(body + key), sign, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new GatewayException("ILLEGAL_SIGN", "签名错误");
+            }
+        }
+
+        private static JsonObject Activate(PosState s, JsonObject b)
+        {
             if (b.S("code") != s.Store.S("vendorcode"))
             {
                 throw new GatewayException("INVALID_ACTIVATION_CODE", "激活码无效");
@@ -136,6 +157,7 @@ namespace PosServer.Endpoints
                 DeviceId = b.S("device_id")
             };
             s.Terminals[t.Sn] = t;
+            s.SaveTerminals();
             return new JsonObject { ["terminal_sn"] = t.Sn, ["terminal_key"] = t.Key };
         }
 
@@ -184,10 +206,9 @@ namespace PosServer.Endpoints
         }
 
         /// <summary>
-        /// Cancel or revoke: an unpaid order becomes PAY_CANCELED; a paid one not yet refunded is
-        /// given back in full.
+        /// An unpaid order becomes PAY_CANCELED; a paid one not yet refunded is given back in full.
         /// </summary>
-        private static JsonObject Cancel(PosState s, JsonObject b, string success)
+        private static JsonObject Cancel(PosState s, JsonObject b)
         {
             TerminalOf(s, b);
             GatewayOrder o = Find(s, b.S("sn"), b.S("client_sn"));
@@ -208,7 +229,7 @@ namespace PosServer.Endpoints
             {
                 return Fail("UPAY_CANCEL_INVALID_ORDER_STATE", "订单已退款，不能撤单");
             }
-            return Biz(success, o);
+            return Biz("CANCEL_SUCCESS", o);
         }
 
         private static JsonObject Refund(PosState s, JsonObject b)
