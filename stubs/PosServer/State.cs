@@ -1,7 +1,8 @@
-// Part of the stand-in for the till's server: the in-memory data of one instance, loaded from the seed.
+// Part of the stand-in for the till's server: the in-memory data of one instance, loaded from the seed (a standalone server also keeps its gateway terminals in a file).
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace PosServer
@@ -12,7 +13,7 @@ namespace PosServer
 
         public JsonObject Store;
         public JsonObject Client;
-        public List<JsonObject> Users, Employees, Categories, Brands, Goods, Barcodes, MemberTypes, Members;
+        public List<JsonObject> Users, Employees, Categories, Goods, Barcodes, MemberTypes, Members;
         public List<JsonObject> PayMethods, Promotions, Gifts, MallOrders, SqlSteps;
         public Dictionary<long, decimal> Stock = new Dictionary<long, decimal>();
 
@@ -29,6 +30,10 @@ namespace PosServer
         public List<GatewayOrder> Orders = new List<GatewayOrder>();
         public long NextTerminal = 1, NextOrder = 1;
         /// <summary>
+        /// The file that keeps the activated terminals across restarts; null keeps them in memory only.
+        /// </summary>
+        public string TerminalsFile;
+        /// <summary>
         /// How long a barcode payment waits for the customer before it answers "in progress".
         /// </summary>
         public int PayWaitSeconds = 38;
@@ -42,7 +47,6 @@ namespace PosServer
             s.Users = Js.Objects(seed["users"]).ToList();
             s.Employees = Js.Objects(seed["employees"]).ToList();
             s.Categories = Js.Objects(seed["categories"]).ToList();
-            s.Brands = Js.Objects(seed["brands"]).ToList();
             s.Goods = Js.Objects(seed["goods"]).ToList();
             s.Barcodes = Js.Objects(seed["barcodes"]).ToList();
             s.MemberTypes = Js.Objects(seed["membertypes"]).ToList();
@@ -150,9 +154,28 @@ namespace PosServer
             Stock[productid] = StockOf(productid) + delta;
         }
 
-        public void BumpDataVersion()
+        /// <summary>
+        /// Reads back the terminals (number and current key) kept in file, which from now on keeps them.
+        /// </summary>
+        public void KeepTerminalsIn(string file)
         {
-            Store["dataversion"] = (Store.L("dataversion") + 1).ToString();
+            TerminalsFile = file;
+            if (File.Exists(file))
+            {
+                foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)))
+                {
+                    Terminals[kv.Key] = new Terminal { Sn = kv.Key, Key = kv.Value };
+                }
+                NextTerminal = Terminals.Count + 1;
+            }
+        }
+
+        public void SaveTerminals()
+        {
+            if (TerminalsFile != null)
+            {
+                File.WriteAllText(TerminalsFile, JsonSerializer.Serialize(Terminals.ToDictionary(t => t.Key, t => t.Value.Key)));
+            }
         }
 
         /// <summary>
