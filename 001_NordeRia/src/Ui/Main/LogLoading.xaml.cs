@@ -77,9 +77,9 @@ namespace NordeRia.Ui.Main
         /// <summary>
         /// Runs on the background thread t. Each data set is pulled page by page, then handed to
         /// its own STA background thread to store, so the download continues while earlier sets are
-        /// written. Only the promotion save is waited for, by the thread that reads it back. Tips
-        /// and NowValue are set from this thread and reach the bound controls through
-        /// NotifyPropertyChanged.
+        /// written. Only the promotion save and the goods import are waited for, by the thread that
+        /// reads the promotions back and sets the goods flags. Tips and NowValue are set from this
+        /// thread and reach the bound controls through NotifyPropertyChanged.
         /// </summary>
         private void UpdateServiceData()
         {
@@ -90,8 +90,10 @@ namespace NordeRia.Ui.Main
             Tips = "数据同步中..";
 
             // Goods, categories, multi-codes and member types are pulled only when a new version
-            // was found or no main window follows. The remaining sets are pulled on every run.
-            if (update || !isShowMainWindow)
+            // was found, no main window follows or no goods are stored for this store. The
+            // remaining sets are pulled on every run.
+            Thread t2 = null;
+            if (update || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(loginstoreid)) == 0)
             {
                 //商品信息
                 List<Goods> goodsListAll = new List<Goods>();
@@ -115,7 +117,7 @@ namespace NordeRia.Ui.Main
                 NowValue = NowValue + 3;
                 // The goods import runs on its own thread. The loop below only paces the progress
                 // text and does not track that import.
-                Thread t2 = new Thread(new ThreadStart(() =>
+                t2 = new Thread(new ThreadStart(() =>
                 {
                     CompareSynVersion.UpdateGoods(goodsListAll, delList);
                 }));
@@ -321,11 +323,15 @@ namespace NordeRia.Ui.Main
             this.Tips = "促销信息同步中,进度:" + Math.Round(NowValue / MaxValue, 3) * 100 + "%";
 
             // Rebuilds the global Program.promotion and runs the two goods updates in that order
-            // on one thread.
+            // on one thread, once the promotion save and any goods import have finished.
             Thread t14 = new Thread(new ThreadStart(() =>
             {
                 //同步促销方案到全局变量
                 t13.Join();
+                if (t2 != null)
+                {
+                    t2.Join();
+                }
                 Program.promotion = BaseService.BuildPromotionInfo();
                 GoodsService.UpdateGoodsFalse();
                 GoodsService.UpdateGoodsTrue();

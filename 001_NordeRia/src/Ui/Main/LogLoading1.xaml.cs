@@ -92,6 +92,7 @@ namespace NordeRia.Ui.Main
             Tips = "数据同步中..";
             #region 商品信息同步
 
+            Thread thread = null;
             if (update || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(storeId)) == 0)
             {
                 //获取全部商品
@@ -111,7 +112,7 @@ namespace NordeRia.Ui.Main
                     NowValue += 0.2;
                 } while (flag && !canceled);
                 NowValue += 3;
-                Thread thread = new Thread(() => { CompareSynVersion.UpdateGoods(goodsListAll, delList); });
+                thread = new Thread(() => { CompareSynVersion.UpdateGoods(goodsListAll, delList); });
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.IsBackground = true;
                 thread.Start();
@@ -275,6 +276,10 @@ namespace NordeRia.Ui.Main
             {
                 //促销数据构建 提取前台直接可用数据
                 thread9.Join();
+                if (thread != null)
+                {
+                    thread.Join();
+                }
                 Program.promotion = BaseService.BuildPromotionInfo();
                 //初始化前台促销状态，等信息促销完成后用它改变is_promotion标志
                 GoodsService.UpdateGoodsFalse();
@@ -479,6 +484,7 @@ namespace NordeRia.Ui.Main
                         {
                             CMessageBox.Show("更新前台库存出错：" + e.Message);
                             this.Close();
+                            break;
                         }
 
                     }

@@ -277,7 +277,7 @@ namespace NordeRia.Ui.Main
 
         /// <summary>
         /// Whole-sale return: every line's remaining quantity, with each payment line refunded by
-        /// its own amount.
+        /// what is left of its own amount.
         /// </summary>
         public void ShortCutRAll()
         {
@@ -304,7 +304,7 @@ namespace NordeRia.Ui.Main
                 CMessageBoxResult result = CMessageBox.Show(showstr, "提示", CMessageBoxButton.YesNO);
                 if (result == CMessageBoxResult.Yes)
                 {
-                    // -1 means a refund failed, and nothing is written for this return.
+                    // -1 means a refund failed, and no return record is written.
                     int res = SetPaymentDetail();
                     if (res < 0)
                     {
@@ -477,20 +477,44 @@ namespace NordeRia.Ui.Main
 
         /// <summary>
         /// Refunds each payment line in turn and stops at the first failure with -1. Otherwise it
-        /// returns 1.
+        /// returns 1. On a failure the lines already refunded are dropped, and the refund numbers
+        /// the gateway gave are saved onto the original lines, so a retry does not refund them
+        /// through the gateway again.
         /// </summary>
         private int SetPaymentDetail()
         {
             PaymentDetail paymentdetail;
+            // Earlier partial returns refunded price × returned count through the first payment
+            // line, so that much is taken off the lines in turn and only the rest is refunded.
+            decimal refunded = 0;
+            foreach (SellInfoRela rela in SellInfoRelaList)
+            {
+                refunded = refunded + rela.price * (rela.count - rela.Rcount);
+            }
             foreach (PaymentDetail item in paydetail)
             {
                 paymentdetail = null;
                 // Uses finaltotal unless it is exactly 0, then total. A null finaltotal converts
                 // to 0.
                 decimal total = Convert.ToDecimal((item.finaltotal == 0 && item.finaltotal != null) ? item.total : item.finaltotal);
+                decimal taken = Math.Max(0, Math.Min(total, refunded));
+                if (taken > 0)
+                {
+                    total = total - taken;
+                    refunded = refunded - taken;
+                    if (total == 0)
+                    {
+                        continue;
+                    }
+                }
                 paymentdetail = FinalRejection(total, item);
                 if (paymentdetail == null)
                 {
+                    AddPaymentDetail.Clear();
+                    if (UpdateWxRefund)
+                    {
+                        DbService.UpdatePaymentDetailWxRefund(paydetail);
+                    }
                     return -1;
                 }
                 AddPaymentDetail.Add(paymentdetail);
@@ -545,6 +569,8 @@ namespace NordeRia.Ui.Main
                 membersale.memo = "会员退款";
                 membersale.operatorcode = BaseService.LoginCode;
                 membersale.type = "3";
+                membersale.ywmoney = total;
+                membersale.realmoney = total;
                 string memstr = JsonConvert.SerializeObject(membersale);
                 string url = Constants.SERVER_URL + "/memberinfo/ywDel.do";
                 string re = NordeRia.Utils.HttpUtils.request(url, new string[] { "json" }, new string[] { memstr });

@@ -133,8 +133,10 @@ namespace NordeRia.Ui.Main
                         DbService.GetSaleInfo(info.Billno, SaleFlowslist);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    SaleFlowslist.Clear();
+                    CMessageBox.Show("读取挂单明细出错：" + ex.Message);
                 }
             }
         }

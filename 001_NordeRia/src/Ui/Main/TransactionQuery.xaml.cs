@@ -94,8 +94,11 @@ namespace NordeRia.Ui.Main
                         DbService.GetPaymentDetailInfo(sell.Id.ToString(), PaymentDetailList);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    SellInfoRelaList.Clear();
+                    PaymentDetailList.Clear();
+                    CMessageBox.Show("读取单据明细出错：" + ex.Message);
                 }
             }
             else

@@ -173,7 +173,7 @@ namespace NordeRia.Ui.Main
         /// </summary>
         private void QueryMallOrder()
         {
-            SellInfoRelaList.Clear();
+            SellInfoRelaList = new ObservableCollection<MallOrderGoods>();
             ClientSynRequest.GetMallOrder(posstatus, queryinfo, SellInfoList);
             if (SellInfoList.Count > 0)
             {
@@ -183,7 +183,7 @@ namespace NordeRia.Ui.Main
             }
             else
             {
-                SellInfoRelaList.Clear();
+                SellInfoRelaList = new ObservableCollection<MallOrderGoods>();
             }
         }
 
@@ -276,8 +276,8 @@ namespace NordeRia.Ui.Main
             if (SellInfo!=null)
             {
                 // On success the order leaves the current list and the first remaining order is
-                // selected. If none remain, the goods list is cleared, because no new selection
-                // will rebind it.
+                // selected. If none remain, the goods list is replaced by an empty one, because no
+                // new selection will rebind it.
                 if (ClientSynRequest.UpdateMallOrderStatus(SellInfo.orderno, (int)Enumerations.SellInfoStatus.SETTLEMENT))
                 {
                     CMessageBox.Show(Constants.SaveSuccessful);
@@ -288,7 +288,7 @@ namespace NordeRia.Ui.Main
                     }
                     else
                     {
-                        SellInfoRelaList.Clear();
+                        SellInfoRelaList = new ObservableCollection<MallOrderGoods>();
                     }
                 }
                 else
