@@ -18,6 +18,8 @@ namespace NordeRia.Service
         private static string membercode;
 
         public static int icdev = 0;
+        // Reads, writes and restores share icdev, so one of them uses the reader at a time.
+        private static readonly object cardLock = new object();
 
         /// <summary>
         /// The worker thread reads the code from the static field, so the field is set before the
@@ -26,7 +28,7 @@ namespace NordeRia.Service
         public static void WriteCard(string _membercode)
         {
             membercode = _membercode;
-            Thread thread = new Thread(new ThreadStart(Write_Card));
+            Thread thread = new Thread(() => { lock (cardLock) { Write_Card(); } });
             // The worker shows message boxes from its own thread, so it runs as STA.
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
@@ -38,7 +40,7 @@ namespace NordeRia.Service
         /// </summary>
         public static void RestoreCard()
         {
-            Thread thread = new Thread(new ThreadStart(Restore_Card));
+            Thread thread = new Thread(() => { lock (cardLock) { Restore_Card(); } });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
@@ -52,7 +54,10 @@ namespace NordeRia.Service
         public static memberinfo ReadCard()
         {
             MyDelegate md = new MyDelegate(BindMem);
-            return md();
+            lock (cardLock)
+            {
+                return md();
+            }
         }
 
         /// <summary>

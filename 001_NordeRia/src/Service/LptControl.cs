@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Drawing.Printing;
 using System.Windows.Forms;
@@ -237,6 +238,8 @@ namespace NordeRia.Service
         /// <summary>
         /// 打开钱箱(线程)
         /// </summary>
+        // The port handle and printstring are shared, so one print or drawer job runs at a time.
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void PushDrawerHandle()
         {
             // This check is case-insensitive and runs before the try block. Anything other than
@@ -262,8 +265,8 @@ namespace NordeRia.Service
                     string s = string.Empty;
                     foreach (string ss in PrinterEndCmd)
                     {
-                        // A non-numeric item makes int.Parse throw. The outer catch turns that
-                        // into the drawer warning.
+                        // A non-numeric item makes int.Parse throw. The outer catch closes the
+                        // port and shows the drawer warning.
                         s += (char)int.Parse(ss);
                     }
                     PrintComm(s, Port);
@@ -287,6 +290,7 @@ namespace NordeRia.Service
             }
             catch
             {
+                ClosePort(Program.SysParainfo.DrawerPort);
                 CMessageBox.Show(Constants.ParaSetDrawerNotSetWarning);
             }
         }
@@ -487,14 +491,16 @@ namespace NordeRia.Service
                 }
             }
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
-            string str2 = (DocType == tradetype.sale) ? Count.ToString() : (-Count).ToString();
-            string str4 = (DocType == tradetype.sale) ? SellInfo.total.Value.ToString() : "-" + SellInfo.total.Value.ToString();
+            // A refund's counts and total are stored negative, so they print with their own "-",
+            // like its lines above.
+            string str2 = Count.ToString();
+            string str4 = SellInfo.total.Value.ToString();
             // The gap between the count and the amount is the line width minus 14 and the lengths
             // of both values as plain ToString text. Example: ReceiptLength 32, Count 3, total
-            // 25.50 gives "3" (1) and "25.50" (5), so iii = 32 - (14 + 1 + 5) = 12. A refund adds
-            // one more for its "-".
+            // 25.50 gives "3" (1) and "25.50" (5), so iii = 32 - (14 + 1 + 5) = 12. A refund's
+            // "-" signs count in those lengths.
             int iii = int.Parse(Program.SysParainfo.ReceiptLength) - (14 + str2.Length + str4.Length);
-            printstring.Append("合计数量:" + (DocType == tradetype.sale ? Count : -Count) + "".SubStringByCharRight(iii) + "应付:" + (DocType == tradetype.sale ? string.Format(ReceiptTotalFormat, SellInfo.total) : string.Format(ReceiptTotalFormat, SellInfo.total)) + "\r\n");
+            printstring.Append("合计数量:" + Count + "".SubStringByCharRight(iii) + "应付:" + string.Format(ReceiptTotalFormat, SellInfo.total) + "\r\n");
 
             // Absolute values are compared, so a sale and a refund of the same goods show the same
             // discount. Example: original 30 and total 25.5 give d = 4.5, printed as "原价:30
@@ -692,6 +698,7 @@ namespace NordeRia.Service
         /// </summary>
         /// <param name="SellInfo"></param>
         /// <param name="SellInfoRelaList"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void PrintPaymentInfoHandle(SellInfo SellInfo, List<PaymentDetail> PaymentDetailList, List<SellInfoRela> SellInfoRelaList, bool IsRePrint, bool PrinterCheck)
         {
 
@@ -1060,6 +1067,7 @@ namespace NordeRia.Service
         /// 打印销售小票
         /// </summary>
         /// <param name="SellInfo"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void PrintMallOrderInfo(MallOrder SellInfo)
         {
             // Unlike the sales receipt, the online-order receipt is printed on the caller's
@@ -1096,6 +1104,7 @@ namespace NordeRia.Service
         /// 打印对账小票
         /// </summary>
         /// <param name="str"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void PrintCheckAccountInfo(StringBuilder str)
         {
             if (Program.SysParainfo.PrinterPort.ToLower() == "none")

@@ -1,12 +1,11 @@
 using System.IO.Ports;
-using NordeRia.Controls;
 
 namespace NordeRia.Service
 {
     /// <summary>
     /// Opens COM2 at 2400 baud, writes and closes on every call. A serial port can be held by one
     /// SerialPort at a time, so this fails while PoleDisplayer has COM2 open. Exceptions reach the
-    /// caller and skip Close.
+    /// caller; the port is closed either way.
     /// </summary>
     public class SerialControl
     {
@@ -22,19 +21,24 @@ namespace NordeRia.Service
             sp.BaudRate = 2400;                 //波特率设置为2400，此参数必须实际设置，否则出错
             sp.StopBits = StopBits.One;         //StopBits：设置每个字节的标准停止位数。
             sp.DataBits = 8;                    //DataBits：设置每个字节的标准数据位长度（四位、五位、六位、七位或八位）。
-            sp.Open();
-            // Form feed (12) clears the display before each command.
-            sp.WriteLine(((char)12).ToString());//进行清屏
-            CMessageBox.Show(data);
-            // The enum value is sent as a raw character, e.g. Price sends 0x02, not the digit "2",
-            // followed by 0x01.
-            string scope = ((char)0x1b).ToString() + "s" + (char)_displayType + (char)0x01; //生成指令字符串,1b:表示ESC.
-            sp.WriteLine(scope);                                                      //写入指令
-            if (!string.IsNullOrEmpty(data))
+            try
             {
-                sp.WriteLine(data);                                                   //写入数据
+                sp.Open();
+                // Form feed (12) clears the display before each command.
+                sp.WriteLine(((char)12).ToString());//进行清屏
+                // The enum value is sent as its digit, e.g. Price sends "2", as in PoleDisplayer's
+                // ESC s n, followed by 0x01.
+                string scope = ((char)0x1b).ToString() + "s" + (int)_displayType + (char)0x01; //生成指令字符串,1b:表示ESC.
+                sp.WriteLine(scope);                                                      //写入指令
+                if (!string.IsNullOrEmpty(data))
+                {
+                    sp.WriteLine(data);                                                   //写入数据
+                }
             }
-            sp.Close();                                                               //关闭串口
+            finally
+            {
+                sp.Close();                                                               //关闭串口
+            }
 
         }
 
@@ -49,20 +53,24 @@ namespace NordeRia.Service
             sp.BaudRate = 2400;                 //波特率设置为2400，此参数必须实际设置，否则出错
             sp.StopBits = StopBits.One;         //StopBits：设置每个字节的标准停止位数。
             sp.DataBits = 8;                    //DataBits：设置每个字节的标准数据位长度（四位、五位、六位、七位或八位）。
-            sp.Open();
-            sp.WriteLine(((char)12).ToString());//进行清屏
+            try
+            {
+                sp.Open();
+                sp.WriteLine(((char)12).ToString());//进行清屏
 
-            // Here the mode is the digit "1", as in PoleDisplayer's ESC s n.
-            string scope = ((char)0x1b).ToString() + "s" + "1";//进行显示单价操作
-            sp.WriteLine(scope);
+                // Here the mode is the digit "1", as in PoleDisplayer's ESC s n.
+                string scope = ((char)0x1b).ToString() + "s" + "1";//进行显示单价操作
+                sp.WriteLine(scope);
 
-            CMessageBox.Show(price.ToString());
-
-            // Sends ESC QA, the price, then a carriage return; WriteLine adds its line terminator
-            // after that.
-            scope = ((char)0x1b).ToString() + "QA" + price + (char)0x0d;//进行显示价格操作
-            sp.WriteLine(scope);
-            sp.Close();//关闭串口
+                // Sends ESC QA, the price, then a carriage return; WriteLine adds its line terminator
+                // after that.
+                scope = ((char)0x1b).ToString() + "QA" + price + (char)0x0d;//进行显示价格操作
+                sp.WriteLine(scope);
+            }
+            finally
+            {
+                sp.Close();//关闭串口
+            }
 
         }
 

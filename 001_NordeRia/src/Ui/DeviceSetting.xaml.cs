@@ -643,10 +643,10 @@ namespace NordeRia.Ui
                         // two-byte codes rather than UTF-8. FileMode.Create overwrites any
                         // existing file at the path.
                         byte[] str = Encoding.GetEncoding("gb2312").GetBytes(exportstring);
-                        FileStream fs = new FileStream(Program.SysParainfo.DigitalScaleDefaultExport, FileMode.Create);
-                        fs.Write(str, 0, str.Length);
-                        fs.Close();
-                        fs.Dispose();
+                        using (FileStream fs = new FileStream(Program.SysParainfo.DigitalScaleDefaultExport, FileMode.Create))
+                        {
+                            fs.Write(str, 0, str.Length);
+                        }
                     }
                     if (!boolElecDown)
                     {
@@ -660,6 +660,7 @@ namespace NordeRia.Ui
                 }
                 catch
                 {
+                    this.Cursor = Cursors.Arrow;
                     CMessageBox.Show(Constants.ExportPathWarning);
                 }
             }
@@ -797,7 +798,10 @@ namespace NordeRia.Ui
         {
             foreach (Categories cate in Categories_SRC)
             {
-                Categories_DEST.Add(cate);
+                if (Categories_DEST.FirstOrDefault(c => c.Code == cate.Code) == null)
+                {
+                    Categories_DEST.Add(cate);
+                }
             }
         }
 

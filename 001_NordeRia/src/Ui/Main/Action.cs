@@ -404,7 +404,9 @@ namespace NordeRia.Ui.Main
                     }
                     catch (System.Exception ex)
                     {
-                        continue;
+                        // A failed row stops printing; the window stays open and nothing is saved.
+                        CMessageBox.Show("打印失败：" + ex.Message);
+                        return;
                     }
                     // PrintPage reads these buffers, so they are emptied only after the row is
                     // printed.
@@ -424,8 +426,8 @@ namespace NordeRia.Ui.Main
         //打印
         private void printdocument_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
-            System.Drawing.Font font = new System.Drawing.Font("宋体", 10, System.Drawing.FontStyle.Regular);
-            System.Drawing.Brush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.Font font = new System.Drawing.Font("宋体", 10, System.Drawing.FontStyle.Regular);
+            using System.Drawing.Brush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
             // Labels sit side by side on one row; with a 200-wide pictureBox they start at x 13,
             // 231 and 449.
             int i = 0, pos = 13;

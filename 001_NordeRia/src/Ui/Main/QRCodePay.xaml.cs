@@ -149,7 +149,7 @@ namespace NordeRia.Ui.Main
             //错误改正
             qrCodeEncoder.QRCodeErrorCorrect = ThoughtWorks.QRCode.Codec.QRCodeEncoder.ERROR_CORRECTION.M;
             //编码
-            System.Drawing.Bitmap image = qrCodeEncoder.Encode(enCodeString, System.Text.Encoding.UTF8);
+            using System.Drawing.Bitmap image = qrCodeEncoder.Encode(enCodeString, System.Text.Encoding.UTF8);
 
             //保存路径
             SaveImg(currentPath, image);
