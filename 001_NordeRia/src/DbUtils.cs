@@ -60,18 +60,20 @@ namespace NordeRia
             DataTable dt = new DataTable();
             try
             {
-                SQLiteCommand mycommend = new SQLiteCommand(cnn);
-                mycommend.CommandText = sql;
-                SQLiteDataReader dr = mycommend.ExecuteReader();
-                dt.Load(dr);
-                dr.Close();
+                using (SQLiteCommand mycommend = new SQLiteCommand(cnn))
+                {
+                    mycommend.CommandText = sql;
+                    using (SQLiteDataReader dr = mycommend.ExecuteReader())
+                    {
+                        dt.Load(dr);
+                    }
+                }
+            }
+            finally
+            {
                 // Closes the caller's connection as well, so each query needs a fresh connection
                 // from getConnection.
                 cnn.Close();
-            }
-            catch (Exception e)
-            {
-                throw new Exception(e.Message);
             }
             return dt;
         }

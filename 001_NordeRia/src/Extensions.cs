@@ -12,15 +12,15 @@ public static class Extensions
 
     public static RoutedUICommand GetRoutedUICommandByText(this CommandBindingCollection ds, string Name)
     {
-        int _i = 0;
-        // Returns null for a null or empty collection.
+        int _i = -1;
+        // Returns null for a null or empty collection, and for an empty Name.
         if (ds == null || ds.Count <= 0)
         {
             return null;
         }
         if (string.IsNullOrEmpty(Name))
         {
-            _i = 0;
+            return null;
         }
         // Every binding's Command must be a RoutedUICommand, or the cast throws.
         for (int i = 0; i < ds.Count; i++)
@@ -33,8 +33,8 @@ public static class Extensions
                 break;
             }
         }
-        // When no command's Text matches Name, the first binding's command is returned.
-        return ((RoutedUICommand)(ds[_i].Command));
+        // When no command's Text matches Name, null is returned.
+        return _i < 0 ? null : ((RoutedUICommand)(ds[_i].Command));
     }
 
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -14,8 +16,9 @@ public static class ObjectCopierExtensions
     /// </summary>
     /// <typeparam name="T">The type of object being copied.</typeparam>
     /// <param name="obj">The object instance to copy.</param>
+    /// <param name="copies">Objects already copied in this call, so a back reference gets the copy already made.</param>
     /// <returns>The copied object.</returns>
-    public static T DeepCloneWithOutSerialize<T>(this Object obj)
+    public static T DeepCloneWithOutSerialize<T>(this Object obj, Dictionary<Object, Object> copies = null)
     {
         //create an int value type, if it is not copy the reference.
         Object objResult = null;
@@ -29,8 +32,17 @@ public static class ObjectCopierExtensions
         }
         else
         {
+            if (copies == null)
+            {
+                copies = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            }
+            if (copies.TryGetValue(obj, out objResult))
+            {
+                return (T)objResult;
+            }
             //create the instance of that type.
             objResult = Activator.CreateInstance(ObjType);
+            copies[obj] = objResult;
 
             // GetMembers sees only public members, so private fields stay at what the constructor
             // sets. The type needs a public parameterless constructor for
@@ -61,16 +73,16 @@ public static class ObjectCopierExtensions
                     else
                     {
                         //how to use extension method, Convert.ChangeType() not working, because the v is not primitive type.
-                        fieldInfo.SetValue(objResult, objValue.DeepCloneWithOutSerialize<object>());
+                        fieldInfo.SetValue(objResult, objValue.DeepCloneWithOutSerialize<object>(copies));
                     }
 
                 }
                 else if (field.MemberType == MemberTypes.Property) // 如果是属性，则str为属性的名称      　  　　　　　　  
                 {
                     PropertyInfo propertyInfo = (PropertyInfo)field;
-                    // Properties without a public setter are skipped.
+                    // Properties without a public setter are skipped, and so are indexers.
                     MethodInfo mSetMethod = propertyInfo.GetSetMethod(false);
-                    if (mSetMethod != null)//并非只读属性（只读属性就无法进行设置，所以也不需要拷贝）  
+                    if (mSetMethod != null && propertyInfo.GetIndexParameters().Length == 0)//并非只读属性（只读属性就无法进行设置，所以也不需要拷贝）  
                     {
                         object objValue = propertyInfo.GetValue(obj, null);
 
@@ -87,9 +99,17 @@ public static class ObjectCopierExtensions
                         else
                         {
                             //how to use extension method, Convert.ChangeType() not working, because the v is not primitive type.
-                            propertyInfo.SetValue(objResult, objValue.DeepCloneWithOutSerialize<object>(), null);
+                            propertyInfo.SetValue(objResult, objValue.DeepCloneWithOutSerialize<object>(copies), null);
                         }
                     }
+                }
+            }
+            // A list's items are reached only through its indexer, so they are copied one by one.
+            if (obj is IList)
+            {
+                foreach (object item in (IList)obj)
+                {
+                    ((IList)objResult).Add(item == null ? null : item is ICloneable ? (item as ICloneable).Clone() : item.DeepCloneWithOutSerialize<object>(copies));
                 }
             }
         }

@@ -208,7 +208,7 @@ namespace NordeRia.Entity
             set
             {
                 this.m_promo = value;
-                this.NotifyPropertyChanged("ispromo");
+                this.NotifyPropertyChanged("promo");
             }
         }
         //商品简称
@@ -334,7 +334,7 @@ namespace NordeRia.Entity
             {
                 this.m_Sellprice = value;
                 this.NotifyPropertyChanged("Sellprice");
-                this.NotifyPropertyChanged("FormatSellprice");
+                this.NotifyPropertyChanged("FormatSellPrice");
             }
         }
         public virtual decimal Vipprice
@@ -347,7 +347,7 @@ namespace NordeRia.Entity
             {
                 this.m_Vipprice = value;
                 this.NotifyPropertyChanged("Vipprice");
-                this.NotifyPropertyChanged("FormatVipprice");
+                this.NotifyPropertyChanged("FormatVipPrice");
             }
         }
         public virtual decimal Minprice
@@ -374,7 +374,7 @@ namespace NordeRia.Entity
                 this.m_TotalPrice = value;
                 this.NotifyPropertyChanged("TotalPrice");
                 this.NotifyPropertyChanged("FormatTotalPrice");
-                this.NotifyPropertyChanged("FormatSellprice");
+                this.NotifyPropertyChanged("FormatSellPrice");
             }
         }
 

@@ -120,24 +120,24 @@ namespace NordeRia.Entity
         /// </summary>
         public Billinfo(DataRowView info)
         {
-            if (info.Row[0] != null)
+            if (info.Row[0] != DBNull.Value)
             {
                 // Convert throws FormatException for text that isn't a number.
                 Id = Convert.ToInt32(info.Row[0]);
             }
-            if (info.Row[1] != null)
+            if (info.Row[1] != DBNull.Value)
             {
                 Storeid = Convert.ToInt64(info.Row[1]);
             }
-            if (info.Row[2] != null)
+            if (info.Row[2] != DBNull.Value)
             {
                 Branchid = Convert.ToInt64(info.Row[2]);
             }
-            if (info.Row[3] != null)
+            if (info.Row[3] != DBNull.Value)
             {
                 Billno = info.Row[3].ToString();
             }
-            if (info.Row[4] != null)
+            if (info.Row[4] != DBNull.Value)
             {
                 Salemoney = Convert.ToDecimal(info.Row[4]);
             }

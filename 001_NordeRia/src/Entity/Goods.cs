@@ -352,6 +352,7 @@ namespace NordeRia.Entity
             {
                 m_Sellprice = value;
                 NotifyPropertyChanged("Sellprice");
+                NotifyPropertyChanged("FormatSellprice");
             }
         }
         public virtual string FormatSellprice

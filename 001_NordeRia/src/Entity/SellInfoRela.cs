@@ -57,12 +57,14 @@ namespace NordeRia.Entity
                     m_Icount = 0;
                     // The warning tip replaces the normal return tip, so the window shows only the
                     // message for the latest entry.
-                    Program.WindowRejection.Tips = Constants.RGoodsOverFlowTips;
+                    if (Program.WindowRejection != null)
+                        Program.WindowRejection.Tips = Constants.RGoodsOverFlowTips;
                 }
                 else 
                 {
                     m_Icount = value;
-                    Program.WindowRejection.Tips = Constants.RetreatGoodsTips;
+                    if (Program.WindowRejection != null)
+                        Program.WindowRejection.Tips = Constants.RetreatGoodsTips;
                 }
                 // Notification is raised before the total is recalculated, so the total reads the
                 // value just stored, including a reset to zero.

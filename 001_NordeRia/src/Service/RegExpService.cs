@@ -11,9 +11,8 @@ namespace NordeRia.Service
         /// <returns></returns>
         public static bool IsHandset(string str_handset)
         {
-            // The pattern is anchored only at the start, so text after the digits still matches. A
-            // null argument throws.
-            return Regex.IsMatch(str_handset, @"^[1]+[3,4,5,7,8,9]+\d{9}");
+            // Eleven digits: 1, then 3, 4, 5, 7, 8 or 9, then nine more. A null argument throws.
+            return Regex.IsMatch(str_handset, @"^1[345789]\d{9}$");
         }
     }
 }

@@ -63,7 +63,8 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.NumKeyboard
         private static void SetScreenKeyboardPosition()
         {
             Point point = new Point(0, CurrentControl.ActualHeight + 3);
-            Point location = CurrentControl.PointToScreen(point);
+            // PointToScreen gives device pixels; Left and Top are in device-independent units.
+            Point location = PresentationSource.FromVisual(CurrentControl).CompositionTarget.TransformFromDevice.Transform(CurrentControl.PointToScreen(point));
 
             //設定隨游標位置跳出(含螢幕邊界設定)
             if (NumKeyboardWidth + location.X > SystemParameters.VirtualScreenWidth)
@@ -82,14 +83,15 @@ namespace Zaldezo.Telvilor.WPF.ScreenKeyboard.NumKeyboard
 
         /// <summary>
         /// Highlights the field and opens the keypad if no keypad window is open yet. The field's
-        /// look is saved before the highlight is applied, and only while no keypad window is open,
-        /// so a second call on the same field keeps the original look to restore.
+        /// look is saved before the highlight is applied, only while no keypad window is open and
+        /// only for a field other than the last one, so a second call on the same field (a click
+        /// after Enter closed the keypad but left it focused) keeps the original look to restore.
         /// </summary>
         public static void OpenScreenKeyboard(object sender)
         {
             Control control = sender as Control;
 
-            if (ScreenKeyboardWindow == null)
+            if (ScreenKeyboardWindow == null && control != CurrentControl)
             {
                 PreviousTextBoxBackground = control.Background;
                 PreviousTextBoxBorderBrush = control.BorderBrush;
