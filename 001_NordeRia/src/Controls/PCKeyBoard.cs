@@ -211,6 +211,10 @@ namespace NordeRia.Controls
                         case "keyOk":
                             PCKeyBoard_Deactivated(null, null);
                             break;
+                        case "keyenter":
+                            SendKeys.Send(combo, Key.Return, ModifierKeys.None);
+                            PCKeyBoard_Deactivated(null, null);
+                            break;
                         case "keyblank":
                             combo.Text += " ";
                             break;

@@ -159,11 +159,28 @@ namespace NordeRia.Ui
         #region 快捷键设置
         public void ShortCutSave()
         {
-            // The message and Close do not wait for the save. IsBackground lets the process exit
-            // without waiting for it.
-            Thread thread = new Thread(new ThreadStart(SaveShortKeys));
+            // The message and Close wait for the save; a failed save is reported and the window
+            // stays open.
+            Exception error = null;
+            Thread thread = new Thread(new ThreadStart(() =>
+            {
+                try
+                {
+                    SaveShortKeys();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            }));
             thread.IsBackground = true;
             thread.Start();
+            thread.Join();
+            if (error != null)
+            {
+                CMessageBox.Show("保存失败：" + error.Message);
+                return;
+            }
             CMessageBox.Show(Constants.SaveSuccessfulRS);
             Close();
         }

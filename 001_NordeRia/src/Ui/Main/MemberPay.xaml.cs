@@ -95,6 +95,7 @@ namespace NordeRia.Ui.Main
             if (Program.WindowPayment.sell.duein <= 0)
             {
                 this.Close();
+                return;
             }
 
             decimal payTotal;//消费金额

@@ -51,8 +51,9 @@ namespace NordeRia.Ui.Main
             if (Program.WindowMember.meminfo != null)
             {
                 string scores = TxtNow.Text;
-                // decimal.Parse throws on non-numeric text. A zero amount is rejected with a tip.
-                if (string.IsNullOrEmpty(scores) || decimal.Parse(scores) == 0)
+                decimal score;
+                // Non-numeric text and a zero amount are rejected with a tip.
+                if (string.IsNullOrEmpty(scores) || !decimal.TryParse(scores, out score) || score == 0)
                 {
                     Tips = NordeRia.Constants.NumberLowerZeroWarning;
                     return;
@@ -61,7 +62,7 @@ namespace NordeRia.Ui.Main
                 {
                     // Only a decrease is checked, so points cannot go below zero. An increase has
                     // no upper limit here.
-                    if (combopoints.Text == "减少积分" && Program.WindowMember.meminfo.totalpoint < int.Parse(scores))
+                    if (combopoints.Text == "减少积分" && Program.WindowMember.meminfo.totalpoint < score)
                     {
 
                         Tips = NordeRia.Constants.MemberPointsLowerZeroWarning;

@@ -101,6 +101,12 @@ namespace NordeRia.Ui.Main
             this.TxtUser.Focus();            
         }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            FocusTxtBarCodetimer.Stop();
+        }
+
         //取消
         private void BtnCancle_Click(object sender, RoutedEventArgs e)
         {

@@ -169,9 +169,9 @@ namespace NordeRia.Ui.Main
                     CMessageBoxResult cb = CMessageBox.Show(str, "提示", CMessageBoxButton.YesNO);
                     if (cb == CMessageBoxResult.Yes)
                     {
-                        // The raw keypad text, not the computed percentage, is sent as the
+                        // The computed percentage, not the raw keypad text, is sent as the
                         // discount for the online check.
-                        Program.WindowPaymentAuth = new PaymentAuth(Service.EnumAuthHandle.discount, result, "");
+                        Program.WindowPaymentAuth = new PaymentAuth(Service.EnumAuthHandle.discount, discount.ToString(), "");
                         bool? InputDialog = Program.WindowPaymentAuth.ShowDialog();                       
                         if (InputDialog != null && InputDialog == true)
                         {

@@ -117,7 +117,7 @@ namespace NordeRia.Ui.Main
         {
             this.Top = 0;
             // With a 1920-pixel-wide primary screen, the window's left edge is placed at 1920.
-            this.Left = System.Windows.Forms.Screen.AllScreens[0].Bounds.Width;//副屏必须在主屏的后面，如果在左边则为负值数
+            this.Left = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;//副屏必须在主屏的后面，如果在左边则为负值数
             this.txtreceived.DataContext = Program.WindowPayment;
             this.txtchange.DataContext = Program.WindowPayment;
             WindowUtils.GoFullscreen(this);

@@ -24,10 +24,16 @@ namespace NordeRia.Ui.Main
             image.Freeze();
             this.imgQrCode.Source = image;
 
-            // Needs at least two screens, since AllScreens[1] is read. Top centres the window
-            // vertically on that screen, e.g. (1024 - 500) / 2 = 262.
-            this.Top = (System.Windows.Forms.Screen.AllScreens[1].Bounds.Height - this.Height) / 2;
-            this.Left = (System.Windows.Forms.Screen.AllScreens[0].Bounds.Width) + (System.Windows.Forms.Screen.AllScreens[1].Bounds.Width - this.Width) / 2; //2560+(1280-500)/2
+            // Centred on the screen that is not the primary one, which sits to the right of the
+            // primary screen; with a single screen the window keeps its place. Top centres the
+            // window vertically on that screen, e.g. (1024 - 500) / 2 = 262.
+            System.Windows.Forms.Screen[] screens = System.Windows.Forms.Screen.AllScreens;
+            if (screens.Length > 1)
+            {
+                System.Windows.Forms.Screen second = screens[0].Primary ? screens[1] : screens[0];
+                this.Top = (second.Bounds.Height - this.Height) / 2;
+                this.Left = (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width) + (second.Bounds.Width - this.Width) / 2; //2560+(1280-500)/2
+            }
 
         }
     }
