@@ -88,5 +88,16 @@ namespace NordeRia.Tests
             Assert.False(ClientSynRequest.UpdateMemberExchange(meminfo, tissue));
             Assert.Equal(200, Member("80000001").useablepoint);
         }
+
+        /// <summary>
+        /// The mobile number a member is bound to: eleven digits, nothing else.
+        /// </summary>
+        [Fact]
+        public void OnlyAnElevenDigitMobileNumberIsTakenForBinding()
+        {
+            Assert.True(RegExpService.IsHandset("13800000001"));
+            Assert.False(RegExpService.IsHandset("1,123456789"));
+            Assert.False(RegExpService.IsHandset("138000000012"));
+        }
     }
 }

@@ -121,14 +121,14 @@ namespace PosServer.Endpoints
                 ["nowmoney"] = balance + realmoney,
                 ["memo"] = m.S("memo"),
                 ["operatorcode"] = m.S("operatorcode"),
-                ["reversed"] = false,
                 ["time"] = PosState.Time(DateTime.Now)
             });
             return Js.Ok("操作成功", s.MemberView(member));
         }
 
         /// <summary>
-        /// Gives back the stored-value payments a sale (billno = its bill number) took from the member.
+        /// Gives back the stored-value payments a sale (billno = its bill number) took from the member:
+        /// the amount asked (realmoney), else all that is not yet given back.
         /// </summary>
         private static JsonObject Reverse(PosState s, JsonObject m)
         {
@@ -140,18 +140,19 @@ namespace PosServer.Endpoints
             {
                 throw new PosException("未找到该单据的储值卡消费记录");
             }
-            var open = paid.Where(x => x["reversed"]?.GetValue<bool>() != true).ToList();
-            if (open.Count == 0)
+            decimal left = -paid.Sum(x => x.D("realmoney"))
+                - s.MemberMoves.Where(x => x.S("type") == "4" && x.S("membercode") == member.S("code") && x.S("billno") == sale).Sum(x => x.D("realmoney"));
+            if (left <= 0)
             {
                 throw new PosException("该单据已退款");
             }
-            decimal back = -open.Sum(x => x.D("realmoney"));
+            decimal back = m.D("realmoney") > 0 ? m.D("realmoney") : left;
+            if (back > left)
+            {
+                throw new PosException("退款金额超过可退金额");
+            }
             decimal balance = member.D("nowmoney") + back;
             member["nowmoney"] = balance;
-            foreach (JsonObject x in open)
-            {
-                x["reversed"] = true;
-            }
             s.MemberMoves.Add(new JsonObject
             {
                 ["billno"] = sale,
