@@ -38,7 +38,7 @@ public class ClientSynRequest : BaseService
         string url = Constants.SERVER_URL + "/product/brand/list.do";
         string result = HttpUtils.request(url, new string[]
             {
-                "storeid","page", "pagesize"
+                "storeid"
             }, value);
         if (!string.IsNullOrWhiteSpace(result))
         {
@@ -1102,7 +1102,7 @@ public class ClientSynRequest : BaseService
             {
                 "json"
             }, new string[] { json });
-        if (result != null)
+        if (!string.IsNullOrWhiteSpace(result))
         {
             JObject obj = JsonConvert.DeserializeObject(result) as JObject;
             string type = obj["type"].ToString();
@@ -1255,7 +1255,7 @@ public class ClientSynRequest : BaseService
         {
             "parentstoreid", "storeid","membercode"
         }, value);
-        if (result != null)
+        if (!string.IsNullOrWhiteSpace(result))
         {
             JObject obj = JsonConvert.DeserializeObject(result) as JObject;
             string type = obj["type"].ToString();
@@ -1319,7 +1319,7 @@ public class ClientSynRequest : BaseService
         {
             "needscore", "remainscore","storeid","memberid","membercode","parentstoreid","goodsnum","userid","productid"
         }, value);
-        if (result != null)
+        if (!string.IsNullOrWhiteSpace(result))
         {
             JObject obj = JsonConvert.DeserializeObject(result) as JObject;
             string type = obj["type"].ToString();

@@ -285,14 +285,14 @@ namespace NordeRia
                             Sysparms storeid1 = new Sysparms(0, Constants.LAST_LOGIN_STORE_ID, storeid.ToString());
                             list.Add(storeid1);
                         }
-                        BaseService.SetLoginStoreId(storeid.ToString());
+                        BaseService.SetLoginStoreId(storeid?.ToString());
                         JToken parentstoreid = data["parentstoreid"];
                         if (parentstoreid != null)
                         {
                             Sysparms parentstoreid1 = new Sysparms(0, Constants.LAST_LOGIN_PARENT_STORE_ID, parentstoreid.ToString());
                             list.Add(parentstoreid1);
                         }
-                        BaseService.SetLoginParentStoreId(parentstoreid.ToString());
+                        BaseService.SetLoginParentStoreId(parentstoreid?.ToString());
                         JToken storename = data["storename"];
                         if (storename != null)
                         {
@@ -418,7 +418,7 @@ namespace NordeRia
                             list.Add(vipmoneys);
                         }
                         JArray preferentialJsons = (JArray)data["SaleParam"];
-                        if (preferentialJsons.Count > 0)
+                        if (preferentialJsons != null && preferentialJsons.Count > 0)
                             foreach (JObject preferJson in preferentialJsons)
                             {
                                 Sysparms pojo = new Sysparms(preferJson);

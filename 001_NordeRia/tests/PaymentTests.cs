@@ -4,7 +4,10 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.IO;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
 using NordeRia.Entity;
 using NordeRia.Service;
@@ -197,6 +200,71 @@ namespace NordeRia.Tests
             string retrySn = billno + "_" + DateTime.Now.TimeOfDay.ToString("hhmmss");
             Assert.Equal("", PaymentService.ShowQianBaV2_pay(retrySn, "1980", "134567890123456789", "", "3").ErrorCode);
             Assert.Equal("CREATED", PaymentService.ShowQianBav2_query("", retrySn).OrderStatus);
+        }
+
+        [Fact]
+        public void AWeChatBarcodePaymentCarriesASubjectWithQuotesAndBackslashes()
+        {
+            ActivateTerminal();
+            string billno = "202503010001";
+            Task<PaymentService.PaymentResult> pay = Task.Run(() => PaymentService.ShowQianBaV2_pay(billno, "1980", "134567890123456789", "12\" 披萨 A\\B", "3"));
+            Thread.Sleep(500);
+            CustomerPays(billno);
+            Assert.True(pay.Result.Success);
+        }
+
+        /// <summary>
+        /// Passes every gateway call on to the stand-in, but breaks the connection instead of answering a barcode payment.
+        /// </summary>
+        private HttpListener GatewayLosingPayReplies()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string relay = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(relay + "/");
+            listener.Start();
+            Task.Run(() =>
+            {
+                using (HttpClient http = new HttpClient())
+                {
+                    while (true)
+                    {
+                        HttpListenerContext call = listener.GetContext();
+                        HttpRequestMessage forward = new HttpRequestMessage(HttpMethod.Post, Url + call.Request.Url.AbsolutePath);
+                        forward.Content = new StringContent(new StreamReader(call.Request.InputStream).ReadToEnd());
+                        forward.Headers.TryAddWithoutValidation("Authorization", call.Request.Headers["Authorization"]);
+                        byte[] reply = http.SendAsync(forward).Result.Content.ReadAsByteArrayAsync().Result;
+                        if (call.Request.Url.AbsolutePath == "/upay/v2/pay")
+                        {
+                            call.Response.Abort();
+                            continue;
+                        }
+                        call.Response.OutputStream.Write(reply, 0, reply.Length);
+                        call.Response.Close();
+                    }
+                }
+            });
+            Constants.ShouQianBa_URI = relay;
+            return listener;
+        }
+
+        [Fact]
+        public void ABarcodePaymentWhoseReplyIsLostCountsOnlyOnceTheOrderIsFoundPaid()
+        {
+            ActivateTerminal();
+            using (HttpListener relay = GatewayLosingPayReplies())
+            {
+                Task<PaymentService.PaymentResult> pay = Task.Run(() => PaymentService.ShowQianBaV2_pay("202503010001", "1980", "134567890123456789", "", "3"));
+                Thread.Sleep(500);
+                CustomerPays("202503010001");
+                Assert.True(pay.Result.Success);
+                Assert.Equal("202503010001", pay.Result.ClientSN);
+
+                Assert.False(PaymentService.ShowQianBaV2_pay("202503010002", "1980", "134567890123456789", "", "3").Success);
+                Assert.Equal("PAY_CANCELED", PaymentService.ShowQianBav2_query("", "202503010002").OrderStatus);
+            }
         }
     }
 }

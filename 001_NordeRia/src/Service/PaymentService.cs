@@ -13,8 +13,7 @@ namespace NordeRia.Service
 {
     /// <summary>
     /// Calls to the mobile-payment gateway. Every request body is JSON text built by concatenation
-    /// and signed with an MD5 of that exact text followed by a key. Values go in unescaped, so they
-    /// must not contain quotes or backslashes.
+    /// and signed with an MD5 of that exact text followed by a key. Values go in JSON-escaped.
     /// </summary>
     public class PaymentService
     {
@@ -65,10 +64,10 @@ namespace NordeRia.Service
             string strURI = Constants.ShouQianBa_URI + "/terminal/activate";
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"app_id\":\"" + channelcode + "\"");
-            param.Append(",\"code\":\"" + code + "\"");
+            param.Append("\"app_id\":" + JsonConvert.ToString(channelcode));
+            param.Append(",\"code\":" + JsonConvert.ToString(code));
             // device_id is the hardware ID; checkin sends the same value.
-            param.Append(",\"device_id\":\"" + BaseService.GetHWUniqueID() + "\"");
+            param.Append(",\"device_id\":" + JsonConvert.ToString(BaseService.GetHWUniqueID()));
             param.Append(",\"sdk_version\":\"C# SDK v1.0\"");
             param.Append("}");
             string jsonparam = param.ToString();
@@ -134,8 +133,8 @@ namespace NordeRia.Service
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"terminal_sn\":\"" + terminal_sn + "\"");
-            param.Append(",\"device_id\":\"" + BaseService.GetHWUniqueID() + "\"");
+            param.Append("\"terminal_sn\":" + JsonConvert.ToString(terminal_sn));
+            param.Append(",\"device_id\":" + JsonConvert.ToString(BaseService.GetHWUniqueID()));
             param.Append("}");
             string jsonparam = param.ToString();
 
@@ -176,8 +175,9 @@ namespace NordeRia.Service
         }
 
         /// <summary>
-        /// Barcode payment against the scanned dynamic_id. The result starts as a failure and stays
-        /// so if the reply is empty or anything throws.
+        /// Barcode payment against the scanned dynamic_id. The result starts as a failure. When the
+        /// reply is empty or cannot be read, the order is looked up by client_sn: a paid one is
+        /// returned as success, any other is cancelled.
         /// </summary>
         public static PaymentResult ShowQianBaV2_pay(string client_sn, string total_amount, string dynamic_id, string subject, string payway)
         {
@@ -210,13 +210,13 @@ namespace NordeRia.Service
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"terminal_sn\":\"" + terminal_sn + "\"");
-            param.Append(",\"client_sn\":\"" + client_sn + "\"");
-            param.Append(",\"total_amount\":\"" + total_amount + "\"");
-            param.Append(",\"dynamic_id\":\"" + dynamic_id + "\"");
-            param.Append(",\"subject\":\"" + subject + "\"");
-            param.Append(",\"operator\":\"" + code + "\"");
-            param.Append(",\"payway\":\"" + payway + "\"");
+            param.Append("\"terminal_sn\":" + JsonConvert.ToString(terminal_sn));
+            param.Append(",\"client_sn\":" + JsonConvert.ToString(client_sn));
+            param.Append(",\"total_amount\":" + JsonConvert.ToString(total_amount));
+            param.Append(",\"dynamic_id\":" + JsonConvert.ToString(dynamic_id));
+            param.Append(",\"subject\":" + JsonConvert.ToString(subject));
+            param.Append(",\"operator\":" + JsonConvert.ToString(code));
+            param.Append(",\"payway\":" + JsonConvert.ToString(payway));
             param.Append("}");
             string jsonparam = param.ToString();
 
@@ -243,16 +243,13 @@ namespace NordeRia.Service
                         // Only the exact code "PAY_SUCCESS" counts as paid.
                         if ("PAY_SUCCESS".Equals(paymentresult.ResultCode))
                         {
-                            // Success is set before the data fields are read, so an exception
-                            // while reading them returns Success true with the remaining fields
-                            // unset.
-                            paymentresult.Success = true;
                             string data = result_code_JObject["data"].ToString();
                             JObject data_JObject = (JObject)JsonConvert.DeserializeObject(data);
-                            paymentresult.Message = "支付成功";
                             paymentresult.PaymentNo = data_JObject["trade_no"].ToString();
                             paymentresult.OrderNo = data_JObject["sn"].ToString();
                             paymentresult.ClientSN = data_JObject["client_sn"].ToString();
+                            paymentresult.Message = "支付成功";
+                            paymentresult.Success = true;
                         }
                         else
                         {
@@ -272,6 +269,16 @@ namespace NordeRia.Service
             {
 
             }
+            if (!paymentresult.Success && paymentresult.ErrorCode == null)
+            {
+                PaymentResult query = ShowQianBav2_query("", client_sn);
+                if ("PAID".Equals(query.OrderStatus))
+                {
+                    query.Message = "支付成功";
+                    return query;
+                }
+                ShowQianBav2_cancel("", client_sn);
+            }
             return paymentresult;
         }
 
@@ -290,11 +297,11 @@ namespace NordeRia.Service
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"terminal_sn\":\"" + terminal_sn + "\"");
-            param.Append(",\"sn\":\"" + sn + "\"");
-            param.Append(",\"refund_request_no\":\"" + refund_request_no + "\"");
-            param.Append(",\"refund_amount\":\"" + refund_amount + "\"");
-            param.Append(",\"operator\":\"" + code + "\"");
+            param.Append("\"terminal_sn\":" + JsonConvert.ToString(terminal_sn));
+            param.Append(",\"sn\":" + JsonConvert.ToString(sn));
+            param.Append(",\"refund_request_no\":" + JsonConvert.ToString(refund_request_no));
+            param.Append(",\"refund_amount\":" + JsonConvert.ToString(refund_amount));
+            param.Append(",\"operator\":" + JsonConvert.ToString(code));
             param.Append("}");
             string jsonparam = param.ToString();
 
@@ -364,14 +371,14 @@ namespace NordeRia.Service
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"terminal_sn\":\"" + terminal_sn + "\"");
+            param.Append("\"terminal_sn\":" + JsonConvert.ToString(terminal_sn));
             if (!String.IsNullOrWhiteSpace(sn))
             {
-                param.Append(",\"sn\":\"" + sn + "\"");
+                param.Append(",\"sn\":" + JsonConvert.ToString(sn));
             }
             else
             {
-                param.Append(",\"client_sn\":\"" + client_sn + "\"");
+                param.Append(",\"client_sn\":" + JsonConvert.ToString(client_sn));
             }
             param.Append("}");
             string jsonparam = param.ToString();
@@ -441,14 +448,14 @@ namespace NordeRia.Service
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"terminal_sn\":\"" + terminal_sn + "\"");
+            param.Append("\"terminal_sn\":" + JsonConvert.ToString(terminal_sn));
             if (!String.IsNullOrWhiteSpace(sn))
             {
-                param.Append(",\"sn\":\"" + sn + "\"");
+                param.Append(",\"sn\":" + JsonConvert.ToString(sn));
             }
             else
             {
-                param.Append(",\"client_sn\":\"" + client_sn + "\"");
+                param.Append(",\"client_sn\":" + JsonConvert.ToString(client_sn));
             }
             param.Append("}");
             string jsonparam = param.ToString();
@@ -516,14 +523,14 @@ namespace NordeRia.Service
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"terminal_sn\":\"" + terminal_sn + "\"");
+            param.Append("\"terminal_sn\":" + JsonConvert.ToString(terminal_sn));
             if (!String.IsNullOrWhiteSpace(sn))
             {
-                param.Append(",\"sn\":\"" + sn + "\"");
+                param.Append(",\"sn\":" + JsonConvert.ToString(sn));
             }
             else
             {
-                param.Append(",\"client_sn\":\"" + client_sn + "\"");
+                param.Append(",\"client_sn\":" + JsonConvert.ToString(client_sn));
             }
             param.Append("}");
             string jsonparam = param.ToString();
@@ -611,12 +618,12 @@ namespace NordeRia.Service
             string client_sn_time = client_sn + '_' + DateTime.Now.TimeOfDay.ToString(@"hhmmss"); //增加时分秒
             StringBuilder param = new StringBuilder();
             param.Append("{");
-            param.Append("\"terminal_sn\":\"" + terminal_sn + "\"");
-            param.Append(",\"client_sn\":\"" + client_sn_time + "\"");
-            param.Append(",\"total_amount\":\"" + total_amount + "\"");
-            param.Append(",\"subject\":\"" + subject + "\"");
-            param.Append(",\"operator\":\"" + code + "\"");
-            param.Append(",\"payway\":\"" + payway + "\"");
+            param.Append("\"terminal_sn\":" + JsonConvert.ToString(terminal_sn));
+            param.Append(",\"client_sn\":" + JsonConvert.ToString(client_sn_time));
+            param.Append(",\"total_amount\":" + JsonConvert.ToString(total_amount));
+            param.Append(",\"subject\":" + JsonConvert.ToString(subject));
+            param.Append(",\"operator\":" + JsonConvert.ToString(code));
+            param.Append(",\"payway\":" + JsonConvert.ToString(payway));
             param.Append("}");
             string jsonparam = param.ToString();
 
@@ -666,17 +673,18 @@ namespace NordeRia.Service
                                     // Converts minor units to currency: "1250" becomes 12.50.
                                     decimal paymoney = Convert.ToDecimal(total_amount) / 100;
                                     PoleDisplayer.Display(paymoney.ToString(), PoleDisplayType.Payment);
-                                    // The payment is posted only when it covers the whole
-                                    // outstanding amount. A smaller paid amount leaves the sale
-                                    // unchanged. A member top-up has no payment window; its caller
-                                    // records it.
-                                    if (Program.WindowPayment != null && paymoney >= Program.WindowPayment.sell.duein && Program.WindowPayment.sell.duein != null)
+                                    // The payment is always posted; the sale is saved once it
+                                    // covers the whole outstanding amount, else the rest stays due
+                                    // as the next tender. A member top-up has no payment window;
+                                    // its caller records it.
+                                    if (Program.WindowPayment != null && Program.WindowPayment.sell.duein != null)
                                     {
+                                        bool paidUp = paymoney >= Program.WindowPayment.sell.duein;
                                         Program.WindowPayment.sell.received += paymoney;
-                                        Program.WindowPayment.sell.duein = 0;
+                                        Program.WindowPayment.sell.duein = paidUp ? 0 : Program.WindowPayment.sell.total - Program.WindowPayment.sell.received;
                                         // Change is everything received over the total, e.g. total
                                         // 100 and received 120 give 20.
-                                        Program.WindowPayment.sell.change = Program.WindowPayment.sell.received - Program.WindowPayment.sell.total;
+                                        Program.WindowPayment.sell.change = paidUp ? Program.WindowPayment.sell.received - Program.WindowPayment.sell.total : 0;
 
                                         Program.WindowPayment.detail.total = paymoney;
                                         // payway "1" is recorded as AliPay and "3" as WeChatPay.
@@ -695,12 +703,15 @@ namespace NordeRia.Service
                                         Program.WindowPayment.detail.wx_client_sn = paymentresult.ClientSN;
                                         Program.WindowPayment.paydetail.Add(Program.WindowPayment.detail);
 
-                                        Program.WindowPayment.UpdatePaymentDB();
+                                        if (paidUp)
+                                        {
+                                            Program.WindowPayment.UpdatePaymentDB();
+                                        }
 
                                         // The added detail stays referenced from paydetail, so a
                                         // new object is needed before the next tender edits it.
                                         Program.WindowPayment.detail = new PaymentDetail();
-                                        Program.WindowPayment.detail.total = 0;
+                                        Program.WindowPayment.detail.total = Program.WindowPayment.sell.duein;
                                         Program.WindowPayment.TxtNow.Text = Program.WindowPayment.detail.total.ToString();
                                     }
 
@@ -725,7 +736,7 @@ namespace NordeRia.Service
                             // returned.
                             if (!paymentresult.Success)//如果业务支付不成功，则测试撤单
                             {
-                                ShowQianBav2_cancel(paymentresult.OrderNo, client_sn);
+                                ShowQianBav2_cancel(paymentresult.OrderNo, client_sn_time);
                             }
                         }
                         else
@@ -741,9 +752,10 @@ namespace NordeRia.Service
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                paymentresult.Success = false;
+                paymentresult.Message = ex.Message;
             }
             return paymentresult;
         }

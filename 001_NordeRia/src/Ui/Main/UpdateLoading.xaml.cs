@@ -45,7 +45,14 @@ namespace NordeRia.Ui.Main
             string FileName = Program.windows.version.versioncode + "_" + Program.windows.version.downloadaddress.Substring(Program.windows.version.downloadaddress.Length - 6);
             if (DownLoadSoft(Program.windows.version.versioncode + "", Program.windows.version.downloadaddress, FileName))
             {
-                InstallUpdater(FileName);
+                try
+                {
+                    InstallUpdater(FileName);
+                }
+                catch (Exception ex)
+                {
+                    this.Tips = "安装失败:" + ex.Message;
+                }
             }
         }
 
@@ -66,11 +73,11 @@ namespace NordeRia.Ui.Main
                 using (FileStream fileStream = new FileStream(DownloadPath + FileName, FileMode.Create, FileAccess.Write))
                 {
                     HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(FullFilePath);
-                    HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                    using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                     long totalBytes = response.ContentLength;  //文件总大小
                     this.MaxValue = totalBytes;
                     long currentBytes = 0;//当前读取字节数
-                    Stream s = response.GetResponseStream();
+                    using Stream s = response.GetResponseStream();
                     Byte[] by = new byte[10000];
                     int readSize = -1;
 
@@ -91,10 +98,9 @@ namespace NordeRia.Ui.Main
                     fileStream.Close();
                 }
             }
-            catch
-            {            
-               
-               
+            catch (Exception ex)
+            {
+                this.Tips = "下载失败:" + ex.Message;
             }
             return IsSuccess;
         }
