@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NordeRia.Entity;
@@ -87,6 +89,26 @@ namespace NordeRia.Tests
             Assert.Equal(200, Member("80000001").useablepoint);
             Assert.False(ClientSynRequest.UpdateMemberExchange(meminfo, tissue));
             Assert.Equal(200, Member("80000001").useablepoint);
+        }
+
+        [Fact]
+        public void AnEmptyReplyToAGiftExchangeIsNoExchange()
+        {
+            string url = "http://127.0.0.1:" + FreePort();
+            using (HttpListener server = new HttpListener())
+            {
+                server.Prefixes.Add(url + "/");
+                server.Start();
+                Task.Run(() =>
+                {
+                    while (true)
+                    {
+                        server.GetContext().Response.Close();
+                    }
+                });
+                Constants.SERVER_URL = url;
+                Assert.False(ClientSynRequest.UpdateMemberExchange(new memberinfo(), new MemberExchangeInfo()));
+            }
         }
 
         /// <summary>

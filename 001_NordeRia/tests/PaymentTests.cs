@@ -7,7 +7,6 @@ using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
 using NordeRia.Entity;
 using NordeRia.Service;
@@ -218,10 +217,7 @@ namespace NordeRia.Tests
         /// </summary>
         private HttpListener GatewayLosingPayReplies()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string relay = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            string relay = "http://127.0.0.1:" + FreePort();
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(relay + "/");
             listener.Start();

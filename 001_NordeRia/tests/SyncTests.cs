@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using Dapper;
 using NordeRia.Entity;
 using NordeRia.Service;
@@ -84,27 +81,5 @@ namespace NordeRia.Tests
             Assert.Equal(12, DbService.GetGoodsCount(101));
         }
 
-        [Fact]
-        public void AnEmptyReplyToAGiftExchangeIsNoExchange()
-        {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            using (HttpListener server = new HttpListener())
-            {
-                server.Prefixes.Add(url + "/");
-                server.Start();
-                Task.Run(() =>
-                {
-                    while (true)
-                    {
-                        server.GetContext().Response.Close();
-                    }
-                });
-                Constants.SERVER_URL = url;
-                Assert.False(ClientSynRequest.UpdateMemberExchange(new memberinfo(), new MemberExchangeInfo()));
-            }
-        }
     }
 }

@@ -69,7 +69,7 @@ namespace NordeRia.Tests
             CompareSynVersion.UpdateGoods(goods, deleted);
         }
 
-        private static int FreePort()
+        protected static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
