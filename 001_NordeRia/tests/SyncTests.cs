@@ -80,6 +80,5 @@ namespace NordeRia.Tests
             CompareSynVersion.UpdateGoods(goods, deleted);
             Assert.Equal(12, DbService.GetGoodsCount(101));
         }
-
     }
 }

@@ -169,8 +169,7 @@ namespace NordeRia.Ui.Main
                     CMessageBoxResult cb = CMessageBox.Show(str, "提示", CMessageBoxButton.YesNO);
                     if (cb == CMessageBoxResult.Yes)
                     {
-                        // The computed percentage, not the raw keypad text, is sent as the
-                        // discount for the online check.
+                        // The computed percentage is sent as the discount for the online check.
                         Program.WindowPaymentAuth = new PaymentAuth(Service.EnumAuthHandle.discount, discount.ToString(), "");
                         bool? InputDialog = Program.WindowPaymentAuth.ShowDialog();                       
                         if (InputDialog != null && InputDialog == true)
