@@ -34,8 +34,8 @@ namespace NordeRia
             {
                 Constants.SERVER_URL = TEST_SERVER_URL;
             }
-            Program.windows = new MainWindow();
-            Program.windows.ShowDialog();
+            Program.WindowLogin = new MainWindow();
+            Program.WindowLogin.ShowDialog();
         }
     }
 }

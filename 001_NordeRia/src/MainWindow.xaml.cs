@@ -219,13 +219,13 @@ namespace NordeRia
                         Program.main = new Ui.Main.PosMain();
                     }
                     Program.main.Show();
-                    if (Program.windows != null)
+                    if (Program.WindowLogin != null)
                     {
-                        Program.windows.Close();
+                        Program.WindowLogin.Close();
                     }
-                    if (Program.windows1 != null)
+                    if (Program.WindowLoginBG != null)
                     {
-                        Program.windows1.Close();
+                        Program.WindowLoginBG.Close();
                     }
                     if (Program.WindowPCKeyBoard1 != null)
                     {
@@ -449,9 +449,9 @@ namespace NordeRia
                     }
                     Program.WindowLogLoading1 = new LogLoading1();
                     Program.WindowLogLoading1.Show();
-                    if (Program.windows1 != null)
+                    if (Program.WindowLoginBG != null)
                     {
-                        Program.windows1.Close();
+                        Program.WindowLoginBG.Close();
                     }
                     if (Program.WindowPCKeyBoard1 != null)
                     {
@@ -579,9 +579,9 @@ namespace NordeRia
             }
             else
             {
-                if (Program.windows1 != null)
+                if (Program.WindowLoginBG != null)
                 {
-                    Program.windows1.Close();
+                    Program.WindowLoginBG.Close();
                 }
             }
         }

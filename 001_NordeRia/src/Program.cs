@@ -22,8 +22,8 @@ namespace NordeRia
         public static Dictionary<string, string> keys = new Dictionary<string, string>();
         public static List<promotioninfo> promotion;
 
-        public static Window windows1;
-        public static MainWindow windows;
+        public static Window WindowLoginBG;
+        public static MainWindow WindowLogin;
         public static PCKeyBoard1 WindowPCKeyBoard1;
         public static UpdateLoading WindowUpdateLoading;
         public static LogLoading1 WindowLogLoading1;
@@ -59,8 +59,8 @@ namespace NordeRia
             if (app.createdNew)
             {
                 app.DispatcherUnhandledException += Log4NetService.App_DispatcherUnhandledException;
-                windows1 = new LoginBG();
-                app.Run(windows1);
+                WindowLoginBG = new LoginBG();
+                app.Run(WindowLoginBG);
             }
         }
 

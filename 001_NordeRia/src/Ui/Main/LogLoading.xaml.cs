@@ -408,8 +408,8 @@ namespace NordeRia.Ui.Main
             }
             if (isShowMainWindow)
             {
-                Program.windows = new MainWindow();
-                Program.windows.Show();
+                Program.WindowLogin = new MainWindow();
+                Program.WindowLogin.Show();
             }
             this.Close();
         }

@@ -404,8 +404,8 @@ namespace NordeRia.Ui.Main
             }
             if (isShowMainWindow)
             {
-                Program.windows = new MainWindow();
-                Program.windows.Show();
+                Program.WindowLogin = new MainWindow();
+                Program.WindowLogin.Show();
             }
             this.Close();
         }

@@ -42,8 +42,8 @@ namespace NordeRia.Ui.Main
         /// </summary>
         void DownloadSoft()
         {
-            string FileName = Program.windows.version.versioncode + "_" + Program.windows.version.downloadaddress.Substring(Program.windows.version.downloadaddress.Length - 6);
-            if (DownLoadSoft(Program.windows.version.versioncode + "", Program.windows.version.downloadaddress, FileName))
+            string FileName = Program.WindowLogin.version.versioncode + "_" + Program.WindowLogin.version.downloadaddress.Substring(Program.WindowLogin.version.downloadaddress.Length - 6);
+            if (DownLoadSoft(Program.WindowLogin.version.versioncode + "", Program.WindowLogin.version.downloadaddress, FileName))
             {
                 try
                 {
