@@ -852,17 +852,17 @@ public class ClientSynRequest : BaseService
             if (!string.IsNullOrWhiteSpace(result))
             {
                 JObject obj = JsonConvert.DeserializeObject(result) as JObject;
-                // The "type" flag is not checked here. Local rows are deleted only for the ids
-                // listed in "data", so sales the server does not list stay stored for the next
+                // The "type" flag is not checked here. Local rows are marked uploaded only for the
+                // ids listed in "data", so sales the server does not list stay pending for the next
                 // upload.
                 JArray data = obj["data"] as JArray;
                 if (data != null)
                 {
                     foreach (JToken tk in data)
                     {
-                        // Each id is deleted by its JSON text, which must match the local sale Id
+                        // Each id is marked by its JSON text, which must match the local sale Id
                         // as text, e.g. 42 and "42".
-                        DbService.DeletePaymentInfo(tk.ToString());
+                        DbService.MarkPaymentInfoUploaded(tk.ToString());
                     }
                 }
             }
@@ -899,9 +899,9 @@ public class ClientSynRequest : BaseService
                 string msg = obj["msg"].ToString();
                 if (isSuccess(obj))
                 {
-                    // The local copy is removed only on success. Otherwise it stays stored and can
-                    // be sent again by the batch upload.
-                    DbService.DeletePaymentInfo(sell.Id.ToString());
+                    // The local copy is marked uploaded only on success. Otherwise it stays pending
+                    // and can be sent again by the batch upload.
+                    DbService.MarkPaymentInfoUploaded(sell.Id.ToString());
                 }
             }
         }
@@ -936,7 +936,7 @@ public class ClientSynRequest : BaseService
                 {
                     foreach (JToken tk in data)
                     {
-                        DbService.DeletePaymentInfo(tk.ToString());
+                        DbService.MarkPaymentInfoUploaded(tk.ToString());
                     }
                 }
             }

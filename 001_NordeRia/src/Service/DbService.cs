@@ -648,7 +648,7 @@ namespace NordeRia.Service
         /// <summary>
         /// 标记销售单已上传（保留本地记录供查询、对账、退货）
         /// </summary>
-        public static void DeletePaymentInfo(string sellId)
+        public static void MarkPaymentInfoUploaded(string sellId)
         {
             long? id = ParseId(sellId);
             if (!id.HasValue)
