@@ -153,7 +153,7 @@ namespace NordeRia.Service
                     image[offset + i] = 0xFF;
                     image[offset + 10 + i] = 0xFF;
                 }
-                Array.Copy(BlankAccessBits, 0, image, offset + 6, BlankAccessBits.Length);
+                Array.Copy(BlankAccessBits, 0, image, offset + KeySize, BlankAccessBits.Length);
             }
             return image;
         }
