@@ -30,13 +30,13 @@ namespace NordeRia.Controls
             this.Loaded += NewWindow_Loaded;
         }
 
-        FrameworkElement statckpanel = null;
+        FrameworkElement topPanel = null;
         protected void NewWindow_Loaded(object sender, RoutedEventArgs e)
         {
             // Bindings in derived XAML resolve against the window's own properties.
             this.DataContext = this;
             // Stays null when there is no TopPanel, which turns dragging off below.
-            statckpanel = this.GetChildByName<FrameworkElement>("TopPanel");
+            topPanel = this.GetChildByName<FrameworkElement>("TopPanel");
             Icon = BitmapFrame.Create(new Uri(Constants.DorreliaIconPath, UriKind.RelativeOrAbsolute));
         }
 
@@ -53,12 +53,12 @@ namespace NordeRia.Controls
         protected override void OnMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
-            if (statckpanel != null)
+            if (topPanel != null)
             {
-                Point ps = e.GetPosition(statckpanel);
+                Point ps = e.GetPosition(topPanel);
                 // Drag only when the press lands inside TopPanel's bounds, measured in its own
                 // coordinates.
-                if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed && ps.X >= 0 && ps.X < statckpanel.ActualWidth && ps.Y >= 0 && ps.Y < statckpanel.ActualHeight)
+                if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed && ps.X >= 0 && ps.X < topPanel.ActualWidth && ps.Y >= 0 && ps.Y < topPanel.ActualHeight)
                 {
                         DragMove();
                 }
@@ -127,7 +127,6 @@ namespace NordeRia.Controls
             // A null or empty parameter leaves CanExecute false.
             if (e.Parameter != null && !string.IsNullOrEmpty(e.Parameter.ToString()))
             {
-                string cmd = e.Parameter.ToString();
                 e.CanExecute = true;
             }
         }

@@ -135,11 +135,10 @@ namespace NordeRia.Controls
             Button button = e.OriginalSource as Button;
             if (input != null)
             {
-                if (button is Button)
+                if (button != null)
                 {
                     string name = button.Name;
                     string content = button.Content.ToString();
-                    var index = input.SelectionStart;
                     switch (name)
                     {
                         // Backspace always drops the last character, not the one before the caret.
@@ -193,7 +192,7 @@ namespace NordeRia.Controls
             }
             else
             {
-                if (button is Button)
+                if (button != null)
                 {
                     string name = button.Name;
                     string content = button.Content.ToString();
@@ -260,37 +259,37 @@ namespace NordeRia.Controls
         private void AjustPoint()
         {
             Point p;
-            double d;
-            double t;
+            double width;
+            double height;
             if (input != null)
             {
                 p = input.PointToScreen(new Point(0, 0));
-                d = input.ActualWidth;
-                t = input.ActualHeight;
+                width = input.ActualWidth;
+                height = input.ActualHeight;
             }
             else
             {
                 p = combo.PointToScreen(new Point(0, 0));
-                d = combo.ActualWidth;
-                t = combo.ActualHeight;
+                width = combo.ActualWidth;
+                height = combo.ActualHeight;
             }
-            Point actualPostion = new Point();
+            Point location;
 
             // Take a field at screen (100,400), 200 wide and 30 high, with a window 290 high. "R"
             // puts the window at (300,140), so its bottom lines up with the field's bottom. "B"
             // puts it at (100,430), just under the field.
             if (this.position == "R")
             {
-                actualPostion = new Point(p.X + d, p.Y - this.ActualHeight + t);
+                location = new Point(p.X + width, p.Y - this.ActualHeight + height);
 
             }
             else
             {
-                actualPostion = new Point(p.X, p.Y + t);
+                location = new Point(p.X, p.Y + height);
             }
-            this.Left = actualPostion.X;
-            this.Top = actualPostion.Y;
-            actualPostion = this.PointToScreen(actualPostion);
+            this.Left = location.X;
+            this.Top = location.Y;
+            location = this.PointToScreen(location);
         }
     }
     /// <summary>
@@ -301,26 +300,26 @@ namespace NordeRia.Controls
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string type = string.Empty;
+            string label = string.Empty;
             int mode = (int)value;
             // The parameter must hold three non-empty labels in the order number;lower;upper. With
             // fewer, the indexing below throws.
-            string[] paras = parameter.ToString().Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] labels = parameter.ToString().Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
             // Mode 1 takes the first label, 2 the second and 3 the third. Any other mode gives an
             // empty label.
             switch (mode)
             {
-                case 1:
-                    type = paras[0];
+                case (int)EnumHelper.EnumKeyBoardType.Number:
+                    label = labels[0];
                     break;
-                case 2:
-                    type = paras[1];
+                case (int)EnumHelper.EnumKeyBoardType.Letter:
+                    label = labels[1];
                     break;
-                case 3:
-                    type = paras[2];
+                case (int)EnumHelper.EnumKeyBoardType.UpLetter:
+                    label = labels[2];
                     break;
             }
-            return type;
+            return label;
         }
 
         /// <summary>

@@ -88,17 +88,13 @@ namespace NordeRia.Controls
 
         private void LayoutRoot_Click(object sender, RoutedEventArgs e)
 		{
-			Button item = (e.OriginalSource as Button);
-			if (item == null)
+			Button button = (e.OriginalSource as Button);
+			if (button == null)
 			{
 				return;
 			}
-			string controlName = item.Name;
-			string s = item.Content.ToString();
-			if (input != null)
-			{ 
-			    int selection = input.SelectionStart;
-			}
+			string controlName = button.Name;
+			string content = button.Content.ToString();
             // Backspace drops the last character whatever the caret position.
             switch (controlName)
 			{
@@ -120,31 +116,31 @@ namespace NordeRia.Controls
 				case "keyblank": input.Text += " "; break;
                 // keytrans toggles mode 1 and 2; keylet toggles 2 and 3 and otherwise types "*".
                 case "keytrans":
-                    if (mode == 1)
+                    if (mode == (int)EnumHelper.EnumKeyBoardType.Number)
                     {
-                        mode = 2;
+                        mode = (int)EnumHelper.EnumKeyBoardType.Letter;
                     }
                     else
                     {
-                        mode = 1;
+                        mode = (int)EnumHelper.EnumKeyBoardType.Number;
                     }
                     break;
                 case "keylet":
-					if (mode == 2)
+					if (mode == (int)EnumHelper.EnumKeyBoardType.Letter)
 					{
-						mode = 3;
+						mode = (int)EnumHelper.EnumKeyBoardType.UpLetter;
 					}
-					else if (mode == 3)
+					else if (mode == (int)EnumHelper.EnumKeyBoardType.UpLetter)
 					{
-						mode = 2;
+						mode = (int)EnumHelper.EnumKeyBoardType.Letter;
 					}
 					else
 					{
-						input.Text += s;
+						input.Text += content;
 					}
                     break;
 				default:
-					input.Text += s;
+					input.Text += content;
 					break;
             }
 		}
@@ -152,7 +148,7 @@ namespace NordeRia.Controls
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
 			this.DataContext = this;
-			this.mode = 1;
+			this.mode = (int)EnumHelper.EnumKeyBoardType.Number;
         }
 
 		/// <summary>

@@ -125,22 +125,22 @@ namespace NordeRia.Entity
         /// quantity are kept as they are, not recomputed. Importprice, IsPromo, PromoId, GoodsImage
         /// and Type are not copied and stay at their defaults.
         /// </summary>
-        public BillItems(SaleFlows goods)
+        public BillItems(SaleFlows flow)
         {
-            if (goods != null)
+            if (flow != null)
             {
-                this.Id = goods.ItemId;
-                this.GoodsCode = goods.ItemCode;
-                this.GoodsName = goods.ItemName;
-                this.GoodsPrice = goods.SalePrice;
-                this.TotalPrice = goods.SaleMoney;
-                this.GoodsNum = goods.SaleQty;
-                this.Shortname = goods.ShortName;
-                this.Sellprice = goods.OriginalPrice;
-                this.Vipprice = goods.VipPrice;
-                this.Minprice = goods.MinPrice;
-                this.PriceChange = goods.PriceChange;
-                this.promo = goods.Promo;
+                this.Id = flow.ItemId;
+                this.GoodsCode = flow.ItemCode;
+                this.GoodsName = flow.ItemName;
+                this.GoodsPrice = flow.SalePrice;
+                this.TotalPrice = flow.SaleMoney;
+                this.GoodsNum = flow.SaleQty;
+                this.Shortname = flow.ShortName;
+                this.Sellprice = flow.OriginalPrice;
+                this.Vipprice = flow.VipPrice;
+                this.Minprice = flow.MinPrice;
+                this.PriceChange = flow.PriceChange;
+                this.promo = flow.Promo;
             }
         }
 
@@ -168,9 +168,9 @@ namespace NordeRia.Entity
             // (AmountHandleService). For example, 9.80 × 0.125 = 1.225 gives 1.23 when rounding
             // half up to the fen. A property cannot be passed by ref, so the total goes through a
             // local; assigning it back raises the change notifications.
-            decimal tempPrice = this.GoodsPrice * this.GoodsNum;
-            AmountHandleService.UpdateAmount(ref tempPrice);
-            this.TotalPrice = tempPrice;
+            decimal lineTotal = this.GoodsPrice * this.GoodsNum;
+            AmountHandleService.UpdateAmount(ref lineTotal);
+            this.TotalPrice = lineTotal;
         }
         public virtual bool ShowFullName
         {

@@ -31,14 +31,13 @@ namespace NordeRia.Entity
         private string m_Currencycode ;
         private string m_Currencyname ;
         /// <summary>
-        /// Per the summaries, Currencyrate is the settlement rate and Payamt the amount in base
-        /// currency. Both start at 0, so a record with either unset reads as zero rather than
-        /// missing.
+        /// Currencyrate is the settlement rate and Payamt the amount in base currency. Both start
+        /// at 0, so a record with either unset reads as zero rather than missing.
         /// </summary>
         private decimal m_Currencyrate ;
         private decimal m_Payamt ;
         /// <summary>
-        /// Per the summary, this is filled for bank card payments. It stays null unless set.
+        /// Filled for bank card payments. It stays null unless set.
         /// </summary>
         private string m_Paycardno ;
         private decimal m_Chgamount ;
@@ -63,8 +62,8 @@ namespace NordeRia.Entity
             set
             {
                 // Unlike the other entities here, no setter in this class calls
-                // NotifyPropertyChanged, so changes raise no notification. The summary marks Id as
-                // the auto-increment key, and a new record reads 0 until a value is assigned.
+                // NotifyPropertyChanged, so changes raise no notification. Id is the
+                // auto-increment key, and a new record reads 0 until a value is assigned.
                 m_Id = value;
             }
         }

@@ -84,7 +84,7 @@ namespace NordeRia.Entity
         private string m_weighing;
         /// <summary>
         /// Copied straight from Goods.Valuationtype by the Goods constructor. Nothing here checks
-        /// that it is one of the two codes the summary lists.
+        /// that it is "0" (by weight) or "1" (by count).
         /// </summary>
         public virtual string weighing
         {

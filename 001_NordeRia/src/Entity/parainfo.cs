@@ -27,7 +27,7 @@ namespace NordeRia.Entity
 		private string m_SystemAutoCreate = "1" ;
 		private string m_PaymentAutoShut = "1" ;
 		/// <summary>
-		/// Counted in seconds, per the property summary. The default is zero seconds.
+		/// Counted in seconds. The default is zero seconds.
 		/// </summary>
 		private string m_PaymentShutTime = "0" ;
 		/// <summary>
@@ -92,8 +92,8 @@ namespace NordeRia.Entity
 		private string m_CardReaderCardType ;
 		private string m_DigitalScaleType = "迪宝G系列" ;
 		/// <summary>
-		/// The barcode type defaults to "12" and the scale ID to "99". The ID summary allows 0 to
-		/// 99, so the default sits at the top of that range.
+		/// The barcode type defaults to "12" and the scale ID to "99". The ID ranges from 0 to 99,
+		/// so the default sits at the top of that range.
 		/// </summary>
 		private string m_DigitalScaleBarCodeType = "12" ;
 		private string m_DigitalScaleBarCodeId = "99" ;
@@ -125,8 +125,8 @@ namespace NordeRia.Entity
 		private string m_DigitalScaleBarCodeExportName ;
 		private string m_DigitalScaleBarCodeExportFormat ;
 		/// <summary>
-		/// The summary says 0 keeps barcode packages forever, but this field starts null rather
-		/// than "0". Null therefore needs its own handling wherever retention is applied.
+		/// 0 keeps barcode packages forever, but this field starts null rather than "0". Null
+		/// therefore needs its own handling wherever retention is applied.
 		/// </summary>
 		private string m_DigitalScaleBarCodeRetention ;
 		private string m_DrawerPort = "NONE" ;
@@ -143,7 +143,7 @@ namespace NordeRia.Entity
 		/// </summary>
 		private string m_DigitalScaleBaudRate = "2400" ;
 		/// <summary>
-		/// Per the property summary, a single "$" is the separator in scale communication.
+		/// A single "$" is the separator in scale communication.
 		/// </summary>
 		private string m_DigitalScaleCmd = "$" ;
 		private string m_DisplayBaudRate = "2400" ;
@@ -1175,8 +1175,8 @@ namespace NordeRia.Entity
         /// </summary>
         /// <returns></returns>
         virtual public string OtherScreenMaxScreen {
-            // Per the summary this holds a password for leaving full-screen mode. Like every other
-            // setting, it is kept as a plain string.
+            // This holds a password for leaving full-screen mode. Like every other setting, it is
+            // kept as a plain string.
             get {
             return this.m_OtherScreenMaxScreen;
             }

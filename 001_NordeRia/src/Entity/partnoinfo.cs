@@ -61,7 +61,7 @@ namespace NordeRia.Entity
         }
 
         /// <summary>
-        /// Notifies under the name "rowno". Keep that string matching if the property is renamed.
+        /// Row number.
         /// </summary>
         virtual public int rowno
         {

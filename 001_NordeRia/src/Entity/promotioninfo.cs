@@ -394,8 +394,8 @@ namespace NordeRia.Entity
         /// </summary>
         private string m_status;
         /// <summary>
-        /// Any string is accepted, including null or values outside those listed in the summary.
-        /// Callers must compare the exact text.
+        /// Any string is accepted, including null or values other than "1", "0" and "2". Callers
+        /// must compare the exact text.
         /// </summary>
         public string status
         {

@@ -72,8 +72,7 @@ namespace NordeRia.Entity
         public virtual string membercode { get { return m_membercode; } set { m_membercode = value; NotifyPropertyChanged("membercode"); } }
 
         /// <summary>
-        /// The name is used as it stands. Its notification string must stay the same when the
-        /// property is renamed.
+        /// 备用 (spare) text.
         /// </summary>
         private string m_bak;
         public virtual string bak {get{return m_bak;}set{m_bak=value;NotifyPropertyChanged("bak");}}

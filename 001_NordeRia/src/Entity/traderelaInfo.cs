@@ -44,8 +44,7 @@ namespace NordeRia.Entity
         public virtual int protypeid { get { return m_protypeid; } set { m_protypeid = value; NotifyPropertyChanged("protypeid"); } }
 
         /// <summary>
-        /// The property name as spelled here is also the notified name. Changing one without the
-        /// other breaks bindings silently.
+        /// Product name.
         /// </summary>
         private string m_poductname;
         public virtual string poductname { get { return m_poductname; } set { m_poductname = value; NotifyPropertyChanged("poductname"); } }
