@@ -15,10 +15,10 @@ namespace NordeRia
         public bool createdNew;
         public App()
         {
-            bool win1_mutex = true;
-            string ProcessName = Path.GetFileName(Assembly.GetEntryAssembly().GetName().Name);
-            mut = new Mutex(win1_mutex, ProcessName,out createdNew);
-            if (!win1_mutex || !createdNew)
+            bool initiallyOwned = true;
+            string mutexName = Path.GetFileName(Assembly.GetEntryAssembly().GetName().Name);
+            mut = new Mutex(initiallyOwned, mutexName,out createdNew);
+            if (!initiallyOwned || !createdNew)
             {
                 MessageBox.Show("已有一个云POS在运行!");
                 System.Windows.Application.Current.Shutdown();

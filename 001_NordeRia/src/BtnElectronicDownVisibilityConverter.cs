@@ -24,10 +24,10 @@ namespace NordeRia
             }
 
             string vendorName = values[0].ToString();
-            string seriesName_Type = values[1].ToString();
+            string exportFormat = values[1].ToString();
 
             if (vendorName == Constants.DigitalScaleBarCodeExportName_TuoLiDuo
-                && seriesName_Type == "格式1")
+                && exportFormat == "格式1")
             {
                 visibility = Visibility.Visible;
             }
@@ -36,7 +36,7 @@ namespace NordeRia
                 visibility = Visibility.Visible;
             }
             else if (vendorName == Constants.DigitalScaleBarCodeExportName_DaHua
-                && seriesName_Type == "TM系列")
+                && exportFormat == "TM系列")
             {
                 visibility = Visibility.Visible;
             }

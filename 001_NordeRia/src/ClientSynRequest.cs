@@ -220,7 +220,7 @@ public class ClientSynRequest : BaseService
                 {
                     // Each entry is mapped onto Cashier by property name, so fields the type lacks
                     // are dropped.
-                    Cashier info = item.ToObject(new Cashier().GetType()) as Cashier;
+                    Cashier info = item.ToObject<Cashier>();
                     list.Add(info);
                 }
             }
@@ -255,7 +255,7 @@ public class ClientSynRequest : BaseService
                 foreach (JObject item in array)
                 {
                     // Entries are mapped onto employeeInfo by property name.
-                    employeeInfo info = item.ToObject(new employeeInfo().GetType()) as employeeInfo;
+                    employeeInfo info = item.ToObject<employeeInfo>();
                     list.Add(info);
                 }
             }
@@ -270,7 +270,7 @@ public class ClientSynRequest : BaseService
     public static bool CheckIsOnline()
     {
         // Any exception from the request or from parsing is swallowed and reported as offline.
-        bool flag = false;
+        bool isOnline = false;
         try
         {
             string storeIdStr = GetLoginStoreId();
@@ -285,14 +285,14 @@ public class ClientSynRequest : BaseService
                 // offline.
                 if (isSuccess(obj))
                 {
-                    flag = true;
+                    isOnline = true;
                 }
             }
         }
         catch
         {
         }
-        return flag;
+        return isOnline;
     }
 
     /// <summary>
@@ -326,7 +326,7 @@ public class ClientSynRequest : BaseService
                     int row = 1;
                     foreach (JObject item in array)
                     {
-                        MallOrder order = item.ToObject(new MallOrder().GetType()) as MallOrder;
+                        MallOrder order = item.ToObject<MallOrder>();
                         // rowno is a 1-based display number that restarts with every query. For
                         // three orders it is 1, 2, 3.
                         order.rowno = row;
@@ -410,7 +410,7 @@ public class ClientSynRequest : BaseService
     /// <returns></returns>
     public static bool UpdateMallOrderStatus(string orderno, int posstatus)
     {
-        bool flag = false;
+        bool updated = false;
         string[] value = new string[] { orderno, posstatus.ToString() };
         string url = Constants.SERVER_URL + "/mallorder/updPosstatus.do";
         string result = HttpUtils.request(url, new string[]
@@ -422,10 +422,10 @@ public class ClientSynRequest : BaseService
             JObject obj = JsonConvert.DeserializeObject(result) as JObject;
             if (isSuccess(obj))
             {
-                flag = true;
+                updated = true;
             }
         }
-        return flag;
+        return updated;
     }
 
     /// <summary>
@@ -465,7 +465,7 @@ public class ClientSynRequest : BaseService
     /// </summary>
     public static bool CheckHasNewVersion()
     {
-        bool flag = false;
+        bool hasNewVersion = false;
         string storeIdStr = GetLoginStoreId();
         string clientSynceVerion = GetClientSynVersion();
         string[] value = new string[] { storeIdStr, clientSynceVerion };
@@ -492,7 +492,7 @@ public class ClientSynRequest : BaseService
                         string syn = synState.ToString();
                         // Returns true only when synstate is exactly "1". A missing synstate
                         // leaves it false.
-                        flag = ("1" == syn);
+                        hasNewVersion = ("1" == syn);
                     }
                     JToken servervsion = data["serverversion"];
                     if (servervsion != null)
@@ -512,7 +512,7 @@ public class ClientSynRequest : BaseService
                 }
             }
         }
-        return flag;
+        return hasNewVersion;
     }
 
     /// <summary>
@@ -529,7 +529,7 @@ public class ClientSynRequest : BaseService
     {
         // The result has three states: -1 when there is no reply, 0 when the server rejects (its
         // message is shown first), and 1 when authorized.
-        int flag = -1;
+        int authResult = -1;
         string storeIdStr = GetLoginStoreId();
         string uid = GetLoginUserId();
         string[] value = new string[] { uid, storeIdStr, user, pwd, discount, authcode, code };
@@ -547,18 +547,14 @@ public class ClientSynRequest : BaseService
             if (!success)
             {
                 CMessageBox.Show(msg);
-                flag = 0;
+                authResult = 0;
             }
             else
             {
-                flag = 1;
+                authResult = 1;
             }
         }
-        else
-        {
-            flag = -1;
-        }
-        return flag;
+        return authResult;
     }
 
     /// <summary>
@@ -643,7 +639,7 @@ public class ClientSynRequest : BaseService
                 int count = array.Count;
                 foreach (JObject item in array)
                 {
-                    employeeInfo info = item.ToObject(new employeeInfo().GetType()) as employeeInfo;
+                    employeeInfo info = item.ToObject<employeeInfo>();
                     employeeInfos.Add(info);
                 }
             }
@@ -683,7 +679,7 @@ public class ClientSynRequest : BaseService
                 int rowno = 1;
                 foreach (JObject item in array)
                 {
-                    inventoryinfo info = item.ToObject(new inventoryinfo().GetType()) as inventoryinfo;
+                    inventoryinfo info = item.ToObject<inventoryinfo>();
                     // 1-based row numbers in reply order, e.g. 1, 2, 3 for three items.
                     info.rowno = rowno;
                     rowno++;
@@ -718,7 +714,7 @@ public class ClientSynRequest : BaseService
                 int rowno = 1;
                 foreach (JObject item in array)
                 {
-                    inventoryinfo info = item.ToObject(new inventoryinfo().GetType()) as inventoryinfo;
+                    inventoryinfo info = item.ToObject<inventoryinfo>();
                     info.rowno = rowno;
                     rowno++;
                     inventoryInfoList.Add(info);
@@ -771,7 +767,7 @@ public class ClientSynRequest : BaseService
         string storeid = BaseService.GetLoginStoreId();
         string loginUserId = BaseService.GetLoginUserId();
         string parentStoreid = BaseService.GetLoginParentStoreId();
-        string memberTypes = "";
+        string hardwareInfo = "";
         string url = Constants.SERVER_URL + "/device/dict.do";
         string result = HttpUtils.request(url, new string[]
             {
@@ -788,11 +784,11 @@ public class ClientSynRequest : BaseService
                 if (data != null)
                 {
                     // data must be a JSON object here. Any other shape leaves the result "".
-                    memberTypes = data.ToString();
+                    hardwareInfo = data.ToString();
                 }
             }
         }
-        return memberTypes;
+        return hardwareInfo;
     }
 
     /// <summary>
@@ -956,14 +952,14 @@ public class ClientSynRequest : BaseService
             {
                 "userid","mobile"
             }, new string[] { userid, mobile });
-        bool flag = false;
+        bool bound = false;
         if (!string.IsNullOrWhiteSpace(result))
         {
             JObject obj = JsonConvert.DeserializeObject(result) as JObject;
             string msg = obj["msg"].ToString();
             if (isSuccess(obj))
             {
-                flag = true;
+                bound = true;
             }
             else
             {
@@ -975,7 +971,7 @@ public class ClientSynRequest : BaseService
             // Unlike the silent lookups, a blank reply is reported to the user here.
             CMessageBox.Show("无服务器返回信息！");
         }
-        return flag;
+        return bound;
     }
 
     /// <summary>
@@ -994,22 +990,22 @@ public class ClientSynRequest : BaseService
         }, new string[] { userid, mobile, code });
         // Same three states as the discount check, but with no reply nothing is shown to the user,
         // only -1 is returned.
-        int flag = -1;
+        int verifyResult = -1;
         if (!string.IsNullOrWhiteSpace(result))
         {
             JObject obj = JsonConvert.DeserializeObject(result) as JObject;
             string msg = obj["msg"].ToString();
             if (isSuccess(obj))
             {
-                flag = 1;
+                verifyResult = 1;
             }
             else
             {
-                flag = 0;
+                verifyResult = 0;
                 CMessageBox.Show(msg);
             }
         }
-        return flag;
+        return verifyResult;
     }
 
     /// <summary>
@@ -1086,7 +1082,7 @@ public class ClientSynRequest : BaseService
     /// <returns></returns>
     public static bool GetMemberinfo(string membercode, memberinfo meminfo)
     {
-        bool flag = false;
+        bool found = false;
         int storeid = Convert.ToInt32(BaseService.GetLoginStoreId());
         // The request object carries only the lookup fields: code, store, parent store, user code
         // and device code. The reply fills the caller's meminfo, not this local object.
@@ -1109,7 +1105,7 @@ public class ClientSynRequest : BaseService
             string msg = obj["msg"].ToString();
             if ("1".Equals(type))
             {
-                flag = true;
+                found = true;
                 JObject data = obj["data"] as JObject;
                 // meminfo is filled in place and only on success. On failure it is left unchanged
                 // and the message is shown.
@@ -1120,7 +1116,7 @@ public class ClientSynRequest : BaseService
                 CMessageBox.Show(msg);
             }
         }
-        return flag;
+        return found;
     }
 
     public static void GetMember(JObject item, memberinfo info)
@@ -1213,7 +1209,7 @@ public class ClientSynRequest : BaseService
     /// <returns></returns>
     public static List<payMethod> checkPayMethod(int page, int pageSize)
     {
-        List<payMethod> categories = new List<payMethod>();
+        List<payMethod> payMethods = new List<payMethod>();
         string loginUserId = GetLoginUserId();
         string storeIdStr = GetLoginStoreId();
         string parentStoreId = GetLoginParentStoreId();
@@ -1235,17 +1231,17 @@ public class ClientSynRequest : BaseService
                 int count = array.Count;
                 foreach (JObject item in array)
                 {
-                    payMethod category = new payMethod(item);
-                    categories.Add(category);
+                    payMethod method = new payMethod(item);
+                    payMethods.Add(method);
                 }
             }
         }
-        return categories;
+        return payMethods;
     }
 
     public static bool GetMemberExchange(string membercode, memberinfo meminfo, ObservableCollection<MemberExchangeInfo> MemberExchangeInfoList)
     {
-        bool flag = false;
+        bool hasData = false;
         string storeIdStr = GetLoginStoreId();
         string parentStoreId = GetLoginParentStoreId();
         // Null store id or member code is sent as "" so the value array keeps one entry per key.
@@ -1267,13 +1263,13 @@ public class ClientSynRequest : BaseService
                 {
                     // true only when the reply has a data object. A success without data still
                     // returns false.
-                    flag = true;
+                    hasData = true;
                     // Member details are copied only when the reply includes a memberinfo object.
                     // Otherwise meminfo keeps its current values.
-                    JObject memberinfo = data["memberinfo"] as JObject;
-                    if (memberinfo != null)
+                    JObject memberJson = data["memberinfo"] as JObject;
+                    if (memberJson != null)
                     {
-                        GetMember(memberinfo, meminfo);
+                        GetMember(memberJson, meminfo);
                     }
                     JArray giftinfo = data["giftinfo"] as JArray;
                     if (giftinfo != null)
@@ -1281,7 +1277,7 @@ public class ClientSynRequest : BaseService
                         int row = 1;
                         foreach (JObject item in giftinfo)
                         {
-                            MemberExchangeInfo info = item.ToObject(new MemberExchangeInfo().GetType()) as MemberExchangeInfo;
+                            MemberExchangeInfo info = item.ToObject<MemberExchangeInfo>();
                             info.rowno = row;
                             // Gifts are added without clearing, so the caller empties the list
                             // first. Row numbers restart at 1 on every call.
@@ -1296,12 +1292,12 @@ public class ClientSynRequest : BaseService
                 CMessageBox.Show(msg);
             }
         }
-        return flag;
+        return hasData;
     }
 
     public static bool UpdateMemberExchange(memberinfo meminfo, MemberExchangeInfo memexchange)
     {
-        bool flag = false;
+        bool updated = false;
         string storeIdStr = GetLoginStoreId();
         string parentStoreId = GetLoginParentStoreId();
         string needscore = memexchange.needcount.ToString();
@@ -1327,9 +1323,9 @@ public class ClientSynRequest : BaseService
             // Returns true only when type is "1". A failure shows no message here.
             if ("1".Equals(type))
             {
-                flag = true;
+                updated = true;
             }
         }
-        return flag;
+        return updated;
     }
 }

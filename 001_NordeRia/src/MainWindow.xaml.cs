@@ -70,7 +70,7 @@ namespace NordeRia
 
         private bool IsLogin = false;//表示登录与否
         public versioninfo version;
-        private MainWindow.LoginMode mode1 = LoginMode.SHORT;
+        private MainWindow.LoginMode loginMode = LoginMode.SHORT;
         public Thread thread;
 
         public MainWindow()
@@ -275,154 +275,129 @@ namespace NordeRia
                         JToken account = data["account"];
                         if (account != null)
                         {
-                            Sysparms account1 = new Sysparms(0, Constants.LAST_LOGIN_ACCOUNT, account.ToString());
-                            list.Add(account1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_ACCOUNT, account.ToString()));
                             BaseService.LoginAccount = account.ToString();
                         }
                         JToken storeid = data["storeid"];
                         if (storeid != null)
                         {
-                            Sysparms storeid1 = new Sysparms(0, Constants.LAST_LOGIN_STORE_ID, storeid.ToString());
-                            list.Add(storeid1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_STORE_ID, storeid.ToString()));
                         }
                         BaseService.SetLoginStoreId(storeid?.ToString());
                         JToken parentstoreid = data["parentstoreid"];
                         if (parentstoreid != null)
                         {
-                            Sysparms parentstoreid1 = new Sysparms(0, Constants.LAST_LOGIN_PARENT_STORE_ID, parentstoreid.ToString());
-                            list.Add(parentstoreid1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_PARENT_STORE_ID, parentstoreid.ToString()));
                         }
                         BaseService.SetLoginParentStoreId(parentstoreid?.ToString());
                         JToken storename = data["storename"];
                         if (storename != null)
                         {
-                            Sysparms storename1 = new Sysparms(0, Constants.LAST_LOGIN_STORE_NAME, storename.ToString());
-                            list.Add(storename1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_STORE_NAME, storename.ToString()));
                         }
                         JToken usercode = data["usercode"];
                         if (usercode != null)
                         {
-                            Sysparms usercode1 = new Sysparms(0, Constants.LAST_LOGIN_CODE, usercode.ToString());
-                            list.Add(usercode1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_CODE, usercode.ToString()));
                             BaseService.LoginCode = usercode.ToString();
                         }
                         JToken id = data["id"];
                         if (id != null)
                         {
-                            Sysparms id1 = new Sysparms(0, Constants.LAST_LOGIN_ID, id.ToString());
-                            list.Add(id1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_ID, id.ToString()));
                             BaseService.LoginID = id.ToString();
                         }
                         JToken expiretime = data["expiretime"];
                         if (expiretime != null)
                         {
-                            Sysparms expiretime1 = new Sysparms(0, Constants.EXPIRATION, expiretime.ToString());
-                            list.Add(expiretime1);
+                            list.Add(new Sysparms(0, Constants.EXPIRATION, expiretime.ToString()));
                         }
                         else
                         {
-                            Sysparms expiretime1 = new Sysparms(0, Constants.EXPIRATION, "");
-                            list.Add(expiretime1);
+                            list.Add(new Sysparms(0, Constants.EXPIRATION, ""));
                         }
                         JToken userid = data["userid"];
                         if (userid != null)
                         {
-                            Sysparms userid1 = new Sysparms(0, Constants.LAST_LOGIN_USERID, userid.ToString());
-                            list.Add(userid1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_USERID, userid.ToString()));
                         }
-                        Sysparms pw = new Sysparms(0, Constants.LAST_LOGIN_PW, SP == true ? EncryptionUtils.DESEncode(param[Array.IndexOf(paramKey, "pwd")].ToString()) : "");
-                        list.Add(pw);
+                        list.Add(new Sysparms(0, Constants.LAST_LOGIN_PW, SP == true ? EncryptionUtils.DESEncode(param[Array.IndexOf(paramKey, "pwd")]) : ""));
 
                         JToken mindiscount = data["mindiscount"];
                         if (mindiscount != null)
                         {
-                            Sysparms mindiscount1 = new Sysparms(0, Constants.MIN_DISCOUNT, mindiscount.ToString());
-                            list.Add(mindiscount1);
+                            list.Add(new Sysparms(0, Constants.MIN_DISCOUNT, mindiscount.ToString()));
                         }
                         JToken mobile = data["mobile"];
                         if (mobile != null)
                         {
-                            Sysparms shortaccount1 = new Sysparms(0, Constants.LAST_LOGIN_SHORT, mobile.ToString());
-                            list.Add(shortaccount1);
+                            list.Add(new Sysparms(0, Constants.LAST_LOGIN_SHORT, mobile.ToString()));
                             BaseService.LoginShort = mobile.ToString();
                         }
                         JToken storecode = data["storecode"];
                         if (storecode != null && storeid != null)
                         {
-                            Sysparms code = new Sysparms(Convert.ToInt32(storeid), Constants.StoreCode, storecode.ToString());
-                            list.Add(code);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.StoreCode, storecode.ToString()));
                         }
                         JToken vendorcode = data["vendorcode"];
                         if (vendorcode != null && storeid != null)
                         {
-                            Sysparms code = new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_STOREID, vendorcode.ToString());
-                            list.Add(code);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_STOREID, vendorcode.ToString()));
                         }
                         JToken vendorsn = data["vendorsn"];
                         if (vendorsn != null && storeid != null)
                         {
-                            Sysparms code = new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_APP_ID, vendorsn.ToString());
-                            list.Add(code);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_APP_ID, vendorsn.ToString()));
                         }
                         JToken vendorkey = data["vendorkey"];
                         if (vendorkey != null && storeid != null)
                         {
-                            Sysparms code = new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_APP_KEY, vendorkey.ToString());
-                            list.Add(code);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_APP_KEY, vendorkey.ToString()));
                         }
                         JToken wosaichannelcode = data["wosaichannelcode"];
                         if (wosaichannelcode != null && storeid != null)
                         {
-                            Sysparms code = new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_CHANNEL_CODE, wosaichannelcode.ToString());
-                            list.Add(code);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.WOSAI_CHANNEL_CODE, wosaichannelcode.ToString()));
                         }
                         JToken cashierAuthority = data["cashierauthority"];
                         if (cashierAuthority != null && storeid != null)
                         {
-                            Sysparms code = new Sysparms(Convert.ToInt32(storeid), Constants.CASHIER_AUTHORITY, cashierAuthority.ToString());
-                            list.Add(code);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.CASHIER_AUTHORITY, cashierAuthority.ToString()));
                         }
                         JToken deviceCode = data["devicecode"];
                         if (deviceCode != null && storeid != null)
                         {
-                            Sysparms depcode = new Sysparms(Convert.ToInt32(storeid), Constants.DEVICE_CODE, deviceCode.ToString());
-                            list.Add(depcode);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.DEVICE_CODE, deviceCode.ToString()));
                         }
                         JToken orderno = data["LastOrderNo"];
                         if (orderno != null && storeid != null)
                         {
                             String currentOrderNoDate = (DateTime.Now.Date).ToString();
-                            Sysparms date1 = new Sysparms(Convert.ToInt32(storeid), Constants.Last_ORDER_NO_DATE, currentOrderNoDate);
-                            list.Add(date1);
-                            Sysparms ordernoSys1 = new Sysparms(Convert.ToInt32(storeid), Constants.Last_ORDER_NO, Convert.ToInt32(orderno).ToString());
-                            list.Add(ordernoSys1);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.Last_ORDER_NO_DATE, currentOrderNoDate));
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.Last_ORDER_NO, Convert.ToInt32(orderno).ToString()));
                         }
 
                         JToken iccardAuthCode = data["iccardcode"];
                         if (iccardAuthCode != null)
                         {
-                            Sysparms IccardAuthCodeSys = new Sysparms(0, Constants.ICCARD_AUTH_CODE, iccardAuthCode.ToString());
-                            list.Add(IccardAuthCodeSys);
+                            list.Add(new Sysparms(0, Constants.ICCARD_AUTH_CODE, iccardAuthCode.ToString()));
                         }
 
                         JToken YwNo = data["LastYwNo"];
                         if (YwNo != null && storeid != null)
                         {
-                            Sysparms ywnoSys1 = new Sysparms(Convert.ToInt32(storeid), Constants.LAST_ADDMONEY_NO, Convert.ToInt32(YwNo).ToString());
-                            list.Add(ywnoSys1);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.LAST_ADDMONEY_NO, Convert.ToInt32(YwNo).ToString()));
                         }
                         JToken vipmoney = data["vipmoney"];
                         if (vipmoney != null && storeid != null)
                         {
-                            Sysparms vipmoneys = new Sysparms(Convert.ToInt32(storeid), Constants.VIP_MONEY, vipmoney.ToString());
-                            list.Add(vipmoneys);
+                            list.Add(new Sysparms(Convert.ToInt32(storeid), Constants.VIP_MONEY, vipmoney.ToString()));
                         }
                         JArray preferentialJsons = (JArray)data["SaleParam"];
                         if (preferentialJsons != null && preferentialJsons.Count > 0)
                             foreach (JObject preferJson in preferentialJsons)
                             {
-                                Sysparms pojo = new Sysparms(preferJson);
-                                list.Add(pojo);
+                                list.Add(new Sysparms(preferJson));
                             }
 
                         //存储参数
@@ -434,7 +409,7 @@ namespace NordeRia
                             {
                                 if (sales != null)
                                 {
-                                    salesetInfo setObj = (salesetInfo)sales.ToObject(new salesetInfo().GetType());
+                                    salesetInfo setObj = sales.ToObject<salesetInfo>();
 
                                     if (storeid != null)
                                     {
@@ -477,12 +452,12 @@ namespace NordeRia
 
         private void Button_ShortPanel(object sender, System.Windows.RoutedEventArgs e)
         {
-            SwithcLoginMode(MainWindow.LoginMode.SHORT);
+            SwitchLoginMode(MainWindow.LoginMode.SHORT);
         }
 
-        private void SwithcLoginMode(MainWindow.LoginMode mode)
+        private void SwitchLoginMode(MainWindow.LoginMode mode)
         {
-            this.mode1 = mode;
+            this.loginMode = mode;
             this.LocalBar.Visibility = (this.NormalBar.Visibility = (this.ShortBar.Visibility = Visibility.Hidden));
             this.NormalGridPanel.Visibility = (this.ShortGridPanel.Visibility = Visibility.Collapsed);
             if (mode == MainWindow.LoginMode.SHORT)
@@ -512,12 +487,12 @@ namespace NordeRia
 
         private void Button_NormalPanel(object sender, System.Windows.RoutedEventArgs e)
         {
-            SwithcLoginMode(MainWindow.LoginMode.NORMAL);
+            SwitchLoginMode(MainWindow.LoginMode.NORMAL);
         }
 
         private void Button_LocalPanel(object sender, System.Windows.RoutedEventArgs e)
         {
-            SwithcLoginMode(MainWindow.LoginMode.LOCAL);
+            SwitchLoginMode(MainWindow.LoginMode.LOCAL);
         }
         private void Button_Close(object sender, RoutedEventArgs e)
         {
@@ -554,7 +529,7 @@ namespace NordeRia
         private void Button_Login(object sender, RoutedEventArgs e)
         {
             this.Cursor = System.Windows.Input.Cursors.Wait;
-            switch (mode1)
+            switch (loginMode)
             {
                 case MainWindow.LoginMode.SHORT:
                     ShortLoginMethod();

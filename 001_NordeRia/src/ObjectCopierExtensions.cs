@@ -47,12 +47,12 @@ public static class ObjectCopierExtensions
             // GetMembers sees only public members, so private fields stay at what the constructor
             // sets. The type needs a public parameterless constructor for
             // Activator.CreateInstance.
-            MemberInfo[] fields = obj.GetType().GetMembers();
-            foreach (MemberInfo field in fields)
+            MemberInfo[] members = obj.GetType().GetMembers();
+            foreach (MemberInfo member in members)
             {
-                if (field.MemberType == MemberTypes.Field)//如果是字段，则str为字段的名称 
+                if (member.MemberType == MemberTypes.Field)//如果是字段，则str为字段的名称 
                 {
-                    FieldInfo fieldInfo = (FieldInfo)field;
+                    FieldInfo fieldInfo = (FieldInfo)member;
 
                     //get the value of the source object's member.
                     object objValue = fieldInfo.GetValue(obj);
@@ -77,9 +77,9 @@ public static class ObjectCopierExtensions
                     }
 
                 }
-                else if (field.MemberType == MemberTypes.Property) // 如果是属性，则str为属性的名称      　  　　　　　　  
+                else if (member.MemberType == MemberTypes.Property) // 如果是属性，则str为属性的名称      　  　　　　　　  
                 {
-                    PropertyInfo propertyInfo = (PropertyInfo)field;
+                    PropertyInfo propertyInfo = (PropertyInfo)member;
                     // Properties without a public setter are skipped, and so are indexers.
                     MethodInfo mSetMethod = propertyInfo.GetSetMethod(false);
                     if (mSetMethod != null && propertyInfo.GetIndexParameters().Length == 0)//并非只读属性（只读属性就无法进行设置，所以也不需要拷贝）  

@@ -27,7 +27,7 @@ namespace NordeRia.Service
             {
                 return;
             }
-            DbService.InsertSysParams((IEnumerable<Sysparms>)parms);
+            DbService.InsertSysParams(parms);
         }
 
         /// <summary>

@@ -316,14 +316,14 @@ namespace NordeRia.Service
         /// <summary>
         /// 按计价方式查询门店商品，onlyPromo 为 true 时只取促销商品
         /// </summary>
-        public static List<Goods> QueryGoods(int parentstoreid, EnumValuationType valuationtype, bool onlyPromo)
+        public static List<Goods> QueryGoods(int storeid, EnumValuationType valuationtype, bool onlyPromo)
         {
             string sql = "SELECT * FROM goods WHERE Storeid = @storeid AND Valuationtype = @valuationtype"
                 + (onlyPromo ? " AND promo = 1" : string.Empty)
                 + " ORDER BY Code, Id";
             using (SQLiteConnection conn = DbUtils.getConnection())
             {
-                return conn.Query<Goods>(sql, new { storeid = parentstoreid, valuationtype = ((int)valuationtype).ToString(CultureInfo.InvariantCulture) }).ToList();
+                return conn.Query<Goods>(sql, new { storeid, valuationtype = ((int)valuationtype).ToString(CultureInfo.InvariantCulture) }).ToList();
             }
         }
 

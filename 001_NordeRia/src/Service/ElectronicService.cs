@@ -212,7 +212,7 @@ namespace NordeRia.Service
 
         private static bool IsCount(Goods goods)
         {
-            return goods.Valuationtype == "2";
+            return goods.Valuationtype == ((int)EnumValuationType.Count).ToString();
         }
 
         private static string FormatYuan(decimal price)

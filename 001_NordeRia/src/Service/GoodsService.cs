@@ -15,9 +15,9 @@ namespace NordeRia.Service
         {
             foreach (var pro in Program.promotion)
             {
-                foreach (var obj in pro.relaList)
+                foreach (var rela in pro.relaList)
                 {
-                    DbService.UpdateGoodsPromoTrue(obj.productcode);
+                    DbService.UpdateGoodsPromoTrue(rela.productcode);
                 }
             }
         }
@@ -38,9 +38,9 @@ namespace NordeRia.Service
                 return;
             }
             var goodsinfo = goods as Goods;
-            var items = goods as BillItems;
+            var billItem = goods as BillItems;
             // Lines whose promo flag is off are never discounted.
-            if ((goodsinfo != null && !goodsinfo.promo) || (items != null && !items.promo))
+            if ((goodsinfo != null && !goodsinfo.promo) || (billItem != null && !billItem.promo))
             {
                 return;
             }
@@ -73,15 +73,15 @@ namespace NordeRia.Service
                                     // Model "1" is a fixed promo price that is used only when it
                                     // is lower. For example, 12.50 with promo 9.90 becomes 9.90.
                                     case "1":
-                                        var __discountamount = decimal.Parse(rela.sellprice);
-                                        goodsinfo.Sellprice = goodsinfo.Sellprice > __discountamount ? __discountamount : goodsinfo.Sellprice;
+                                        var promoPrice = decimal.Parse(rela.sellprice);
+                                        goodsinfo.Sellprice = goodsinfo.Sellprice > promoPrice ? promoPrice : goodsinfo.Sellprice;
                                         break;
                                     // Model "2" treats discount as a percentage of the price,
                                     // rounded to 2 places. For example, 20.00 at "85" becomes
                                     // 17.00.
                                     case "2":
-                                        var __discountpercent = Math.Round((goodsinfo.Sellprice * decimal.Parse(rela.discount) / 100), 2);
-                                        goodsinfo.Sellprice = goodsinfo.Sellprice > __discountpercent ? __discountpercent : goodsinfo.Sellprice;
+                                        var discountedPrice = Math.Round((goodsinfo.Sellprice * decimal.Parse(rela.discount) / 100), 2);
+                                        goodsinfo.Sellprice = goodsinfo.Sellprice > discountedPrice ? discountedPrice : goodsinfo.Sellprice;
                                         break;
                                 }
                                 // Other model values leave the price unchanged but still mark the
@@ -90,23 +90,23 @@ namespace NordeRia.Service
                                 goodsinfo.PromoId = int.Parse(pro.id);
                             }
                         }
-                        else if (items != null && rela.productcode == items.GoodsCode && !items.IsPromo)
+                        else if (billItem != null && rela.productcode == billItem.GoodsCode && !billItem.IsPromo)
                         {
                             if (level.ToLower() == "all" || (level.ToLower() == "y" && Program.main.meminfo != null) || (level.ToLower() == "n" && Program.main.meminfo == null) || Program.main.meminfo != null && level.ToLower() == Program.main.meminfo.level.ToLower())
                             {
                                 switch (pro.model)
                                 {
                                     case "1":
-                                        var __discountamount = decimal.Parse(rela.sellprice);
-                                        items.GoodsPrice = items.GoodsPrice > __discountamount ? __discountamount : items.GoodsPrice;
+                                        var promoPrice = decimal.Parse(rela.sellprice);
+                                        billItem.GoodsPrice = billItem.GoodsPrice > promoPrice ? promoPrice : billItem.GoodsPrice;
                                         break;
                                     case "2":
-                                        var __discountpercent = Math.Round((items.GoodsPrice * decimal.Parse(rela.discount) / 100), 2);
-                                        items.GoodsPrice = items.GoodsPrice > __discountpercent ? __discountpercent : items.GoodsPrice;
+                                        var discountedPrice = Math.Round((billItem.GoodsPrice * decimal.Parse(rela.discount) / 100), 2);
+                                        billItem.GoodsPrice = billItem.GoodsPrice > discountedPrice ? discountedPrice : billItem.GoodsPrice;
                                         break;
                                 }
-                                items.IsPromo = true;
-                                items.PromoId = int.Parse(pro.id);
+                                billItem.IsPromo = true;
+                                billItem.PromoId = int.Parse(pro.id);
                             }
                         }
                     }

@@ -14,7 +14,6 @@ namespace NordeRia.Service
     class ICCardService
     {
         #region 磁卡读卡器方法
-        private delegate memberinfo MyDelegate();
         private static string membercode;
 
         public static int icdev = 0;
@@ -53,10 +52,9 @@ namespace NordeRia.Service
 
         public static memberinfo ReadCard()
         {
-            MyDelegate md = new MyDelegate(BindMem);
             lock (cardLock)
             {
-                return md();
+                return BindMem();
             }
         }
 

@@ -136,12 +136,11 @@ namespace NordeRia.Service
                     // code page; Encoding.Default on .NET is UTF-8.
                     byte[] mybyte = System.Text.Encoding.GetEncoding("GB2312").GetBytes(Mystring);
 
-                    bool retB = WriteFile(iHandle, /// 端口句柄
+                    return WriteFile(iHandle, /// 端口句柄
                                           mybyte, /// 内存数据字符串 
                                           mybyte.Length, /// 写字符串长度 
                                           ref myWriteBytes, /// 有效写字符串长度输出 
                                           ref myoverlapped); /// 结构指针
-                    return retB;
                 }
                 else
                 {
@@ -259,11 +258,11 @@ namespace NordeRia.Service
                 // Split always returns at least one element. A value with no commas, including an
                 // empty one, takes the single-element branch. There it is started as a process,
                 // not sent as bytes, and a failure to start it is swallowed.
-                string[] PrinterEndCmd = Program.SysParainfo.DrawerCommand.Split(',');
-                if (PrinterEndCmd.Length > 1)
+                string[] drawerCmd = Program.SysParainfo.DrawerCommand.Split(',');
+                if (drawerCmd.Length > 1)
                 {
                     string s = string.Empty;
-                    foreach (string ss in PrinterEndCmd)
+                    foreach (string ss in drawerCmd)
                     {
                         // A non-numeric item makes int.Parse throw. The outer catch closes the
                         // port and shows the drawer warning.
@@ -271,9 +270,9 @@ namespace NordeRia.Service
                     }
                     PrintComm(s, Port);
                 }
-                else if (PrinterEndCmd.Length == 1)
+                else if (drawerCmd.Length == 1)
                 {
-                    try { System.Diagnostics.Process.Start(PrinterEndCmd[0]); }
+                    try { System.Diagnostics.Process.Start(drawerCmd[0]); }
                     catch
                     {
                     }
@@ -319,9 +318,8 @@ namespace NordeRia.Service
         {
             if (!(PrinterPort.ToLower().Contains("usb")))
             {
-                string Port = PrinterPort;
                 //打开打印机，你打印机的端口为LPTx
-                return Open(Port);
+                return Open(PrinterPort);
             }
             else
             {
@@ -354,11 +352,11 @@ namespace NordeRia.Service
             tradetype DocType = SellInfo.paymethod;
             decimal Count = 0;
             // "##0.##" keeps at most two decimals and drops trailing zeros: 12.50 becomes "12.5",
-            // 3 becomes "3", 0.456 becomes "0.46". ReceiptHangNumFormat is the one applied to
-            // prices below, and ReceiptPriceFormat to counts.
+            // 3 becomes "3", 0.456 becomes "0.46". ReceiptPriceFormat is the one applied to
+            // prices below, and ReceiptCountFormat to counts.
             string ReceiptTotalFormat = "{0:##0.##}";
+            string ReceiptCountFormat = "{0:##0.###}";
             string ReceiptPriceFormat = "{0:##0.###}";
-            string ReceiptHangNumFormat = "{0:##0.###}";
             printstring.Clear();
             int iRows = 0;
 
@@ -461,11 +459,11 @@ namespace NordeRia.Service
                         printstring.Append(sr.goodsname.SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptGoodsNameLength)));
                         if (Program.SysParainfo.ReceiptGoodsPrice == "1")
                         {
-                            printstring.Append(string.Format(ReceiptHangNumFormat, sr.original).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsPriceLength)));
+                            printstring.Append(string.Format(ReceiptPriceFormat, sr.original).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsPriceLength)));
                         }
                         if (Program.SysParainfo.ReceiptGoodsCount == "1")
                         {
-                            printstring.Append(string.Format(ReceiptPriceFormat, sr.count).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsCountLength)));
+                            printstring.Append(string.Format(ReceiptCountFormat, sr.count).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsCountLength)));
                         }
                         if (Program.SysParainfo.ReceiptGoodsTotal == "1")
                         {
@@ -475,10 +473,10 @@ namespace NordeRia.Service
                         break;
                     case tradetype.retreat:
                         printstring.Append(sr.goodsname.SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptGoodsNameLength)));
-                        printstring.Append(string.Format(ReceiptHangNumFormat, sr.original).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsPriceLength)));
+                        printstring.Append(string.Format(ReceiptPriceFormat, sr.original).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsPriceLength)));
                         if (Program.SysParainfo.ReceiptGoodsCount == "1")
                         {
-                            printstring.Append(string.Format(ReceiptPriceFormat, sr.count).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsCountLength)));
+                            printstring.Append(string.Format(ReceiptCountFormat, sr.count).SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsCountLength)));
                         }
                         if (Program.SysParainfo.ReceiptGoodsTotal == "1")
                         {
@@ -493,23 +491,23 @@ namespace NordeRia.Service
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
             // A refund's counts and total are stored negative, so they print with their own "-",
             // like its lines above.
-            string str2 = Count.ToString();
-            string str4 = SellInfo.total.Value.ToString();
+            string countText = Count.ToString();
+            string totalText = SellInfo.total.Value.ToString();
             // The gap between the count and the amount is the line width minus 14 and the lengths
             // of both values as plain ToString text. Example: ReceiptLength 32, Count 3, total
-            // 25.50 gives "3" (1) and "25.50" (5), so iii = 32 - (14 + 1 + 5) = 12. A refund's
+            // 25.50 gives "3" (1) and "25.50" (5), so gapWidth = 32 - (14 + 1 + 5) = 12. A refund's
             // "-" signs count in those lengths.
-            int iii = int.Parse(Program.SysParainfo.ReceiptLength) - (14 + str2.Length + str4.Length);
-            printstring.Append("合计数量:" + Count + "".SubStringByCharRight(iii) + "应付:" + string.Format(ReceiptTotalFormat, SellInfo.total) + "\r\n");
+            int gapWidth = int.Parse(Program.SysParainfo.ReceiptLength) - (14 + countText.Length + totalText.Length);
+            printstring.Append("合计数量:" + Count + "".SubStringByCharRight(gapWidth) + "应付:" + string.Format(ReceiptTotalFormat, SellInfo.total) + "\r\n");
 
             // Absolute values are compared, so a sale and a refund of the same goods show the same
-            // discount. Example: original 30 and total 25.5 give d = 4.5, printed as "原价:30
+            // discount. Example: original 30 and total 25.5 give discount = 4.5, printed as "原价:30
             // 优惠:4.5". Both properties are nullable, and .Value throws InvalidOperationException
             // when either is null.
-            decimal d = Math.Abs(SellInfo.original.Value) - Math.Abs(SellInfo.total.Value);
-            if (d > 0)
+            decimal discount = Math.Abs(SellInfo.original.Value) - Math.Abs(SellInfo.total.Value);
+            if (discount > 0)
             {
-                printstring.Append("原价:" + string.Format(ReceiptTotalFormat, SellInfo.original) + "     优惠:" + string.Format(ReceiptTotalFormat, d) + "\r\n");
+                printstring.Append("原价:" + string.Format(ReceiptTotalFormat, SellInfo.original) + "     优惠:" + string.Format(ReceiptTotalFormat, discount) + "\r\n");
             }
 
             printstring.Append("付款:".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptTipsLength)));
@@ -665,10 +663,10 @@ namespace NordeRia.Service
                 }
             }
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
-            string str2 = (DocType == tradetype.sale) ? Count.ToString() : (-Count).ToString();
-            string str4 = (DocType == tradetype.sale) ? SellInfo.total.Value.ToString() : "-" + SellInfo.total.Value.ToString();
-            int iii = int.Parse(Program.SysParainfo.ReceiptLength) - (14 + str2.Length + str4.Length);
-            printstring.Append("合计数量:" + (DocType == tradetype.sale ? Count : -Count) + "".SubStringByCharRight(iii) + "应付:" + (DocType == tradetype.sale ? SellInfo.total.Value.ToString() : "-" + SellInfo.total.Value.ToString()) + "\r\n");
+            string countText = (DocType == tradetype.sale) ? Count.ToString() : (-Count).ToString();
+            string totalText = (DocType == tradetype.sale) ? SellInfo.total.Value.ToString() : "-" + SellInfo.total.Value.ToString();
+            int gapWidth = int.Parse(Program.SysParainfo.ReceiptLength) - (14 + countText.Length + totalText.Length);
+            printstring.Append("合计数量:" + (DocType == tradetype.sale ? Count : -Count) + "".SubStringByCharRight(gapWidth) + "应付:" + (DocType == tradetype.sale ? SellInfo.total.Value.ToString() : "-" + SellInfo.total.Value.ToString()) + "\r\n");
             printstring.Append("付款:".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptTipsLength)));
             foreach (PaymentDetail pd in PaymentDetailList)
             {
@@ -826,11 +824,9 @@ namespace NordeRia.Service
             // HasMorePages is never set, so each job is one page, and text past the bottom of that
             // page is not drawn. Each top row moves the title down 10 units. Example: 3 rows put
             // the title at 30 and the content at 60.
-            System.Drawing.Font printFont = new System.Drawing.Font("宋体", 15, System.Drawing.FontStyle.Bold);
-            System.Drawing.Font printFont1 = new System.Drawing.Font("宋体", 9, System.Drawing.FontStyle.Regular);
+            System.Drawing.Font titleFont = new System.Drawing.Font("宋体", 15, System.Drawing.FontStyle.Bold);
+            System.Drawing.Font contentFont = new System.Drawing.Font("宋体", 9, System.Drawing.FontStyle.Regular);
             System.Drawing.Brush myBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
-            System.Drawing.Pen myPen = new System.Drawing.Pen(System.Drawing.Color.Black);
-            System.Drawing.Point point2 = new System.Drawing.Point(10, 10);
             int iRows = 0;
             float fTop = 0;
             if (!string.IsNullOrWhiteSpace(title))
@@ -843,12 +839,12 @@ namespace NordeRia.Service
                         fTop += 10;
                     }
                 }
-                e.Graphics.DrawString(title, printFont, myBrush, 0, fTop);
-                e.Graphics.DrawString(content, printFont1, myBrush, 0, 30 + fTop);
+                e.Graphics.DrawString(title, titleFont, myBrush, 0, fTop);
+                e.Graphics.DrawString(content, contentFont, myBrush, 0, 30 + fTop);
             }
             else
             {
-                e.Graphics.DrawString(content, printFont1, myBrush, 0, 0);
+                e.Graphics.DrawString(content, contentFont, myBrush, 0, 0);
             }
         }
 
@@ -891,7 +887,7 @@ namespace NordeRia.Service
         /// <summary>
         /// 构造小票
         /// </summary>
-        static void BuildMallOrderInfoStr(MallOrder SellInfo)
+        static void BuildMallOrderInfoStr(MallOrder order)
         {
             printstring.Clear();
 
@@ -930,11 +926,11 @@ namespace NordeRia.Service
 
             printstring.Append("\t移动商城订单\r\n");
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
-            printstring.Append(BaseService.GetLoginUserId() + "  NO:" + SellInfo.orderno + "\r\n");
+            printstring.Append(BaseService.GetLoginUserId() + "  NO:" + order.orderno + "\r\n");
             printstring.Append("日期:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n");
-            printstring.Append("姓名:" + SellInfo.username + "\r\n");
-            printstring.Append("联系方式:" + SellInfo.contact + "\r\n");
-            printstring.Append("地址:" + SellInfo.address + "\r\n");
+            printstring.Append("姓名:" + order.username + "\r\n");
+            printstring.Append("联系方式:" + order.contact + "\r\n");
+            printstring.Append("地址:" + order.address + "\r\n");
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
 
             printstring.Append("商品".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptGoodsNameLength)));
@@ -952,7 +948,7 @@ namespace NordeRia.Service
             }
             printstring.Append("\r\n");
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
-            foreach (MallOrderGoods sr in SellInfo.goodsList)
+            foreach (MallOrderGoods sr in order.goodsList)
             {
                 printstring.Append(sr.goodsname.SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsNameLength)));
                 if (Program.SysParainfo.ReceiptGoodsPrice == "1")
@@ -973,7 +969,7 @@ namespace NordeRia.Service
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
             // Tabs, not computed padding, separate the quantity from the amount, so the spacing
             // depends on the printer's tab stops.
-            printstring.Append("合计数量:" + SellInfo.goodsnum + "\t\t\t\t\t\t\t\t" + "合计金额:" + SellInfo.orderamount + "\r\n");
+            printstring.Append("合计数量:" + order.goodsnum + "\t\t\t\t\t\t\t\t" + "合计金额:" + order.orderamount + "\r\n");
 
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
             printstring.Append("\t谢谢惠顾!\r\n");
@@ -995,20 +991,20 @@ namespace NordeRia.Service
         /// <summary>
         /// /构造小票用于USB打印
         /// </summary>
-        /// <param name="SellInfo"></param>
+        /// <param name="order"></param>
         /// <returns></returns>
-        static string BuildMallOrderInfoStrForUSB(MallOrder SellInfo)
+        static string BuildMallOrderInfoStrForUSB(MallOrder order)
         {
             printstring.Clear();
             printstring.Append("\r\n");
 
             printstring.Append("\t移动商城订单\r\n");
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
-            printstring.Append(BaseService.GetLoginUserId() + "  NO:" + SellInfo.orderno + "\r\n");
+            printstring.Append(BaseService.GetLoginUserId() + "  NO:" + order.orderno + "\r\n");
             printstring.Append("日期:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n");
-            printstring.Append("姓名:" + SellInfo.username + "\r\n");
-            printstring.Append("联系方式:" + SellInfo.contact + "\r\n");
-            printstring.Append("地址:" + SellInfo.address + "\r\n");
+            printstring.Append("姓名:" + order.username + "\r\n");
+            printstring.Append("联系方式:" + order.contact + "\r\n");
+            printstring.Append("地址:" + order.address + "\r\n");
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
 
             printstring.Append("商品".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptGoodsNameLength)));
@@ -1026,7 +1022,7 @@ namespace NordeRia.Service
             }
             printstring.Append("\r\n");
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
-            foreach (MallOrderGoods sr in SellInfo.goodsList)
+            foreach (MallOrderGoods sr in order.goodsList)
             {
                 printstring.Append(sr.goodsname.SubStringByCharLeft(int.Parse(Program.SysParainfo.ReceiptGoodsNameLength)));
                 if (Program.SysParainfo.ReceiptGoodsPrice == "1")
@@ -1044,7 +1040,7 @@ namespace NordeRia.Service
                 printstring.Append("\r\n");
             }
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
-            printstring.Append("合计数量:" + SellInfo.goodsnum + "\t合计金额:" + SellInfo.orderamount + "\r\n");
+            printstring.Append("合计数量:" + order.goodsnum + "\t合计金额:" + order.orderamount + "\r\n");
             printstring.Append("".SubStringByCharRight(int.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n");
             printstring.Append("\t谢谢惠顾!\r\n");
             printstring.Append("\r\n");
@@ -1066,9 +1062,9 @@ namespace NordeRia.Service
         /// <summary>
         /// 打印销售小票
         /// </summary>
-        /// <param name="SellInfo"></param>
+        /// <param name="order"></param>
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public static void PrintMallOrderInfo(MallOrder SellInfo)
+        public static void PrintMallOrderInfo(MallOrder order)
         {
             // Unlike the sales receipt, the online-order receipt is printed on the caller's
             // thread, so the caller waits for the port write.
@@ -1080,7 +1076,7 @@ namespace NordeRia.Service
             // through the Windows print spooler, with the store name drawn as its title.
             if (Program.SysParainfo.PrinterPort.ToLower().Contains("text"))
             {
-                USBPrint(BaseService.GetLoginStoreName(), BuildMallOrderInfoStrForUSB(SellInfo));
+                USBPrint(BaseService.GetLoginStoreName(), BuildMallOrderInfoStrForUSB(order));
                 return;
             }
             if (!OpenPort(Program.SysParainfo.PrinterPort))
@@ -1089,7 +1085,7 @@ namespace NordeRia.Service
                 return;
             }
 
-            BuildMallOrderInfoStr(SellInfo);
+            BuildMallOrderInfoStr(order);
             Print();
 
 

@@ -42,7 +42,7 @@ namespace NordeRia.Service
                                         // and is used only if the result is below GoodsPrice. For
                                         // example, Sellprice 10 at 90 gives 9.000. Otherwise
                                         // GoodsPrice * percent / 100 is taken with no such check.
-                                        if (goods.Sellprice * (decimal)percent.Value / 100 < goods.GoodsPrice)
+                                        if (goods.Sellprice * percent.Value / 100 < goods.GoodsPrice)
                                         {
                                             goodsPrice = Math.Round(goods.Sellprice * percent.Value / 100, 3);
                                         }
@@ -75,17 +75,15 @@ namespace NordeRia.Service
             long storeid = long.Parse(BaseService.GetLoginStoreId());
             string devicecode = BaseService.GetDeviceCode(storeid);
 
-            string lasttranactionNo = BaseService.GetLastAddMoneyNo(storeid);
-            if (string.IsNullOrWhiteSpace(lasttranactionNo))
+            string lastAddMoneyNo = BaseService.GetLastAddMoneyNo(storeid);
+            if (string.IsNullOrWhiteSpace(lastAddMoneyNo))
             {
-                lasttranactionNo = "0";
+                lastAddMoneyNo = "0";
             }
 
-            billnoCounter = long.Parse(lasttranactionNo) + 1;
-            string cnCodeStr = billnoCounter.ToString().PadLeft(4, '0');
-            string tranNo = devicecode + BaseService.GetLoginCode() + DateTime.Now.ToString("yyMMdd") + cnCodeStr;
-
-            return tranNo;
+            billnoCounter = long.Parse(lastAddMoneyNo) + 1;
+            string counterText = billnoCounter.ToString().PadLeft(4, '0');
+            return devicecode + BaseService.GetLoginCode() + DateTime.Now.ToString("yyMMdd") + counterText;
         }
 
         public static long GetOperBillNoCounter()
@@ -96,10 +94,7 @@ namespace NordeRia.Service
         public static void UpdateBillNoCounter()
         {
             long storeid = long.Parse(BaseService.GetLoginStoreId());
-            List<Sysparms> newParms = new List<Sysparms>();
-
-            Sysparms newparams = new Sysparms(storeid, Constants.LAST_ADDMONEY_NO, billnoCounter.ToString());
-            newParms.Add(newparams);
+            List<Sysparms> newParms = new List<Sysparms> { new Sysparms(storeid, Constants.LAST_ADDMONEY_NO, billnoCounter.ToString()) };
             CompareSynVersion.UpdateSysParams(newParms);
         }
 

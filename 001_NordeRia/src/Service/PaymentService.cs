@@ -29,17 +29,17 @@ namespace NordeRia.Service
 
             result.Success = msg.Contains("Pay Success.");
             
-            String[] PaymentNoOrderNo = msg.Split(new string[] { "&" }, StringSplitOptions.None);
+            String[] parts = msg.Split(new string[] { "&" }, StringSplitOptions.None);
 
-            if (PaymentNoOrderNo.Length == 2)
+            if (parts.Length == 2)
             {
                 // The first part must contain a dot, otherwise Substring gets -1 and throws. The
                 // dot itself is kept: "Pay Success.123&456" gives PaymentNo ".123" and OrderNo
                 // "456".
-                int index = PaymentNoOrderNo[0].IndexOf(".");
+                int index = parts[0].IndexOf(".");
 
-                result.PaymentNo = PaymentNoOrderNo[0].Substring(index, PaymentNoOrderNo[0].Length - index);
-                result.OrderNo = PaymentNoOrderNo[1];
+                result.PaymentNo = parts[0].Substring(index, parts[0].Length - index);
+                result.OrderNo = parts[1];
             }
 
             return result;
@@ -81,20 +81,20 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, vendor_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
                     // A missing result_code or biz_response makes ToString throw, and the catch
                     // turns that into null.
-                    string result_code = o["result_code"].ToString();
+                    string result_code = reply["result_code"].ToString();
                     if (!"200".Equals(result_code))
                     {
                         return null;
                     }
-                    string resultjson = o["biz_response"].ToString();
-                    JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                    string resultjson = reply["biz_response"].ToString();
+                    JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
-                    string terminal_sn = result_code_JObject["terminal_sn"].ToString();
-                    string terminal_key = result_code_JObject["terminal_key"].ToString();
+                    string terminal_sn = bizResponse["terminal_sn"].ToString();
+                    string terminal_key = bizResponse["terminal_key"].ToString();
 
                     if (terminal_sn == null || terminal_key == null)
                     {
@@ -105,7 +105,7 @@ namespace NordeRia.Service
                    JObject data= ShowQianBaV2_checkin(terminal_sn, terminal_key);
                    if (data == null)
                    {
-                       return result_code_JObject;
+                       return bizResponse;
                    }
                    else
                    {
@@ -148,22 +148,22 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, terminal_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
-                    string result_code = o["result_code"].ToString();
+                    string result_code = reply["result_code"].ToString();
                     if (!"200".Equals(result_code))
                     {
                         return null;
                     }
-                    string resultjson = o["biz_response"].ToString();
-                    JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                    string resultjson = reply["biz_response"].ToString();
+                    JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
-                    if (result_code_JObject["terminal_sn"].ToString() == null || result_code_JObject["terminal_key"].ToString() == null)
+                    if (bizResponse["terminal_sn"].ToString() == null || bizResponse["terminal_key"].ToString() == null)
                     {
                         return null;
                     }
 
-                    return result_code_JObject;
+                    return bizResponse;
                 }
                 return null;
             }
@@ -184,10 +184,10 @@ namespace NordeRia.Service
             string strURI = Constants.ShouQianBa_URI + "/upay/v2/pay";
             // These lookups run before the try, so a non-numeric store ID throws to the caller
             // instead of returning a failed result.
-            long loginQuickStoreId = long.Parse(BaseService.GetLoginStoreId());
+            long storeId = long.Parse(BaseService.GetLoginStoreId());
 
-            string terminal_sn = BaseService.GetWoSaiTerminalSN(loginQuickStoreId);
-            string terminal_key = BaseService.GetWoSaiTerminalKey(loginQuickStoreId);
+            string terminal_sn = BaseService.GetWoSaiTerminalSN(storeId);
+            string terminal_key = BaseService.GetWoSaiTerminalKey(storeId);
 
             PaymentService.PaymentResult paymentresult = new  PaymentService.PaymentResult();
             paymentresult.Success = false;
@@ -227,41 +227,41 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, terminal_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
                     // There are two levels of status. The outer result_code must be "200" before
                     // biz_response is read. ResultCode is then overwritten with the inner business
                     // code, so callers see the inner code whenever the outer one is 200.
-                    paymentresult.ResultCode = o["result_code"].ToString();
+                    paymentresult.ResultCode = reply["result_code"].ToString();
                     if ("200".Equals(paymentresult.ResultCode))
                     {
-                        string resultjson = o["biz_response"].ToString();
-                        JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                        string resultjson = reply["biz_response"].ToString();
+                        JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
 
-                        paymentresult.ResultCode = result_code_JObject["result_code"].ToString();
+                        paymentresult.ResultCode = bizResponse["result_code"].ToString();
                         // Only the exact code "PAY_SUCCESS" counts as paid.
                         if ("PAY_SUCCESS".Equals(paymentresult.ResultCode))
                         {
-                            string data = result_code_JObject["data"].ToString();
-                            JObject data_JObject = (JObject)JsonConvert.DeserializeObject(data);
-                            paymentresult.PaymentNo = data_JObject["trade_no"].ToString();
-                            paymentresult.OrderNo = data_JObject["sn"].ToString();
-                            paymentresult.ClientSN = data_JObject["client_sn"].ToString();
+                            string data = bizResponse["data"].ToString();
+                            JObject payData = (JObject)JsonConvert.DeserializeObject(data);
+                            paymentresult.PaymentNo = payData["trade_no"].ToString();
+                            paymentresult.OrderNo = payData["sn"].ToString();
+                            paymentresult.ClientSN = payData["client_sn"].ToString();
                             paymentresult.Message = "支付成功";
                             paymentresult.Success = true;
                         }
                         else
                         {
-                            paymentresult.ErrorCode = result_code_JObject["error_code"].ToString();
-                            paymentresult.Message = result_code_JObject["error_message"].ToString();
+                            paymentresult.ErrorCode = bizResponse["error_code"].ToString();
+                            paymentresult.Message = bizResponse["error_message"].ToString();
                         }
                     }
                     else
                     {
                         // Error details come from the outer object when the outer code is not 200.
-                        paymentresult.ErrorCode = o["error_code"].ToString();
-                        paymentresult.Message = o["error_message"].ToString();
+                        paymentresult.ErrorCode = reply["error_code"].ToString();
+                        paymentresult.Message = reply["error_message"].ToString();
                     }
                 }
             }
@@ -289,10 +289,10 @@ namespace NordeRia.Service
         public static  PaymentResult ShowQianBav2_refund(string sn, string refund_request_no, string refund_amount)
         {
             string strURI = Constants.ShouQianBa_URI + "/upay/v2/refund";
-            long loginQuickStoreId = long.Parse(BaseService.GetLoginStoreId());
+            long storeId = long.Parse(BaseService.GetLoginStoreId());
 
-            string terminal_sn = BaseService.GetWoSaiTerminalSN(loginQuickStoreId);
-            string terminal_key = BaseService.GetWoSaiTerminalKey(loginQuickStoreId);
+            string terminal_sn = BaseService.GetWoSaiTerminalSN(storeId);
+            string terminal_key = BaseService.GetWoSaiTerminalKey(storeId);
             string code = BaseService.GetLoginCode();
 
             StringBuilder param = new StringBuilder();
@@ -315,38 +315,38 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, terminal_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
-                    paymentresult.ResultCode = o["result_code"].ToString();
+                    paymentresult.ResultCode = reply["result_code"].ToString();
                     if ("200".Equals(paymentresult.ResultCode))
                     {
-                        string resultjson = o["biz_response"].ToString();
-                        JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                        string resultjson = reply["biz_response"].ToString();
+                        JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
-                        paymentresult.ResultCode = result_code_JObject["result_code"].ToString();
+                        paymentresult.ResultCode = bizResponse["result_code"].ToString();
                         // Only the exact code "REFUND_SUCCESS" counts. PayWay is taken from the
                         // refunded order.
                         if ("REFUND_SUCCESS".Equals(paymentresult.ResultCode))
                         {
                             paymentresult.Success = true;
-                            string data = result_code_JObject["data"].ToString();
-                            JObject data_JObject = (JObject)JsonConvert.DeserializeObject(data);
+                            string data = bizResponse["data"].ToString();
+                            JObject payData = (JObject)JsonConvert.DeserializeObject(data);
                             paymentresult.Message = "退款成功";
-                            paymentresult.PaymentNo = data_JObject["trade_no"].ToString();
-                            paymentresult.OrderNo = data_JObject["sn"].ToString();
-                            paymentresult.PayWay = data_JObject["payway"].ToString();
+                            paymentresult.PaymentNo = payData["trade_no"].ToString();
+                            paymentresult.OrderNo = payData["sn"].ToString();
+                            paymentresult.PayWay = payData["payway"].ToString();
                             
                         }
                         else
                         {
-                            paymentresult.ErrorCode = result_code_JObject["error_code"].ToString();
-                            paymentresult.Message = result_code_JObject["error_message"].ToString();
+                            paymentresult.ErrorCode = bizResponse["error_code"].ToString();
+                            paymentresult.Message = bizResponse["error_message"].ToString();
                         }
                     }
                     else
                     {
-                        paymentresult.ErrorCode = o["error_code"].ToString();
-                        paymentresult.Message = o["error_message"].ToString();
+                        paymentresult.ErrorCode = reply["error_code"].ToString();
+                        paymentresult.Message = reply["error_message"].ToString();
                     }
                 }
             }
@@ -364,10 +364,10 @@ namespace NordeRia.Service
         public static PaymentResult ShowQianBav2_query(string sn, string client_sn)
         {
             string strURI = Constants.ShouQianBa_URI + "/upay/v2/query";
-            long loginQuickStoreId = long.Parse(BaseService.GetLoginStoreId());
+            long storeId = long.Parse(BaseService.GetLoginStoreId());
 
-            string terminal_sn = BaseService.GetWoSaiTerminalSN(loginQuickStoreId);
-            string terminal_key = BaseService.GetWoSaiTerminalKey(loginQuickStoreId);
+            string terminal_sn = BaseService.GetWoSaiTerminalSN(storeId);
+            string terminal_key = BaseService.GetWoSaiTerminalKey(storeId);
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
@@ -393,37 +393,37 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, terminal_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
-                    paymentresult.ResultCode = o["result_code"].ToString();
+                    paymentresult.ResultCode = reply["result_code"].ToString();
                     if ("200".Equals(paymentresult.ResultCode))
                     {
-                        string resultjson = o["biz_response"].ToString();
-                        JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                        string resultjson = reply["biz_response"].ToString();
+                        JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
-                        paymentresult.ResultCode = result_code_JObject["result_code"].ToString();
+                        paymentresult.ResultCode = bizResponse["result_code"].ToString();
                         // Only the exact "SUCCESS" counts here. Cancel, revoke and precreate
                         // accept any inner code containing "SUCCESS".
                         if ("SUCCESS".Equals(paymentresult.ResultCode))
                         {
                             paymentresult.Success = true;
-                            string data = result_code_JObject["data"].ToString();
-                            JObject data_JObject = (JObject)JsonConvert.DeserializeObject(data);
+                            string data = bizResponse["data"].ToString();
+                            JObject payData = (JObject)JsonConvert.DeserializeObject(data);
                             paymentresult.Message = "查询成功";
-                            paymentresult.OrderNo = data_JObject["sn"].ToString();
-                            paymentresult.OrderStatus = data_JObject["order_status"].ToString();
-                            paymentresult.ClientSN = data_JObject["client_sn"].ToString();
+                            paymentresult.OrderNo = payData["sn"].ToString();
+                            paymentresult.OrderStatus = payData["order_status"].ToString();
+                            paymentresult.ClientSN = payData["client_sn"].ToString();
                         }
                         else
                         {
-                            paymentresult.ErrorCode = result_code_JObject["error_code"].ToString();
-                            paymentresult.Message = result_code_JObject["error_message"].ToString();
+                            paymentresult.ErrorCode = bizResponse["error_code"].ToString();
+                            paymentresult.Message = bizResponse["error_message"].ToString();
                         }
                     }
                     else
                     {
-                        paymentresult.ErrorCode = o["error_code"].ToString();
-                        paymentresult.Message = o["error_message"].ToString();
+                        paymentresult.ErrorCode = reply["error_code"].ToString();
+                        paymentresult.Message = reply["error_message"].ToString();
                     }
                 }
             }
@@ -441,10 +441,10 @@ namespace NordeRia.Service
         public static PaymentResult ShowQianBav2_cancel(string sn, string client_sn)
         {
             string strURI = Constants.ShouQianBa_URI + "/upay/v2/cancel";
-            long loginQuickStoreId = long.Parse(BaseService.GetLoginStoreId());
+            long storeId = long.Parse(BaseService.GetLoginStoreId());
 
-            string terminal_sn = BaseService.GetWoSaiTerminalSN(loginQuickStoreId);
-            string terminal_key = BaseService.GetWoSaiTerminalKey(loginQuickStoreId);
+            string terminal_sn = BaseService.GetWoSaiTerminalSN(storeId);
+            string terminal_key = BaseService.GetWoSaiTerminalKey(storeId);
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
@@ -470,35 +470,35 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, terminal_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
-                    paymentresult.ResultCode = o["result_code"].ToString();
+                    paymentresult.ResultCode = reply["result_code"].ToString();
                     if ("200".Equals(paymentresult.ResultCode))
                     {
-                        string resultjson = o["biz_response"].ToString();
-                        JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                        string resultjson = reply["biz_response"].ToString();
+                        JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
-                        paymentresult.ResultCode = result_code_JObject["result_code"].ToString();
+                        paymentresult.ResultCode = bizResponse["result_code"].ToString();
                         // Any inner code containing "SUCCESS" is treated as cancelled.
                         if (paymentresult.ResultCode.Contains("SUCCESS"))
                         {
                             paymentresult.Success = true;
-                            string data = result_code_JObject["data"].ToString();
-                            JObject data_JObject = (JObject)JsonConvert.DeserializeObject(data);
+                            string data = bizResponse["data"].ToString();
+                            JObject payData = (JObject)JsonConvert.DeserializeObject(data);
                             paymentresult.Message = "自动撤单成功";
-                            paymentresult.OrderNo = data_JObject["sn"].ToString();
-                            paymentresult.OrderStatus = data_JObject["order_status"].ToString();
+                            paymentresult.OrderNo = payData["sn"].ToString();
+                            paymentresult.OrderStatus = payData["order_status"].ToString();
                         }
                         else
                         {
-                            paymentresult.ErrorCode = result_code_JObject["error_code"].ToString();
-                            paymentresult.Message = result_code_JObject["error_message"].ToString();
+                            paymentresult.ErrorCode = bizResponse["error_code"].ToString();
+                            paymentresult.Message = bizResponse["error_message"].ToString();
                         }
                     }
                     else
                     {
-                        paymentresult.ErrorCode = o["error_code"].ToString();
-                        paymentresult.Message = o["error_message"].ToString();
+                        paymentresult.ErrorCode = reply["error_code"].ToString();
+                        paymentresult.Message = reply["error_message"].ToString();
                     }
                 }
             }
@@ -516,10 +516,10 @@ namespace NordeRia.Service
         public static PaymentResult ShowQianBav2_revoke(string sn, string client_sn)
         {
             string strURI = Constants.ShouQianBa_URI + "/upay/v2/revoke";
-            long loginQuickStoreId = long.Parse(BaseService.GetLoginStoreId());
+            long storeId = long.Parse(BaseService.GetLoginStoreId());
 
-            string terminal_sn = BaseService.GetWoSaiTerminalSN(loginQuickStoreId);
-            string terminal_key = BaseService.GetWoSaiTerminalKey(loginQuickStoreId);
+            string terminal_sn = BaseService.GetWoSaiTerminalSN(storeId);
+            string terminal_key = BaseService.GetWoSaiTerminalKey(storeId);
 
             StringBuilder param = new StringBuilder();
             param.Append("{");
@@ -545,34 +545,34 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, terminal_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
-                    paymentresult.ResultCode = o["result_code"].ToString();
+                    paymentresult.ResultCode = reply["result_code"].ToString();
                     if ("200".Equals(paymentresult.ResultCode))
                     {
-                        string resultjson = o["biz_response"].ToString();
-                        JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                        string resultjson = reply["biz_response"].ToString();
+                        JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
-                        paymentresult.ResultCode = result_code_JObject["result_code"].ToString();
+                        paymentresult.ResultCode = bizResponse["result_code"].ToString();
                         if (paymentresult.ResultCode.Contains("SUCCESS"))
                         {
                             paymentresult.Success = true;
-                            string data = result_code_JObject["data"].ToString();
-                            JObject data_JObject = (JObject)JsonConvert.DeserializeObject(data);
+                            string data = bizResponse["data"].ToString();
+                            JObject payData = (JObject)JsonConvert.DeserializeObject(data);
                             paymentresult.Message = "手动撤单成功";
-                            paymentresult.OrderNo = data_JObject["sn"].ToString();
-                            paymentresult.OrderStatus = data_JObject["order_status"].ToString();
+                            paymentresult.OrderNo = payData["sn"].ToString();
+                            paymentresult.OrderStatus = payData["order_status"].ToString();
                         }
                         else
                         {
-                            paymentresult.ErrorCode = result_code_JObject["error_code"].ToString();
-                            paymentresult.Message = result_code_JObject["error_message"].ToString();
+                            paymentresult.ErrorCode = bizResponse["error_code"].ToString();
+                            paymentresult.Message = bizResponse["error_message"].ToString();
                         }
                     }
                     else
                     {
-                        paymentresult.ErrorCode = o["error_code"].ToString();
-                        paymentresult.Message = o["error_message"].ToString();
+                        paymentresult.ErrorCode = reply["error_code"].ToString();
+                        paymentresult.Message = reply["error_message"].ToString();
                     }
                 }
             }
@@ -591,10 +591,10 @@ namespace NordeRia.Service
         public static PaymentResult ShowQianBav2_precreate(string client_sn, string total_amount,  string subject, string payway)
         {
             string strURI = Constants.ShouQianBa_URI + "/upay/v2/precreate";
-            long loginQuickStoreId = long.Parse(BaseService.GetLoginStoreId());
+            long storeId = long.Parse(BaseService.GetLoginStoreId());
 
-            string terminal_sn = BaseService.GetWoSaiTerminalSN(loginQuickStoreId);
-            string terminal_key = BaseService.GetWoSaiTerminalKey(loginQuickStoreId);
+            string terminal_sn = BaseService.GetWoSaiTerminalSN(storeId);
+            string terminal_key = BaseService.GetWoSaiTerminalKey(storeId);
 
             PaymentService.PaymentResult paymentresult = new PaymentService.PaymentResult();
             paymentresult.Success = false;
@@ -634,27 +634,27 @@ namespace NordeRia.Service
                 string result = HttpUtils.httpPost(strURI, jsonparam, terminal_sn, sign);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
-                    JObject o = (JObject)JsonConvert.DeserializeObject(result);
+                    JObject reply = (JObject)JsonConvert.DeserializeObject(result);
 
-                    paymentresult.ResultCode = o["result_code"].ToString();
+                    paymentresult.ResultCode = reply["result_code"].ToString();
                     if ("200".Equals(paymentresult.ResultCode))
                     {
-                        string resultjson = o["biz_response"].ToString();
-                        JObject result_code_JObject = (JObject)JsonConvert.DeserializeObject(resultjson);
+                        string resultjson = reply["biz_response"].ToString();
+                        JObject bizResponse = (JObject)JsonConvert.DeserializeObject(resultjson);
 
-                        paymentresult.ResultCode = result_code_JObject["result_code"].ToString();
+                        paymentresult.ResultCode = bizResponse["result_code"].ToString();
                         if (paymentresult.ResultCode.Contains("SUCCESS"))
                         {
                             paymentresult.Success = true;
-                            string data = result_code_JObject["data"].ToString();
-                            JObject data_JObject = (JObject)JsonConvert.DeserializeObject(data);
+                            string data = bizResponse["data"].ToString();
+                            JObject payData = (JObject)JsonConvert.DeserializeObject(data);
                             paymentresult.Message = "预下单成功";
-                            paymentresult.PaymentNo = data_JObject["trade_no"].ToString();
-                            paymentresult.OrderNo = data_JObject["sn"].ToString();
-                            paymentresult.OrderStatus = data_JObject["order_status"].ToString();
-                            paymentresult.QrCode = data_JObject["qr_code"].ToString();
-                            paymentresult.PayWay = data_JObject["payway"].ToString();
-                            paymentresult.ClientSN = data_JObject["client_sn"].ToString();
+                            paymentresult.PaymentNo = payData["trade_no"].ToString();
+                            paymentresult.OrderNo = payData["sn"].ToString();
+                            paymentresult.OrderStatus = payData["order_status"].ToString();
+                            paymentresult.QrCode = payData["qr_code"].ToString();
+                            paymentresult.PayWay = payData["payway"].ToString();
+                            paymentresult.ClientSN = payData["client_sn"].ToString();
 
                             // ShowDialog blocks until the dialog closes. Whatever the dialog
                             // leaves in QueryResult replaces the precreate result, so Success and
@@ -741,14 +741,14 @@ namespace NordeRia.Service
                         }
                         else
                         {
-                            paymentresult.ErrorCode = result_code_JObject["error_code"].ToString();
-                            paymentresult.Message = result_code_JObject["error_message"].ToString();
+                            paymentresult.ErrorCode = bizResponse["error_code"].ToString();
+                            paymentresult.Message = bizResponse["error_message"].ToString();
                         }
                     }
                     else
                     {
-                        paymentresult.ErrorCode = o["error_code"].ToString();
-                        paymentresult.Message = o["error_message"].ToString();
+                        paymentresult.ErrorCode = reply["error_code"].ToString();
+                        paymentresult.Message = reply["error_message"].ToString();
                     }
                 }
             }

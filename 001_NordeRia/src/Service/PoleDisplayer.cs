@@ -110,19 +110,19 @@ namespace NordeRia.Service
                          * 
                          * */
 
-                        char d = (char)27;
+                        char esc = (char)27;
 
-                        serialPort.Write(d + "@");
+                        serialPort.Write(esc + "@");
 
                         // n is the enum's numeric value written as digits. Per the notes above, 0
                         // clears and 1 shows data.
-                        serialPort.Write(d + "s" + Convert.ToInt32(type).ToString());
+                        serialPort.Write(esc + "s" + Convert.ToInt32(type).ToString());
 
                         if (!string.IsNullOrEmpty(text))
                         {
                             FillStringtoDecimal();
                             // Sends ESC Q A, then the text, then a carriage return.
-                            serialPort.WriteLine((char)27 + 'Q'.ToString() + 'A'.ToString() + text + '\r'.ToString());
+                            serialPort.WriteLine(esc + 'Q'.ToString() + 'A'.ToString() + text + '\r'.ToString());
 
                         }
                     }

@@ -7,11 +7,11 @@ namespace NordeRia.Service
     /// </summary>
     public static class StringExtension
     {
-        private static readonly Encoding Printer = CodePagesEncodingProvider.Instance.GetEncoding("GB2312");
+        private static readonly Encoding PrinterEncoding = CodePagesEncodingProvider.Instance.GetEncoding("GB2312");
 
         private static int CharWidth(char c)
         {
-            return c > 0x7F ? Printer.GetByteCount(new[] { c }) : 1;
+            return c > 0x7F ? PrinterEncoding.GetByteCount(new[] { c }) : 1;
         }
 
         /// <summary>
