@@ -123,7 +123,7 @@ namespace NordeRia.Ui
         #endregion
 
 
-        public Brush SelectBlackColor = new SolidColorBrush(Color.FromRgb(20, 87, 157));
+        public Brush SelectedBtnColor = new SolidColorBrush(Color.FromRgb(20, 87, 157));
         public Brush NormalBtnColor = new SolidColorBrush(Color.FromRgb(170, 170, 170));
 
         public DeviceSetting()
@@ -154,9 +154,9 @@ namespace NordeRia.Ui
                 }
 
 
-                String spName = btn.Name + "Panel";
-                StackPanel tablist = VisualHelperTreeExtension.GetChildByName<StackPanel>(this.main, spName);
-                tablist.Visibility = Visibility.Visible;
+                String panelName = btn.Name + "Panel";
+                StackPanel panel = VisualHelperTreeExtension.GetChildByName<StackPanel>(this.main, panelName);
+                panel.Visibility = Visibility.Visible;
 
 
 
@@ -245,8 +245,8 @@ namespace NordeRia.Ui
             DataGridCategoriesSrc.ItemsSource = Categories_SRC;
             DataGridCategoriesDest.ItemsSource = Categories_DEST;
             // The login store id must be numeric; int.Parse throws on any other text.
-            var Pstoreid = int.Parse(BaseService.GetLoginStoreId());
-            DbService.QueryCategories((int)Pstoreid, Categories_SRC);
+            var storeId = int.Parse(BaseService.GetLoginStoreId());
+            DbService.QueryCategories(storeId, Categories_SRC);
 
             masterGoodsList = new ObservableCollection<Goods>();
 
@@ -327,30 +327,30 @@ namespace NordeRia.Ui
                 sellheader.userid = 78;
                 sellheader.paymethod = tradetype.sale;
 
-                List<PaymentDetail> det = new List<PaymentDetail>();
-                PaymentDetail lstdet = new PaymentDetail();
+                List<PaymentDetail> payments = new List<PaymentDetail>();
+                PaymentDetail payment = new PaymentDetail();
 
-                lstdet.total = 10.00M;
-                lstdet.rate = 1.0M;
-                lstdet.paymethod = paymentmethod.Cash;
-                det.Add(lstdet);
+                payment.total = 10.00M;
+                payment.rate = 1.0M;
+                payment.paymethod = paymentmethod.Cash;
+                payments.Add(payment);
 
                 List<SellInfoRela> selldetail = new List<SellInfoRela>();
-                SellInfoRela listDetail = new SellInfoRela();
+                SellInfoRela line = new SellInfoRela();
 
-                listDetail.count = 1.00M;
-                listDetail.goodsname = "牛奶";
-                listDetail.original = 10.00M;
-                listDetail.price = 10.00M;
-                listDetail.shopcode = "21232";
-                listDetail.total = 10.00M;
-                selldetail.Add(listDetail);
+                line.count = 1.00M;
+                line.goodsname = "牛奶";
+                line.original = 10.00M;
+                line.price = 10.00M;
+                line.shopcode = "21232";
+                line.total = 10.00M;
+                selldetail.Add(line);
 
                 // Print errors are swallowed so that the restore below always runs and the global
                 // settings never keep the test values.
                 try
                 {
-                    LptControl.PrintPaymentInfoHandle(sellheader, det, selldetail, false, true);
+                    LptControl.PrintPaymentInfoHandle(sellheader, payments, selldetail, false, true);
                 }
                 catch (Exception)
                 {
@@ -480,8 +480,8 @@ namespace NordeRia.Ui
         /// </summary>
         public void ShortCutSelQ()
         {
-            var Pstoreid = int.Parse(BaseService.GetLoginStoreId());
-            List<Goods> glist = DbService.QueryGoods(Pstoreid, EnumValuationType.Weigh, false);
+            var storeId = int.Parse(BaseService.GetLoginStoreId());
+            List<Goods> glist = DbService.QueryGoods(storeId, EnumValuationType.Weigh, false);
             if (glist.Count > 0)
             {
                 ElectronicService.BuildEList(glist, goodsbranchInfoList);
@@ -623,8 +623,7 @@ namespace NordeRia.Ui
                         ElectronicService.BuildExportString(masterGoodsList, exportname, exportFormat);
                         if (ElectronicService.dataTableReturn.Rows.Count > 0)
                         {
-                            DataTable dataTable = new DataTable();
-                            dataTable = ElectronicService.dataTableReturn;
+                            DataTable dataTable = ElectronicService.dataTableReturn;
                             this.Cursor = Cursors.Wait;
                             ExcelService.ExportExcel(dataTable, Program.SysParainfo.DigitalScaleDefaultExport);
                             this.Cursor = Cursors.Arrow;
@@ -642,10 +641,10 @@ namespace NordeRia.Ui
                         // The file is written in GB2312, so Chinese goods names are stored as
                         // two-byte codes rather than UTF-8. FileMode.Create overwrites any
                         // existing file at the path.
-                        byte[] str = Encoding.GetEncoding("gb2312").GetBytes(exportstring);
+                        byte[] bytes = Encoding.GetEncoding("gb2312").GetBytes(exportstring);
                         using (FileStream fs = new FileStream(Program.SysParainfo.DigitalScaleDefaultExport, FileMode.Create))
                         {
-                            fs.Write(str, 0, str.Length);
+                            fs.Write(bytes, 0, bytes.Length);
                         }
                     }
                     if (!boolElecDown)
@@ -681,12 +680,11 @@ namespace NordeRia.Ui
 
             foreach (Categories cate in Categories_DEST)
             {
-                List<Goods> list = new List<Goods>();
-                list = DbService.QueryGoods(cate.Storeid, cate.Id, cate.Pid, false);
+                List<Goods> list = DbService.QueryGoods(cate.Storeid, cate.Id, cate.Pid, false);
 
                 foreach (Goods goods in list)
                 {
-                    if (goods.Valuationtype == "1" || goods.Valuationtype == "2")
+                    if (goods.Valuationtype == ((int)EnumValuationType.Weigh).ToString() || goods.Valuationtype == ((int)EnumValuationType.Count).ToString())
                     {
                         //查询master里是否已经存在该商品
                         Goods masterGoods = masterGoodsList.FirstOrDefault(c => c.Code == goods.Code);
@@ -766,9 +764,9 @@ namespace NordeRia.Ui
         private void btnMediaPath_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog oFile = new OpenFileDialog();
-            var ss = oFile.ShowDialog();
+            var result = oFile.ShowDialog();
 
-            if (ss.HasValue && ss.Value)
+            if (result.HasValue && result.Value)
             {
                 this.mediaPath.Text = oFile.FileName;
             }
@@ -781,8 +779,8 @@ namespace NordeRia.Ui
         private void btnPicPath_Click(object sender, RoutedEventArgs e)
         {
             WinForm.FolderBrowserDialog FolderBrowser = new WinForm.FolderBrowserDialog();
-            WinForm.DialogResult ss = FolderBrowser.ShowDialog();
-            if (ss == WinForm.DialogResult.Cancel)
+            WinForm.DialogResult result = FolderBrowser.ShowDialog();
+            if (result == WinForm.DialogResult.Cancel)
             {
                 return;
             }

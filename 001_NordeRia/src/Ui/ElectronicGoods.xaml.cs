@@ -71,7 +71,7 @@ namespace NordeRia.Ui
                 return;
             }
             m_categoryGoods = DbService.QueryGoods(cate.Storeid, cate.Id, cate.Pid, false)
-                .Where(c => c.Valuationtype == "1" || c.Valuationtype == "2").ToList();
+                .Where(c => c.Valuationtype == ((int)EnumValuationType.Weigh).ToString() || c.Valuationtype == ((int)EnumValuationType.Count).ToString()).ToList();
             ShortCutSearch();
         }
 

@@ -57,7 +57,7 @@ namespace NordeRia.Ui
         /// <summary>
         /// Id of the selected main-screen slot, the target of ShortCutKeyCommand_Execute swaps.
         /// </summary>
-        public int id = 1;
+        public int selectedSlotId = 1;
         public void WindowOnLoad(object sender,RoutedEventArgs e)
         {
             // Created before DataContext is set so the first binding pass finds them.
@@ -135,7 +135,7 @@ namespace NordeRia.Ui
         {
             // CommandParameter is "1" to "10"; a non-numeric value throws.
             string idStr = e.Parameter.ToString();
-            id = int.Parse(idStr);
+            selectedSlotId = int.Parse(idStr);
             // Leaves only the item whose Id matches selected; IsSelected drives the orange
             // highlight.
             foreach (var item in shortcutkeyinfoList)
@@ -144,7 +144,7 @@ namespace NordeRia.Ui
                 {
                     item.IsSelected = false;
                 }
-                if (item.Id == id)
+                if (item.Id == selectedSlotId)
                 {
                     item.IsSelected = true;
                 }
@@ -206,8 +206,7 @@ namespace NordeRia.Ui
 
         public void ShortCutDefaultSet()
         {
-            string str = Constants.IsLoadDefaultShortCutSet;
-            var result = CMessageBox.Show(str, "提示", CMessageBoxButton.YesNO);
+            var result = CMessageBox.Show(Constants.IsLoadDefaultShortCutSet, "提示", CMessageBoxButton.YesNO);
             if (result == CMessageBoxResult.Yes)
             {
                Tips  = Constants.WelcomeShortCutKeySet;
@@ -225,7 +224,6 @@ namespace NordeRia.Ui
             parmlist.Clear();
             // Throws if the login store id is not numeric.
             Int64 storeId = Int64.Parse(BaseService.GetLoginStoreId());
-            string type = Constants.SHORT_CUT_KEY;
             int index = 0;
             Sysparms parm;
             foreach (var item in shortcutkeyinfoList)
@@ -234,7 +232,7 @@ namespace NordeRia.Ui
                 parm.Keyid = index.ToString();
                 index++;
                 parm.Storeid = storeId;
-                parm.Type = type;
+                parm.Type = Constants.SHORT_CUT_KEY;
                 // Keyvalue is "Id,FunCh name,Key name,FunEn name". An item with Id 3 bound to
                 // Key.F5 gives "3,…,F5,…". Keyid is the zero-based list position.
                 parm.Keyvalue = item.Id + ","
@@ -251,34 +249,34 @@ namespace NordeRia.Ui
         }
 
         /// <summary>
-        /// Swaps the function at the selected main-screen slot (id) with the one at grid position
-        /// shortkeyid by exchanging their Ids. Position 0 is never swapped. Choosing the selected
-        /// slot itself does nothing.
+        /// Swaps the function at the selected main-screen slot (selectedSlotId) with the one at grid
+        /// position targetId by exchanging their Ids. Position 0 is never swapped. Choosing the
+        /// selected slot itself does nothing.
         /// </summary>
         private void ShortCutKeyCommand_Execute(object sender, ExecutedRoutedEventArgs e)
         {
-            int funid = id;
-            int shortkeyid = int.Parse(e.Parameter.ToString());
-            if (funid == shortkeyid) return;
-            if (shortkeyid == 0) 
+            int slotId = selectedSlotId;
+            int targetId = int.Parse(e.Parameter.ToString());
+            if (slotId == targetId) return;
+            if (targetId == 0) 
             {
                 CMessageBox.Show(Constants.PaymentFuncDefaultMain);
                 return; 
             }
             // Both Ids must be present in the list; FirstOrDefault yields null otherwise.
-            var shortkeyfuninfo = shortcutkeyinfoList.FirstOrDefault(c => c.Id == funid);
-            var func1 = Enum.GetName(typeof(EnumShortKeyCH), shortkeyfuninfo.FunCh);
-            var shortkeyfuninfo2 = shortcutkeyinfoList.FirstOrDefault(c => c.Id == shortkeyid);
-            var func2 = Enum.GetName(typeof(EnumShortKeyCH), shortkeyfuninfo2.FunCh);
-            string str = "是否把功能“" + func2 + "”放在主界面功能“" + func1 + "”的位置？";
+            var slotInfo = shortcutkeyinfoList.FirstOrDefault(c => c.Id == slotId);
+            var slotFunName = Enum.GetName(typeof(EnumShortKeyCH), slotInfo.FunCh);
+            var targetInfo = shortcutkeyinfoList.FirstOrDefault(c => c.Id == targetId);
+            var targetFunName = Enum.GetName(typeof(EnumShortKeyCH), targetInfo.FunCh);
+            string str = "是否把功能“" + targetFunName + "”放在主界面功能“" + slotFunName + "”的位置？";
             var result = CMessageBox.Show(str, "提示", CMessageBoxButton.YesNO);
             if (result == CMessageBoxResult.Yes)
             {
-                shortkeyfuninfo.IsSelected = false;
-                // The highlight stays on slot id, which now holds the second function.
-                shortkeyfuninfo2.IsSelected = true;
-                shortkeyfuninfo.Id = shortkeyid;
-                shortkeyfuninfo2.Id = funid;
+                slotInfo.IsSelected = false;
+                // The highlight stays on slot slotId, which now holds the second function.
+                targetInfo.IsSelected = true;
+                slotInfo.Id = targetId;
+                targetInfo.Id = slotId;
                 Tips = Constants.ExchangeFuncButtonTips;
                 // Re-sorting by Id keeps list index equal to Id. The XAML's shortcutkeyinfoList[n]
                 // bindings and the grid's CommandParameter values rely on that.
@@ -323,12 +321,12 @@ namespace NordeRia.Ui
                 }
                 // The item being edited is excluded, so re-entering its own key is not a
                 // duplicate.
-                var xxx = ShortCutKeyService.GetKeyOwner(shortcutkeyinfoList, key, keyinfo.Id);
-                if (xxx != null)
+                var owner = ShortCutKeyService.GetKeyOwner(shortcutkeyinfoList, key, keyinfo.Id);
+                if (owner != null)
                 {
-                    var fun1 = Enum.GetName(typeof(EnumShortKeyCH), xxx.FunCh);
+                    var ownerFunName = Enum.GetName(typeof(EnumShortKeyCH), owner.FunCh);
                     var keyvalue = Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), key)).Value;
-                   Tips =  "当前"+keyvalue + "按键已经被“" + fun1 + "”功能使用，请使用其他按键！";
+                   Tips =  "当前"+keyvalue + "按键已经被“" + ownerFunName + "”功能使用，请使用其他按键！";
                    tb.Dispatcher.BeginInvoke(new Action(() =>
                    {
                        tb.SetCurrentValue(TextBox.TextProperty, Program.keys.FirstOrDefault(c => c.Key == Enum.GetName(typeof(Key), keyinfo.ShortCutKey)).Value);

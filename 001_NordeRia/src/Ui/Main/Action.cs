@@ -253,7 +253,6 @@ namespace NordeRia.Ui.Main
             PrintType.Add("UPCVersionA");
             PrintType.Add("Interleaved20f5");
             //本地打印机列表
-            LocalPrinters = new List<string>();
             LocalPrinters = LptControl.GetLocalPrinters();
 
             printdocument = new System.Drawing.Printing.PrintDocument();
@@ -263,16 +262,16 @@ namespace NordeRia.Ui.Main
         void InitData()
         {
             // The store id must parse as long; long.Parse throws otherwise.
-            string termid = BaseService.GetLoginStoreId();
-            SelectPrintType = BaseService.GetSysparmKeyValue(long.Parse(termid), Constants.BarcodePrintType);
+            string storeId = BaseService.GetLoginStoreId();
+            SelectPrintType = BaseService.GetSysparmKeyValue(long.Parse(storeId), Constants.BarcodePrintType);
             if(string.IsNullOrWhiteSpace(SelectPrintType))
                 SelectPrintType = "EAN13";
 
-            SelectPrinter = BaseService.GetSysparmKeyValue(long.Parse(termid), Constants.BarcodePrinter);
+            SelectPrinter = BaseService.GetSysparmKeyValue(long.Parse(storeId), Constants.BarcodePrinter);
             if(string.IsNullOrWhiteSpace(SelectPrinter))
                 SelectPrinter = LptControl.DefaultPrinter();  
 
-            string numcol = BaseService.GetSysparmKeyValue(long.Parse(termid), Constants.BarcodePrintColNum);
+            string numcol = BaseService.GetSysparmKeyValue(long.Parse(storeId), Constants.BarcodePrintColNum);
             int n;
             // TryParse leaves 0 on bad or missing input, so the column count falls back to 3.
             int.TryParse(numcol, out n);
@@ -280,19 +279,19 @@ namespace NordeRia.Ui.Main
                 n = 3;
             PrintColNum = n;
 
-            PrintNum = BaseService.GetSysparmKeyValue(long.Parse(termid), Constants.BarcodePrintNum);
+            PrintNum = BaseService.GetSysparmKeyValue(long.Parse(storeId), Constants.BarcodePrintNum);
             // "1" turns price printing on; the checkbox trigger and PrintPage test the same value.
-            PrintPrice = BaseService.GetSysparmKeyValue(long.Parse(termid), Constants.BarcodePrintPrice);
+            PrintPrice = BaseService.GetSysparmKeyValue(long.Parse(storeId), Constants.BarcodePrintPrice);
         }
         void SavePara()
         {
-            string termid = BaseService.GetLoginStoreId();
+            string storeId = BaseService.GetLoginStoreId();
             CompareSynVersion.UpdateSysParams(new List<Sysparms>() { 
-                new Sysparms(long.Parse(termid), Constants.BarcodePrintType, SelectPrintType),
-                new Sysparms(long.Parse(termid), Constants.BarcodePrinter, SelectPrinter),
-                new Sysparms(long.Parse(termid), Constants.BarcodePrintColNum, PrintColNum.ToString()),
-                new Sysparms(long.Parse(termid), Constants.BarcodePrintNum, PrintNum), 
-                new Sysparms(long.Parse(termid), Constants.BarcodePrintPrice, PrintPrice)});
+                new Sysparms(long.Parse(storeId), Constants.BarcodePrintType, SelectPrintType),
+                new Sysparms(long.Parse(storeId), Constants.BarcodePrinter, SelectPrinter),
+                new Sysparms(long.Parse(storeId), Constants.BarcodePrintColNum, PrintColNum.ToString()),
+                new Sysparms(long.Parse(storeId), Constants.BarcodePrintNum, PrintNum), 
+                new Sysparms(long.Parse(storeId), Constants.BarcodePrintPrice, PrintPrice)});
         }
         void BtnCancel_Click(object sender, RoutedEventArgs e)
         {
@@ -531,8 +530,8 @@ namespace NordeRia.Ui.Main
                 CMessageBox.Show(Constants.CashierWithdrawWarning);
                 return;
             }
-            string sectorinterid = BaseService.GetCashierInterId();
-            string enterid = ClientSynRequest.CashierOperation(sectorinterid, this.CurAmount, this.Stype);
+            string cashierInterId = BaseService.GetCashierInterId();
+            string enterid = ClientSynRequest.CashierOperation(cashierInterId, this.CurAmount, this.Stype);
             // Only a non-empty id returned by CashierOperation is stored.
             if (!string.IsNullOrEmpty(enterid))
             {

@@ -151,15 +151,15 @@ namespace NordeRia.Ui.Main
             string amount = Convert.ToInt32(total * 100).ToString();
             PaymentService.PaymentResult result = PaymentService.ShowQianBaV2_pay(billNo, amount, TxtAliPayNo.Text, "", "1");
             Tips = result.Message;
-            bool bSucPay = result.Success;
-            if (!bSucPay && (timer.isTimeOut() || result.ErrorCode == "CLIENT_SN_CONFLICT"))
+            bool paid = result.Success;
+            if (!paid && (timer.isTimeOut() || result.ErrorCode == "CLIENT_SN_CONFLICT"))
             {
                 var queryResult = PaymentService.ShowQianBav2_query("", billNo);
                 if (queryResult.Success)
                 {
                     if (queryResult.OrderStatus == "PAID")
                     {
-                        bSucPay = true;
+                        paid = true;
                         result = queryResult;
                         Tips = "本次收款成功";
                     }
@@ -175,17 +175,17 @@ namespace NordeRia.Ui.Main
                         if (newResult.Success)
                         {
                             result = newResult;
-                            bSucPay = true;
+                            paid = true;
                         }
                     }
                 }
             }
-            if (bSucPay)
+            if (paid)
             {
                 aliOrderNo = result.OrderNo;
                 aliClientSN = result.ClientSN;
             }
-            return bSucPay;
+            return paid;
         }
     }
 }

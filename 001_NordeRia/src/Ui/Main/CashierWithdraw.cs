@@ -46,15 +46,15 @@ namespace NordeRia.Ui.Main
                 CMessageBox.Show(Constants.CashierWithdrawWarning);
                 return;
             }
-            string cashierId = BaseService.GetCashierInterId();
-            string cashierStatus = ClientSynRequest.CashierOperation(cashierId, info.amount, 2);
+            string interId = BaseService.GetCashierInterId();
+            string newInterId = ClientSynRequest.CashierOperation(interId, info.amount, 2);
             DbService.InsertWithDraw(info);
-            // A null or empty status skips saving the cashier state, but the withdrawal has
+            // A null or empty newInterId skips saving the cashier state, but the withdrawal has
             // already been stored locally.
-            if(!string.IsNullOrEmpty(cashierStatus))
+            if(!string.IsNullOrEmpty(newInterId))
             {
-                Sysparms msc = new Sysparms(0, Constants.CashierEnterId, cashierStatus);
-                CompareSynVersion.SaveSysParams(msc);
+                Sysparms enterIdParam = new Sysparms(0, Constants.CashierEnterId, newInterId);
+                CompareSynVersion.SaveSysParams(enterIdParam);
             }
             CMessageBox.Show(Constants.SaveSuccessful);
             this.Close();

@@ -177,10 +177,10 @@ namespace NordeRia.Ui.Main
         public void PrintPaymentInfo_bak()
         {
             #region
-            decimal? decIncome = 0;//收入总笔数
-            decimal? decOut = 0;//支出总笔数
-            decimal? decIncomeCount = 0;//收入总金额
-            decimal? decOutCount = 0;//支出总金额
+            decimal? incomeCount = 0;//收入总笔数
+            decimal? outCount = 0;//支出总笔数
+            decimal? incomeAmount = 0;//收入总金额
+            decimal? outAmount = 0;//支出总金额
 
             printstring = string.Empty;
 
@@ -208,14 +208,14 @@ namespace NordeRia.Ui.Main
                 if (cashcount > 0)
                 {  
                     printstring += "销售笔数：" + cashcount + "\t金额：" + cash.Value.ToString("#0.00") + "\r\n";
-                    decIncome = decIncome + cashcount;
-                    decIncomeCount = decIncomeCount + cash.Value;
+                    incomeCount = incomeCount + cashcount;
+                    incomeAmount = incomeAmount + cash.Value;
                 }
                 if (cashreturncount > 0)
                 {
                     printstring += "退货笔数：" + cashreturncount + "\t金额：" + cashreturn.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + cashreturncount;
-                    decOutCount = decOutCount + cashreturn.Value;
+                    outCount = outCount + cashreturncount;
+                    outAmount = outAmount + cashreturn.Value;
                 }
 
                 decimal? bankcard = PaymentDetailList.Where(c => c.paymethod == paymentmethod.BankCard).ToList().Sum(c => c.finaltotal);
@@ -229,14 +229,14 @@ namespace NordeRia.Ui.Main
                 if (bankcardcount > 0)
                 {
                     printstring += "销售笔数：" + bankcardcount + "\t金额：" + bankcard.Value.ToString("#0.00") + "\r\n";
-                    decIncome = decIncome + bankcardcount;
-                    decIncomeCount = decIncomeCount + bankcard.Value;
+                    incomeCount = incomeCount + bankcardcount;
+                    incomeAmount = incomeAmount + bankcard.Value;
                 }
                 if (bankcardreturncount > 0)
                 {
                     printstring += "退货笔数：" + bankcardreturncount + "\t金额：" + bankcardreturn.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + bankcardreturncount;
-                    decOutCount = decOutCount + bankcardreturn.Value;
+                    outCount = outCount + bankcardreturncount;
+                    outAmount = outAmount + bankcardreturn.Value;
                 }
 
                 decimal? member = PaymentDetailList.Where(c => c.paymethod == paymentmethod.MemberPay).ToList().Sum(c => c.finaltotal);
@@ -251,14 +251,14 @@ namespace NordeRia.Ui.Main
                 if (membercount > 0)
                 {
                     printstring += "销售笔数：" + membercount + "\t金额：" + member.Value.ToString("#0.00") + "\r\n";
-                    decIncome = decIncome + membercount;
-                    decIncomeCount = decIncomeCount + member.Value;
+                    incomeCount = incomeCount + membercount;
+                    incomeAmount = incomeAmount + member.Value;
                 }
                 if (memberreturncount > 0)
                 {
                     printstring += "退货笔数：" + memberreturncount + "\t金额：" + memberreturn.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + memberreturncount;
-                    decOutCount = decOutCount + memberreturn.Value;
+                    outCount = outCount + memberreturncount;
+                    outAmount = outAmount + memberreturn.Value;
                 }
 
                 decimal? aliPay = PaymentDetailList.Where(c => c.paymethod == paymentmethod.AliPay).ToList().Sum(c => c.finaltotal);
@@ -272,14 +272,14 @@ namespace NordeRia.Ui.Main
                 if (aliPayCount > 0)
                 {
                     printstring += "销售笔数：" + aliPayCount + "\t金额：" + aliPay.Value.ToString("#0.00") + "\r\n";
-                    decIncome = decIncome + aliPayCount;
-                    decIncomeCount = decIncomeCount + aliPay.Value;
+                    incomeCount = incomeCount + aliPayCount;
+                    incomeAmount = incomeAmount + aliPay.Value;
                 }
                 if (aliPayReturnCount > 0)
                 {
                     printstring += "退货笔数：" + aliPayReturnCount + "\t金额：" + aliPayReturn.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + aliPayReturnCount;
-                    decOutCount = decOutCount + aliPayReturn.Value;
+                    outCount = outCount + aliPayReturnCount;
+                    outAmount = outAmount + aliPayReturn.Value;
                 }
 
                 decimal? wePat = PaymentDetailList.Where(c => c.paymethod == paymentmethod.WeChatPay).ToList().Sum(c => c.finaltotal);
@@ -293,14 +293,14 @@ namespace NordeRia.Ui.Main
                 if (weCount > 0)
                 {
                     printstring += "销售笔数：" + weCount + "\t金额：" + wePat.Value.ToString("#0.00") + "\r\n";
-                    decIncome = decIncome + weCount;
-                    decIncomeCount = decIncomeCount + wePat.Value;
+                    incomeCount = incomeCount + weCount;
+                    incomeAmount = incomeAmount + wePat.Value;
                 }
                 if (weReturnCount > 0)
                 {
                     printstring += "退货笔数：" + weReturnCount + "\t金额：" + weReturn.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + weReturnCount;
-                    decOutCount = decOutCount + weReturn.Value;
+                    outCount = outCount + weReturnCount;
+                    outAmount = outAmount + weReturn.Value;
                 }
                 //找零
                 decimal? change = PaymentDetailList.Where(c => c.paymethod == paymentmethod.CashChange).ToList().Sum(c => c.finaltotal);
@@ -309,8 +309,8 @@ namespace NordeRia.Ui.Main
                 {
                     printstring += "找零:" + "\r\n";
                     printstring += "找零笔数：" + changeCount + "\t金额：" + change.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + changeCount;
-                    decOutCount = decOutCount + change.Value;
+                    outCount = outCount + changeCount;
+                    outAmount = outAmount + change.Value;
                 }
 
                 //提款
@@ -320,16 +320,16 @@ namespace NordeRia.Ui.Main
                 {
                     printstring += "提款:" + "\r\n";
                     printstring += "提款笔数：" + withdrawnum.Value + "\t金额：" + withdrawsum.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + withdrawnum;
-                    decOutCount = decOutCount + withdrawsum.Value;
+                    outCount = outCount + withdrawnum;
+                    outAmount = outAmount + withdrawsum.Value;
                 }
 
 
                 printstring += string.Empty.SubStringByCharRight(Int32.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n";
-                printstring += "收支合计" + "\t总笔数：" + (decIncome + decOut) + "\r\n";
-                printstring += "收入笔数：" + decIncome + "\t金额：" + decIncomeCount.Value.ToString("#0.00") + "\r\n";
-                printstring += "支出笔数：" + decOut + "\t金额：" + decOutCount.Value.ToString("#0.00") + "\r\n";
-                printstring += "合计金额：" + (decIncomeCount.Value - decOutCount.Value).ToString("#0.00") + "\r\n";
+                printstring += "收支合计" + "\t总笔数：" + (incomeCount + outCount) + "\r\n";
+                printstring += "收入笔数：" + incomeCount + "\t金额：" + incomeAmount.Value.ToString("#0.00") + "\r\n";
+                printstring += "支出笔数：" + outCount + "\t金额：" + outAmount.Value.ToString("#0.00") + "\r\n";
+                printstring += "合计金额：" + (incomeAmount.Value - outAmount.Value).ToString("#0.00") + "\r\n";
 
                 printstring += "\r\n";
                 // Unlike PrintPaymentInfo, this takes cash returns off separately, using the
@@ -385,17 +385,17 @@ namespace NordeRia.Ui.Main
         public void PrintPaymentInfo()
         {
             #region
-            decimal? decIncome = 0;//收入总笔数
-            decimal? decOut = 0;//支出总笔数
-            decimal? decIncomeCount = 0;//收入总金额
-            decimal? decOutCount = 0;//支出总金额
+            decimal? incomeCount = 0;//收入总笔数
+            decimal? outCount = 0;//支出总笔数
+            decimal? incomeAmount = 0;//收入总金额
+            decimal? outAmount = 0;//支出总金额
 
             printstring = string.Empty;
-            string tempstring = string.Empty;
+            string otherMethodLines = string.Empty;
 
             // This stays 0 when there are no cash entries, so the cash line then shows only the
             // change and withdrawals taken off.
-            decimal? s = 0;
+            decimal? cashNet = 0;
 
             // The statement body depends only on sales. An empty sales list gives the short
             // no-record statement, regardless of any payment entries or withdrawals.
@@ -443,28 +443,28 @@ namespace NordeRia.Ui.Main
                         if (temppaycount > 0)
                         {
                             printstring += "销售笔数：" + temppaycount + "\t金额：" + temppaysum.Value.ToString("#0.00") + "\r\n";
-                            decIncome = decIncome + temppaycount;
-                            decIncomeCount = decIncomeCount + temppaysum.Value;
+                            incomeCount = incomeCount + temppaycount;
+                            incomeAmount = incomeAmount + temppaysum.Value;
                         }
                         if (temppaybackcount > 0)
                         {
                             printstring += "退货笔数：" + temppaybackcount + "\t金额：" + temppaybacksum.Value.ToString("#0.00") + "\r\n";
-                            decOut = decOut + temppaybackcount;
-                            decOutCount = decOutCount + temppaybacksum.Value;
+                            outCount = outCount + temppaybackcount;
+                            outAmount = outAmount + temppaybacksum.Value;
                         }
-                        // Cash's net is held back in s so that change and withdrawals can be taken
-                        // off it later. The nets of the other methods are collected in tempstring
-                        // and printed after the totals.
+                        // Cash's net is held back in cashNet so that change and withdrawals can be
+                        // taken off it later. The nets of the other methods are collected in
+                        // otherMethodLines and printed after the totals.
                         decimal? temppay = temppaysum.Value - temppaybacksum.Value;
                         // Cash is found by its enum value, not by its name in the list. Its net is
-                        // never added to tempstring.
+                        // never added to otherMethodLines.
                         if (pay.code == Convert.ToInt32(paymentmethod.Cash))
                         {
-                            s = temppay;
+                            cashNet = temppay;
                         }
                         else
                         {
-                            tempstring = tempstring + pay.name.Trim() + "金额：" + temppay.Value.ToString("#0.00") + "\r\n";
+                            otherMethodLines = otherMethodLines + pay.name.Trim() + "金额：" + temppay.Value.ToString("#0.00") + "\r\n";
                         }
 
                     }
@@ -481,8 +481,8 @@ namespace NordeRia.Ui.Main
                 {
                     printstring += "找零:" + "\r\n";
                     printstring += "找零笔数：" + changeCount + "\t金额：" + change.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + changeCount;
-                    decOutCount = decOutCount + change.Value;
+                    outCount = outCount + changeCount;
+                    outAmount = outAmount + change.Value;
                 }
 
                 //提款
@@ -495,35 +495,35 @@ namespace NordeRia.Ui.Main
                 {
                     printstring += "提款:" + "\r\n";
                     printstring += "提款笔数：" + withdrawnum.Value + "\t金额：" + withdrawsum.Value.ToString("#0.00") + "\r\n";
-                    decOut = decOut + withdrawnum;
-                    decOutCount = decOutCount + withdrawsum.Value;
+                    outCount = outCount + withdrawnum;
+                    outAmount = outAmount + withdrawsum.Value;
                 }
 
 
                 printstring += string.Empty.SubStringByCharRight(Int32.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n";
                 // The total count is sales plus returns plus change entries plus withdrawals. For
                 // example, 10 + 1 + 3 + 2 gives 16.
-                printstring += "收支合计" + "\t总笔数：" + (decIncome + decOut) + "\r\n";
-                printstring += "收入笔数：" + decIncome + "\t金额：" + decIncomeCount.Value.ToString("#0.00") + "\r\n";
-                printstring += "支出笔数：" + decOut + "\t金额：" + decOutCount.Value.ToString("#0.00") + "\r\n";
+                printstring += "收支合计" + "\t总笔数：" + (incomeCount + outCount) + "\r\n";
+                printstring += "收入笔数：" + incomeCount + "\t金额：" + incomeAmount.Value.ToString("#0.00") + "\r\n";
+                printstring += "支出笔数：" + outCount + "\t金额：" + outAmount.Value.ToString("#0.00") + "\r\n";
                 // This is income minus outgoing. For example, sales of 800.00 less returns of
                 // 50.00, change of 30.00 and withdrawals of 200.00 gives 520.00.
-                printstring += "合计金额：" + (decIncomeCount.Value - decOutCount.Value).ToString("#0.00") + "\r\n";
+                printstring += "合计金额：" + (incomeAmount.Value - outAmount.Value).ToString("#0.00") + "\r\n";
 
 
                 printstring += "\r\n";
                 // This is the cash expected in the drawer. For example, a cash net of 500.00 less
                 // change of 30.00 and withdrawals of 200.00 gives 270.00.
-                decimal? caculate = s - change - withdrawsum;
+                decimal? cashInDrawer = cashNet - change - withdrawsum;
                 // A negative cash net with no change and no withdrawals prints no cash line.
-                if ((s > 0) || (change > 0) || (withdrawsum > 0))
+                if ((cashNet > 0) || (change > 0) || (withdrawsum > 0))
                 {
-                    printstring += "人民币现金金额：" + caculate.Value.ToString("#0.00") + "\r\n";
+                    printstring += "人民币现金金额：" + cashInDrawer.Value.ToString("#0.00") + "\r\n";
                 }
 
                 // The non-cash nets are printed after the cash line, in the order the loop built
                 // them.
-                printstring += tempstring;
+                printstring += otherMethodLines;
 
                 printstring += string.Empty.SubStringByCharRight(Int32.Parse(Program.SysParainfo.ReceiptLength), "-") + "\r\n";
                 printstring += "\t完成" + "\r\n";

@@ -48,7 +48,7 @@ namespace NordeRia.Ui.Main
         /// <summary>
         /// Set in Window_Loaded before the thread starts, and read by UpdateServiceData.
         /// </summary>
-        private bool update;
+        private bool hasNewVersion;
 
         private bool isShowMainWindow = true;
 
@@ -92,13 +92,13 @@ namespace NordeRia.Ui.Main
             // Goods, categories, multi-codes and member types are pulled only when a new version
             // was found, no main window follows or no goods are stored for this store. The
             // remaining sets are pulled on every run.
-            Thread t2 = null;
-            if (update || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(loginstoreid)) == 0)
+            Thread goodsImportThread = null;
+            if (hasNewVersion || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(loginstoreid)) == 0)
             {
                 //商品信息
                 List<Goods> goodsListAll = new List<Goods>();
                 List<long> delList = new List<long>();
-                bool gettotal = false;
+                bool deletesFetched = false;
                 NowValue = NowValue + 3;
                 do
                 {
@@ -106,7 +106,7 @@ namespace NordeRia.Ui.Main
                     // 10000 goods costs one more request that returns an empty page.
                     pageSize = 5000;
                     List<Goods> data = new List<Goods>();
-                    ClientSynRequest.CheckInfos(page, pageSize, data,ref delList,ref gettotal);
+                    ClientSynRequest.CheckInfos(page, pageSize, data,ref delList,ref deletesFetched);
                     isHasData = data.Count >= pageSize;
                     this.Tips = "商品已传输:" + goodsListAll.Count;
                     goodsListAll.AddRange(data);
@@ -117,13 +117,13 @@ namespace NordeRia.Ui.Main
                 NowValue = NowValue + 3;
                 // The goods import runs on its own thread. The loop below only paces the progress
                 // text and does not track that import.
-                t2 = new Thread(new ThreadStart(() =>
+                goodsImportThread = new Thread(new ThreadStart(() =>
                 {
                     CompareSynVersion.UpdateGoods(goodsListAll, delList);
                 }));
-                t2.SetApartmentState(ApartmentState.STA);
-                t2.IsBackground = true;
-                t2.Start();
+                goodsImportThread.SetApartmentState(ApartmentState.STA);
+                goodsImportThread.IsBackground = true;
+                goodsImportThread.Start();
 
                 NowValue = NowValue + 3;
                 // Gives one second and one tip per full 1000 goods. For example, 12500 goods gives
@@ -224,17 +224,17 @@ namespace NordeRia.Ui.Main
 
             //会员信息
             page = 1;
-            List<memberinfo> datamAll = new List<memberinfo>();
+            List<memberinfo> membersAll = new List<memberinfo>();
             do
             {
                 List<memberinfo> data = ClientSynRequest.CheckMembers(page, pageSize);
                 isHasData = data.Count == pageSize;
-                datamAll.AddRange(data);
+                membersAll.AddRange(data);
                 page++;
             } while (isHasData && !canceled);
             Thread t7 = new Thread(new ThreadStart(() =>
             {
-                CompareSynVersion.InsertMembers(datamAll);
+                CompareSynVersion.InsertMembers(membersAll);
             }));
             t7.SetApartmentState(ApartmentState.STA);
             t7.IsBackground = true;
@@ -244,17 +244,17 @@ namespace NordeRia.Ui.Main
             NowValue = NowValue + 5;
             //收银员信息
             page = 1;
-            List<Cashier> datasAll = new List<Cashier>();
+            List<Cashier> cashiersAll = new List<Cashier>();
             do
             {
                 List<Cashier> data = ClientSynRequest.CheckCashier(page, pageSize);
                 isHasData = data.Count == pageSize;
-                datasAll.AddRange(data);
+                cashiersAll.AddRange(data);
                 page++;
             } while (isHasData && !canceled);
             Thread t8 = new Thread(new ThreadStart(() =>
             {
-                CompareSynVersion.InsertCashier(datasAll);
+                CompareSynVersion.InsertCashier(cashiersAll);
             }));
             t8.SetApartmentState(ApartmentState.STA);
             t8.IsBackground = true;
@@ -264,18 +264,18 @@ namespace NordeRia.Ui.Main
             NowValue = NowValue + 5;
             //营业员信息
             page = 1;
-            List<employeeInfo> dataeAll = new List<employeeInfo>();
+            List<employeeInfo> employeesAll = new List<employeeInfo>();
             do
             {
                 List<employeeInfo> data = ClientSynRequest.CheckSalesUser(page, pageSize);
                 isHasData = data.Count == pageSize;
-                dataeAll.AddRange(data);
+                employeesAll.AddRange(data);
                 page++;
             } while (isHasData && !canceled);
 
             Thread t9 = new Thread(new ThreadStart(() =>
             {
-                CompareSynVersion.InsertSaleUsers(dataeAll);
+                CompareSynVersion.InsertSaleUsers(employeesAll);
             }));
             t9.SetApartmentState(ApartmentState.STA);
             t9.IsBackground = true;
@@ -311,13 +311,13 @@ namespace NordeRia.Ui.Main
             // long.Parse throws if the login store id is not numeric, which would end this thread
             // before the window closes.
             Sysparms param1 = new Sysparms(long.Parse(loginstoreid), Constants.PROMOTION_INFO_JSON, promotion);
-            Thread t13 = new Thread(new ThreadStart(() =>
+            Thread promotionSaveThread = new Thread(new ThreadStart(() =>
             {
                 CompareSynVersion.SaveSysParams(param1);
             }));
-            t13.SetApartmentState(ApartmentState.STA);
-            t13.IsBackground = true;
-            t13.Start();
+            promotionSaveThread.SetApartmentState(ApartmentState.STA);
+            promotionSaveThread.IsBackground = true;
+            promotionSaveThread.Start();
 
             NowValue = NowValue + 5;
             this.Tips = "促销信息同步中,进度:" + Math.Round(NowValue / MaxValue, 3) * 100 + "%";
@@ -327,10 +327,10 @@ namespace NordeRia.Ui.Main
             Thread t14 = new Thread(new ThreadStart(() =>
             {
                 //同步促销方案到全局变量
-                t13.Join();
-                if (t2 != null)
+                promotionSaveThread.Join();
+                if (goodsImportThread != null)
                 {
-                    t2.Join();
+                    goodsImportThread.Join();
                 }
                 Program.promotion = BaseService.BuildPromotionInfo();
                 GoodsService.UpdateGoodsFalse();
@@ -422,10 +422,10 @@ namespace NordeRia.Ui.Main
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             Tips = Constants.PleaseHoldingTips;
-            update = ClientSynRequest.CheckHasNewVersion();
+            hasNewVersion = ClientSynRequest.CheckHasNewVersion();
             //是否有新应用
             string loginstoreid = BaseService.GetLoginStoreId();
-            if (update || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(loginstoreid)) == 0)
+            if (hasNewVersion || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(loginstoreid)) == 0)
             {
                 MaxValue = 65;
             }

@@ -20,7 +20,7 @@ namespace NordeRia.Ui.Main
     {
         private double m_MaxValue;
         private double m_NowValue;
-        bool update = false;
+        bool hasNewVersion = false;
         Thread t;
         private volatile bool canceled;
 
@@ -86,14 +86,14 @@ namespace NordeRia.Ui.Main
         {
             #region 同步一开始就开启界面
             String storeId = BaseService.GetLoginStoreId();
-            bool flag = false;
+            bool isHasData = false;
             int pageNumber = 1;
             int pageSize = 20;
             Tips = "数据同步中..";
             #region 商品信息同步
 
-            Thread thread = null;
-            if (update || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(storeId)) == 0)
+            Thread goodsImportThread = null;
+            if (hasNewVersion || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(storeId)) == 0)
             {
                 //获取全部商品
                 List<Goods> goodsListAll = new List<Goods>();
@@ -105,20 +105,20 @@ namespace NordeRia.Ui.Main
                     pageSize = 5000;
                     List<Goods> listdata = new List<Goods>();
                     ClientSynRequest.CheckInfos(pageNumber, pageSize, listdata, ref delList, ref hasdel);
-                    flag = listdata.Count >= pageSize;
+                    isHasData = listdata.Count >= pageSize;
                     Tips = "商品已传输:" + goodsListAll.Count;
                     goodsListAll.AddRange(listdata);
                     pageNumber++;
                     NowValue += 0.2;
-                } while (flag && !canceled);
+                } while (isHasData && !canceled);
                 NowValue += 3;
-                thread = new Thread(() => { CompareSynVersion.UpdateGoods(goodsListAll, delList); });
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.IsBackground = true;
-                thread.Start();
+                goodsImportThread = new Thread(() => { CompareSynVersion.UpdateGoods(goodsListAll, delList); });
+                goodsImportThread.SetApartmentState(ApartmentState.STA);
+                goodsImportThread.IsBackground = true;
+                goodsImportThread.Start();
                 NowValue += 3;
                 //导入数据完成后再执行关闭
-                int loadgoods = (int)Math.Truncate((double)(goodsListAll.Count / 1000));
+                int loadgoods = goodsListAll.Count / 1000;
                 for (var i = 1; i <= loadgoods; i++)
                 {
                     Thread.Sleep(1000);
@@ -132,10 +132,10 @@ namespace NordeRia.Ui.Main
                 do
                 {
                     List<Categories> listdata = ClientSynRequest.CheckTypes(pageNumber, pageSize);
-                    flag = listdata.Count == pageSize;
+                    isHasData = listdata.Count == pageSize;
                     categoriesListAll.AddRange(listdata);
                     pageNumber++;
-                } while (flag && !canceled);
+                } while (isHasData && !canceled);
                 Thread thread1 = new Thread(() => { CompareSynVersion.InsertCategories(categoriesListAll); });
                 thread1.SetApartmentState(ApartmentState.STA);
                 thread1.IsBackground = true;
@@ -149,10 +149,10 @@ namespace NordeRia.Ui.Main
                 do
                 {
                     List<Goodsmultcodes> listdata = ClientSynRequest.CheckProductMultcodes(pageNumber, pageSize);
-                    flag = listdata.Count == pageSize;
+                    isHasData = listdata.Count == pageSize;
                     goodsMultCodesAll.AddRange(listdata);
                     pageNumber++;
-                } while (flag && !canceled);
+                } while (isHasData && !canceled);
                 Thread thread2 = new Thread(() => { CompareSynVersion.InsertGoodsMultCode(goodsMultCodesAll); });
                 thread2.SetApartmentState(ApartmentState.STA);
                 thread2.IsBackground = true;
@@ -190,15 +190,15 @@ namespace NordeRia.Ui.Main
 
             #region 会员信息数据同步
             pageNumber = 1;
-            List<memberinfo> datamAll = new List<memberinfo>();
+            List<memberinfo> membersAll = new List<memberinfo>();
             do
             {
                 List<memberinfo> listdata = ClientSynRequest.CheckMembers(pageNumber, pageSize);
-                flag = listdata.Count == pageSize;
-                datamAll.AddRange(listdata);
+                isHasData = listdata.Count == pageSize;
+                membersAll.AddRange(listdata);
                 pageNumber++;
-            } while (flag && !canceled);
-            Thread thread5 = new Thread(() => { CompareSynVersion.InsertMembers(datamAll); });
+            } while (isHasData && !canceled);
+            Thread thread5 = new Thread(() => { CompareSynVersion.InsertMembers(membersAll); });
             thread5.SetApartmentState(ApartmentState.STA);
             thread5.IsBackground = true;
             thread5.Start();
@@ -209,15 +209,15 @@ namespace NordeRia.Ui.Main
 
             #region 收银员信息数据同步
             pageNumber = 1;
-            List<Cashier> datasAll = new List<Cashier>();
+            List<Cashier> cashiersAll = new List<Cashier>();
             do
             {
                 List<Cashier> listdata = ClientSynRequest.CheckCashier(pageNumber, pageSize);
-                flag = listdata.Count == pageSize;
-                datasAll.AddRange(listdata);
+                isHasData = listdata.Count == pageSize;
+                cashiersAll.AddRange(listdata);
                 pageNumber++;
-            } while (flag && !canceled);
-            Thread thread6 = new Thread(() => { CompareSynVersion.InsertCashier(datasAll); });
+            } while (isHasData && !canceled);
+            Thread thread6 = new Thread(() => { CompareSynVersion.InsertCashier(cashiersAll); });
             thread6.SetApartmentState(ApartmentState.STA);
             thread6.IsBackground = true;
             thread6.Start();
@@ -227,15 +227,15 @@ namespace NordeRia.Ui.Main
 
             #region 商品信息营业员信息数据同步
             pageNumber = 1;
-            List<employeeInfo> dataeAll = new List<employeeInfo>();
+            List<employeeInfo> employeesAll = new List<employeeInfo>();
             do
             {
                 List<employeeInfo> listdata = ClientSynRequest.CheckSalesUser(pageNumber, pageSize);
-                flag = listdata.Count == pageSize;
-                dataeAll.AddRange(listdata);
+                isHasData = listdata.Count == pageSize;
+                employeesAll.AddRange(listdata);
                 pageNumber++;
-            } while (flag && !canceled);
-            Thread thread7 = new Thread(() => { CompareSynVersion.InsertSaleUsers(dataeAll); });
+            } while (isHasData && !canceled);
+            Thread thread7 = new Thread(() => { CompareSynVersion.InsertSaleUsers(employeesAll); });
             thread7.SetApartmentState(ApartmentState.STA);
             thread7.IsBackground = true;
             thread7.Start();
@@ -266,19 +266,19 @@ namespace NordeRia.Ui.Main
                 promotionInfo = "";
             }
             Sysparms sysparms1 = new Sysparms(long.Parse(storeId), Constants.PROMOTION_INFO_JSON, promotionInfo);
-            Thread thread9 = new Thread(() => { CompareSynVersion.SaveSysParams(sysparms1); });
-            thread9.SetApartmentState(ApartmentState.STA);
-            thread9.IsBackground = true;
-            thread9.Start();
+            Thread promotionSaveThread = new Thread(() => { CompareSynVersion.SaveSysParams(sysparms1); });
+            promotionSaveThread.SetApartmentState(ApartmentState.STA);
+            promotionSaveThread.IsBackground = true;
+            promotionSaveThread.Start();
             NowValue += 5;
             Tips = "促销信息同步中,进度:" + Math.Round(NowValue / MaxValue, 3) * 100 + "%";
             Thread thread10 = new Thread(() =>
             {
                 //促销数据构建 提取前台直接可用数据
-                thread9.Join();
-                if (thread != null)
+                promotionSaveThread.Join();
+                if (goodsImportThread != null)
                 {
-                    thread.Join();
+                    goodsImportThread.Join();
                 }
                 Program.promotion = BaseService.BuildPromotionInfo();
                 //初始化前台促销状态，等信息促销完成后用它改变is_promotion标志
@@ -352,12 +352,12 @@ namespace NordeRia.Ui.Main
             {
 
                 List<payMethod> listdata = ClientSynRequest.checkPayMethod(pageNumber, pageSize);
-                flag = listdata.Count == pageSize;
+                isHasData = listdata.Count == pageSize;
                 payMethodAll.AddRange(listdata);
 
                 pageNumber++;
 
-            } while (flag && !canceled);
+            } while (isHasData && !canceled);
 
             Thread thread13 = new Thread(() => { CompareSynVersion.InsertPayMethods(payMethodAll); });
             thread13.SetApartmentState(ApartmentState.STA);
@@ -420,9 +420,9 @@ namespace NordeRia.Ui.Main
             Tips = Constants.PleaseHoldingTips;
 
             //升级检测
-            update = ClientSynRequest.CheckHasNewVersion();
+            hasNewVersion = ClientSynRequest.CheckHasNewVersion();
             String storeId = BaseService.GetLoginStoreId();
-            if (update || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(storeId)) == 0)
+            if (hasNewVersion || !isShowMainWindow || DbService.GetGoodsCount(int.Parse(storeId)) == 0)
             {
                 MaxValue = 65;      //初始化进度
             }
@@ -458,8 +458,6 @@ namespace NordeRia.Ui.Main
             {
                 versionno = "1";
             }
-            String storeId = BaseService.GetLoginStoreId();
-            String userName = BaseService.GetLoginUserId();
             string[] values = new[] { versionno };
             string interfaceUrl = Constants.SERVER_URL + "/updatesql/getsqls.do";
             string response = HttpUtils.request(interfaceUrl, new string[] { "version" }, values);

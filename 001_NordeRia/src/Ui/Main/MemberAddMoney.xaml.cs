@@ -19,7 +19,7 @@ namespace NordeRia.Ui.Main
         private long storeid;
         private string devicecode;
         private string currBillNo;
-        private string paymethod = "1";
+        private string paymethod = ((int)paymentmethod.Cash).ToString();
         private long counter;
         public decimal payTotal;
 
@@ -56,7 +56,7 @@ namespace NordeRia.Ui.Main
         /// </summary>
         public void ShortCutCash()
         {
-            paymethod = "1";
+            paymethod = ((int)paymentmethod.Cash).ToString();
             if (AddMoney() > 0)
             {
                 PayOK();
@@ -67,7 +67,7 @@ namespace NordeRia.Ui.Main
         /// </summary>
         public void ShortCutBankCard()
         {
-            paymethod = "2";
+            paymethod = ((int)paymentmethod.BankCard).ToString();
             if (AddMoney() > 0)
             {
                 PayOK();
@@ -78,7 +78,7 @@ namespace NordeRia.Ui.Main
         /// </summary>
         public void ShortCutWeChat()
         {
-            paymethod = "4";
+            paymethod = ((int)paymentmethod.WeChatPay).ToString();
             if (!Program.main.IsOnline)     //无网络
             {
                 CMessageBox.Show(Constants.OfflineExecutionWaning);
@@ -106,10 +106,10 @@ namespace NordeRia.Ui.Main
                 {
                     string billNo = MemberService.GetOperBillNo();
                      payTotal =addmoney;
-                    PaymentService.PaymentResult rAlipay = PaymentService.ShowQianBav2_precreate(billNo, (Convert.ToInt32(addmoney * 100)).ToString(), "", "3");
-                    if (!rAlipay.Success)
+                    PaymentService.PaymentResult precreateResult = PaymentService.ShowQianBav2_precreate(billNo, (Convert.ToInt32(addmoney * 100)).ToString(), "", "3");
+                    if (!precreateResult.Success)
                     {
-                        CMessageBox.Show("支付失败：" + rAlipay.Message);
+                        CMessageBox.Show("支付失败：" + precreateResult.Message);
                         return;
                     }
 
@@ -139,7 +139,7 @@ namespace NordeRia.Ui.Main
         /// </summary>
         public void ShortCutAliPay()
         {
-            paymethod = "3";
+            paymethod = ((int)paymentmethod.AliPay).ToString();
             if (!Program.main.IsOnline)     //无网络
             {
                 CMessageBox.Show(Constants.OfflineExecutionWaning);
@@ -165,10 +165,10 @@ namespace NordeRia.Ui.Main
                 {
                     string billNo = MemberService.GetOperBillNo();
                      payTotal =addmoney;
-                    PaymentService.PaymentResult rAlipay = PaymentService.ShowQianBav2_precreate(billNo, (Convert.ToInt32(addmoney * 100)).ToString(), "", "1");
-                    if (!rAlipay.Success)
+                    PaymentService.PaymentResult precreateResult = PaymentService.ShowQianBav2_precreate(billNo, (Convert.ToInt32(addmoney * 100)).ToString(), "", "1");
+                    if (!precreateResult.Success)
                     {
-                        CMessageBox.Show("支付失败：" + rAlipay.Message);
+                        CMessageBox.Show("支付失败：" + precreateResult.Message);
                         return;
                     }
 

@@ -55,10 +55,7 @@ namespace NordeRia.Ui.Main
             {
                 MemberExchangeInfoList.Clear();
                 //查询会员余额，可兑换的商品
-                 if (ClientSynRequest.GetMemberExchange(memInfo, meminfo, MemberExchangeInfoList))
-                 {
-                
-                 }
+                ClientSynRequest.GetMemberExchange(memInfo, meminfo, MemberExchangeInfoList);
             }
             else
             {
@@ -119,7 +116,7 @@ namespace NordeRia.Ui.Main
 
         #endregion
 
-        private void BtnCFancel_Click(object sender, RoutedEventArgs e)
+        private void BtnClose_Click(object sender, RoutedEventArgs e)
         {
             Close();
         }

@@ -137,7 +137,7 @@ namespace NordeRia.Ui.Main
             membersales.storeid = Convert.ToInt32(BaseService.GetLoginStoreId());
             membersales.userid = int.Parse(BaseService.GetLoginUserId());
             membersales.billno = headbillno;
-            membersales.paymethod = "10";
+            membersales.paymethod = ((int)paymentmethod.MemberPay).ToString();
             membersales.type = "3";
             // Amounts are sent negative as a deduction. nowmoney is the balance afterwards:
             // balance 200 and pay 50 give 150.

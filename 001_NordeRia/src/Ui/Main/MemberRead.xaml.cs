@@ -52,10 +52,10 @@ namespace NordeRia.Ui.Main
                 }
                 else
                 {
-                    NordeRia.Entity.memberinfo tmpmeminfo = ICCardService.ReadCard();
-                    if (tmpmeminfo != null)
+                    NordeRia.Entity.memberinfo cardMember = ICCardService.ReadCard();
+                    if (cardMember != null)
                     {
-                        Program.WindowMember.ReAPPNewMemberCode = tmpmeminfo.code;
+                        Program.WindowMember.ReAPPNewMemberCode = cardMember.code;
                         Program.WindowMember.ReAPPNewMemberID = ICCardService.getICCardSNR();
                     }
                 }

@@ -23,7 +23,6 @@ namespace NordeRia.Ui.Main
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            MpayMethod = new List<Entity.payMethod>();
             MpayMethod = DbService.QueryOtherPayMethods();
             InitControls();
         }
@@ -35,7 +34,7 @@ namespace NordeRia.Ui.Main
             // layout it is 0 and every tile would get zero width.
             double panelWidth = this.ShowPanel.ActualWidth;
             int cols = 3;
-            double ctrWidth = (panelWidth - 0) / cols;
+            double ctrWidth = panelWidth / cols;
             // ItemWidth matches the tile width so exactly three tiles fit per row, e.g. a 570-wide
             // panel gives 190 each.
             this.ShowPanel.ItemWidth = panelWidth / cols;

@@ -364,12 +364,12 @@ namespace NordeRia.Ui.Main
                 paydetail.Add(changedetail);
                 PoleDisplayer.Display(sell.change.ToString(), PoleDisplayType.Change);
             }
-            BuildSellJson();
-            BuildSellRelaJson();
+            FillSellHeader();
+            BuildSellLines();
             DbService.InsertPaymentInfo(sell);
-            BuildSellRelaJson2();
+            SetLinesPaymentId();
             DbService.InsertPaymentRelaInfo(selllist);
-            List<PaymentDetail> savedetail = BuildSellDetailJson();
+            List<PaymentDetail> savedetail = SetDetailsPaymentId();
             DbService.InsertPaymentDetailInfo(savedetail);
 
             // 按设置打印小票并开钱箱
@@ -404,7 +404,7 @@ namespace NordeRia.Ui.Main
         /// <summary>
         /// 退货单金额为负
         /// </summary>
-        private void BuildSellJson()
+        private void FillSellHeader()
         {
             sell.userid = int.Parse(BaseService.GetLoginUserId());
             sell.storeid = int.Parse(BaseService.GetLoginStoreId());
@@ -428,7 +428,7 @@ namespace NordeRia.Ui.Main
         /// <summary>
         /// 销售单的可退数量等于销售数量；退货单为 0
         /// </summary>
-        private void BuildSellRelaJson()
+        private void BuildSellLines()
         {
             SellInfoRela sellrela;
             selllist.Clear();
@@ -451,7 +451,7 @@ namespace NordeRia.Ui.Main
             }
         }
 
-        private void BuildSellRelaJson2()
+        private void SetLinesPaymentId()
         {
             foreach (SellInfoRela item in selllist)
             {
@@ -459,7 +459,7 @@ namespace NordeRia.Ui.Main
             }
         }
 
-        private List<PaymentDetail> BuildSellDetailJson()
+        private List<PaymentDetail> SetDetailsPaymentId()
         {
             foreach (PaymentDetail item in paydetail)
             {

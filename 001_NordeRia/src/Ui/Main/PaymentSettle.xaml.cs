@@ -101,11 +101,11 @@ namespace NordeRia.Ui.Main
             }
             if (name == "keySharp")
             {
-                string sum = this.input.Text;
+                string text = this.input.Text;
                 string content = bt.Content.ToString();
                 CaretPosition = this.input.SelectionStart;
                 // A point is accepted only once, and never as the first character.
-                if (!sum.Contains(".") && CaretPosition != 0)
+                if (!text.Contains(".") && CaretPosition != 0)
                 {
                     this.input.Text = this.input.Text.Substring(0, CaretPosition) + content + this.input.Text.Substring(CaretPosition);
 
@@ -127,7 +127,7 @@ namespace NordeRia.Ui.Main
                     return;
                 }               
               
-                cnum = decimal.Parse(input.Text.ToString());
+                cnum = decimal.Parse(input.Text);
 
                 if (cnum <= 0)
                 {
@@ -162,8 +162,8 @@ namespace NordeRia.Ui.Main
                 
                 // Only a result below the configured minimum needs supervisor approval. A result
                 // equal to the minimum passes without it.
-                decimal reDiscount = BaseService.GetMinDiscount();
-                if (discount < reDiscount)
+                decimal minDiscount = BaseService.GetMinDiscount();
+                if (discount < minDiscount)
                 {
                     string str = Constants.PaymentSettleAuth;
                     CMessageBoxResult cb = CMessageBox.Show(str, "提示", CMessageBoxButton.YesNO);
@@ -171,8 +171,8 @@ namespace NordeRia.Ui.Main
                     {
                         // The computed percentage is sent as the discount for the online check.
                         Program.WindowPaymentAuth = new PaymentAuth(Service.EnumAuthHandle.discount, discount.ToString(), "");
-                        bool? InputDialog = Program.WindowPaymentAuth.ShowDialog();                       
-                        if (InputDialog != null && InputDialog == true)
+                        bool? authorised = Program.WindowPaymentAuth.ShowDialog();                       
+                        if (authorised == true)
                         {
                             switch (enumsettle)
                             {

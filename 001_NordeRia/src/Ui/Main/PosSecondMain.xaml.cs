@@ -40,40 +40,40 @@ namespace NordeRia.Ui.Main
 
             //绑定
             //左侧结算
-            Binding binding1 = new Binding("totalprice");
+            Binding totalBinding = new Binding("totalprice");
             // Program.main must exist before this window is built, because every binding here
             // reads from it.
-            binding1.Source = Program.main;
-            binding1.Mode = BindingMode.TwoWay;
-            binding1.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            this.TxtTotal.SetBinding(TextBlock.TextProperty, binding1);
+            totalBinding.Source = Program.main;
+            totalBinding.Mode = BindingMode.TwoWay;
+            totalBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            this.TxtTotal.SetBinding(TextBlock.TextProperty, totalBinding);
 
-            Binding binding2 = new Binding("type");
-            binding2.Source = Program.main;
-            binding2.Mode = BindingMode.TwoWay;
-            binding2.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            binding2.Converter = new TextBlockMainToVisibilityConverter();
-            this.TxtReturn.SetBinding(UIElement.VisibilityProperty, binding2);//退款显示转换VisibilityBooleanConvert
+            Binding returnBinding = new Binding("type");
+            returnBinding.Source = Program.main;
+            returnBinding.Mode = BindingMode.TwoWay;
+            returnBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            returnBinding.Converter = new TextBlockMainToVisibilityConverter();
+            this.TxtReturn.SetBinding(UIElement.VisibilityProperty, returnBinding);//退款显示转换TextBlockMainToVisibilityConverter
             
-            binding2 = new Binding("isshowchange");
-            binding2.Source = Program.main;
-            binding2.Mode = BindingMode.TwoWay;
-            binding2.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            this.PaymentPanel.SetBinding(UIElement.VisibilityProperty, binding2);
+            Binding panelBinding = new Binding("isshowchange");
+            panelBinding.Source = Program.main;
+            panelBinding.Mode = BindingMode.TwoWay;
+            panelBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            this.PaymentPanel.SetBinding(UIElement.VisibilityProperty, panelBinding);
 
-            Binding binding3 = new Binding("type1");
-            binding3.Source = Program.main;
-            binding3.Mode = BindingMode.TwoWay;
-            binding3.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            binding3.Converter = new TextBlockPaymentToForegroundConverter();//字体设置颜色
-            this.txtPayment.SetBinding(TextBlock.ForegroundProperty, binding3);
+            Binding colorBinding = new Binding("type1");
+            colorBinding.Source = Program.main;
+            colorBinding.Mode = BindingMode.TwoWay;
+            colorBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            colorBinding.Converter = new TextBlockPaymentToForegroundConverter();//字体设置颜色
+            this.txtPayment.SetBinding(TextBlock.ForegroundProperty, colorBinding);
 
-            Binding binding11 = new Binding("type1");
-            binding11.Source = Program.main;
-            binding11.Mode = BindingMode.TwoWay;
-            binding11.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            binding11.Converter = new TextBlockPaymentInfoConverter();//显示支付信息
-            this.txtPayment.SetBinding(TextBlock.TextProperty, binding11);
+            Binding textBinding = new Binding("type1");
+            textBinding.Source = Program.main;
+            textBinding.Mode = BindingMode.TwoWay;
+            textBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            textBinding.Converter = new TextBlockPaymentInfoConverter();//显示支付信息
+            this.txtPayment.SetBinding(TextBlock.TextProperty, textBinding);
             // Start with no media, so the MediaElement stays empty unless video mode has a
             // configured path.
             MediaPath = "";
@@ -136,10 +136,10 @@ namespace NordeRia.Ui.Main
         {
             // Each row wraps one bill item in a UserControl with the shared template, giving one
             // panel child per item.
-            UserControl thisWindow = new UserControl();
-            thisWindow.Content = item;
-            thisWindow.ContentTemplate = (DataTemplate)this.FindResource("OtherScreenOrderTemplate");
-            this.OrderPanel.Children.Add(thisWindow);
+            UserControl row = new UserControl();
+            row.Content = item;
+            row.ContentTemplate = (DataTemplate)this.FindResource("OtherScreenOrderTemplate");
+            this.OrderPanel.Children.Add(row);
             // Scroll to the end so the newest row is in view.
             double verticalOffset = OrderScroller.ExtentHeight;
             OrderScroller.ScrollToVerticalOffset(verticalOffset);
@@ -224,7 +224,7 @@ namespace NordeRia.Ui.Main
                 {
                     index = 0;
                 }
-                this.myImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(this.imgFile[index].ToString(), UriKind.RelativeOrAbsolute));
+                this.myImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(this.imgFile[index], UriKind.RelativeOrAbsolute));
             }
         }
 
@@ -291,7 +291,7 @@ namespace NordeRia.Ui.Main
                     }
                     else
                     {
-                        goodsImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("http://goodspic.example/" + item.GoodsImage.ToString() + "@!icon", UriKind.RelativeOrAbsolute));
+                        goodsImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("http://goodspic.example/" + item.GoodsImage + "@!icon", UriKind.RelativeOrAbsolute));
                     }
                 }
                 else

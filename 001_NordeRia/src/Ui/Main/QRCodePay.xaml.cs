@@ -122,11 +122,10 @@ namespace NordeRia.Ui.Main
         }
         public void ShortCutClose()
         {
-            PaymentService.PaymentResult result = QueryResult;
             // Marks the result as unpaid and stops the timer before closing, so no later tick acts
             // on it.
-            result.Success = false;
-            result.Message = "客户未支付";
+            QueryResult.Success = false;
+            QueryResult.Message = "客户未支付";
             dispatcherTimer.Stop();
             this.Close();
             if (Program.WindowQRCodeShow != null)

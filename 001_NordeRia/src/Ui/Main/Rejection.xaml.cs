@@ -186,17 +186,17 @@ namespace NordeRia.Ui.Main
         {
             if (SellInfoRelaList.Count > 0)
             {
-                bool flag = false;
+                bool hasReturnable = false;
                 foreach (SellInfoRela item in SellInfoRelaList)
                 {
                     // Rcount is the quantity still returnable. At least one line must have some
                     // left.
                     if (item.Rcount > 0)
                     {
-                        flag = true;
+                        hasReturnable = true;
                     }
                 }
-                if (!flag)
+                if (!hasReturnable)
                 {
                     CMessageBox.Show("当前单据已经全部退货完成！不能再进行退货！");
                     return;
@@ -216,7 +216,6 @@ namespace NordeRia.Ui.Main
                     {
                         foreach (PaymentDetail item in paydetail)
                         {
-                            paymentdetail = null;
                             // Passes the positive amount. The line that comes back carries it
                             // negated.
                             paymentdetail = FinalRejection(Convert.ToDecimal(detail.total), item);
@@ -224,12 +223,12 @@ namespace NordeRia.Ui.Main
                             {
                                 return;
                             }
-                            // detail now holds the negative amount, which BuildSellJson copies
+                            // detail now holds the negative amount, which FillSellHeader copies
                             // into the return record.
                             detail.total = paymentdetail.total;
                             detail.paymethod = paymentdetail.paymethod;
                             detail.wx_refund = paymentdetail.wx_refund;
-                            break; ;
+                            break;
                         }
 
                     }
@@ -251,7 +250,7 @@ namespace NordeRia.Ui.Main
                     // Reads Icount, so InitialSellInfoRelaList must run after this.
                     UpdatePaymentDB();
                     LptControl.PushDrawer();
-                    // The return record took BillId in BuildSellJson, so the number advances only
+                    // The return record took BillId in FillSellHeader, so the number advances only
                     // after the save.
                     Program.main.UpdateOrderNo();
                     Program.main.InitialTopTitleWithoutTotalChange();
@@ -283,18 +282,18 @@ namespace NordeRia.Ui.Main
         {
             if (SellInfoRelaList.Count > 0)
             {
-                bool flag = false;
+                bool hasReturnable = false;
                 foreach (SellInfoRela item in SellInfoRelaList)
                 {
                     if (item.Rcount != 0)
                     {
-                        flag = true;
+                        hasReturnable = true;
                         // Uses what is left, so quantities from earlier partial returns are not
                         // counted twice.
                         item.Icount = item.Rcount;
                     }
                 }
-                if (!flag)
+                if (!hasReturnable)
                 {
                     CMessageBox.Show("当前单据已经全部退货完成！不能再进行退货！");
                     return;
@@ -324,7 +323,7 @@ namespace NordeRia.Ui.Main
                     UpdatePaymentDB();
                     // Cleared so a later return writes wx_refund back only if it used the gateway
                     // itself.
-                    UpdateWxRefund = false;
+                    wxRefundDone = false;
                     LptControl.PushDrawer();
                     Program.main.UpdateOrderNo();
                     Program.main.InitialTopTitleWithoutTotalChange();
@@ -355,21 +354,21 @@ namespace NordeRia.Ui.Main
         /// Filled only by SetPaymentDetail on a whole return and emptied after insert. When empty,
         /// the single detail is saved instead.
         /// </summary>
-        private List<PaymentDetail> AddPaymentDetail = new List<PaymentDetail>();
+        private List<PaymentDetail> refundDetails = new List<PaymentDetail>();
 
         /// <summary>
         /// Set when a gateway refund succeeds. Tells UpdatePaymentDB to write wx_refund back onto
         /// the original lines.
         /// </summary>
-        bool UpdateWxRefund = false;
+        bool wxRefundDone = false;
 
         /// <summary>
         /// Runs after InsertPaymentInfo, so it reads sell.Id as left by that insert.
         /// </summary>
-        private void BuildSellDetailJson()
+        private void SetDetailsPaymentId()
         {
             detail.PaymentId = sell.Id;
-            foreach (PaymentDetail item in AddPaymentDetail)
+            foreach (PaymentDetail item in refundDetails)
             {
                 item.PaymentId = sell.Id;
             }
@@ -379,7 +378,7 @@ namespace NordeRia.Ui.Main
         /// sell is created once per window and reused. Every return overwrites these fields. total,
         /// original and received are all the negative refund, so a reprint has an original to show.
         /// </summary>
-        private void BuildSellJson()
+        private void FillSellHeader()
         {
             sell.userid = int.Parse(BaseService.GetLoginUserId());
             sell.storeid = int.Parse(BaseService.GetLoginStoreId());
@@ -397,7 +396,7 @@ namespace NordeRia.Ui.Main
             sell.received = detail.total;
         }
 
-        private void BuildSellRelaJson()
+        private void BuildSellLines()
         {
             SellInfoRela sellrela;
             selllist.Clear();
@@ -427,9 +426,9 @@ namespace NordeRia.Ui.Main
         }
 
         /// <summary>
-        /// Reassigns PaymentId after the header insert. BuildSellRelaJson copied sell.Id before it.
+        /// Reassigns PaymentId after the header insert. BuildSellLines copied sell.Id before it.
         /// </summary>
-        private void BuildSellRelaJson2()
+        private void SetLinesPaymentId()
         {
             foreach (SellInfoRela item in selllist)
             {
@@ -443,23 +442,23 @@ namespace NordeRia.Ui.Main
         /// </summary>
         public void UpdatePaymentDB()
         {
-            BuildSellRelaJson();
-            BuildSellJson();
+            BuildSellLines();
+            FillSellHeader();
             DbService.InsertPaymentInfo(sell);
-            BuildSellRelaJson2();
+            SetLinesPaymentId();
             DbService.InsertPaymentRelaInfo(selllist);
-            BuildSellDetailJson();
-            if (AddPaymentDetail.Count > 0)
+            SetDetailsPaymentId();
+            if (refundDetails.Count > 0)
             {
-                DbService.InsertPaymentDetailInfo(AddPaymentDetail);
-                AddPaymentDetail.Clear();
+                DbService.InsertPaymentDetailInfo(refundDetails);
+                refundDetails.Clear();
             }
             else
             {
                 DbService.InsertPaymentDetailInfo(detail);
             }
             ///////////////////更新收钱吧退款/////////////////
-            if (UpdateWxRefund)
+            if (wxRefundDone)
             {
                 // FinalRejection set wx_refund on these original lines. Saving it stops them from
                 // being refunded twice.
@@ -493,7 +492,6 @@ namespace NordeRia.Ui.Main
             }
             foreach (PaymentDetail item in paydetail)
             {
-                paymentdetail = null;
                 // Uses finaltotal unless it is exactly 0, then total. A null finaltotal converts
                 // to 0.
                 decimal total = Convert.ToDecimal((item.finaltotal == 0 && item.finaltotal != null) ? item.total : item.finaltotal);
@@ -510,14 +508,14 @@ namespace NordeRia.Ui.Main
                 paymentdetail = FinalRejection(total, item);
                 if (paymentdetail == null)
                 {
-                    AddPaymentDetail.Clear();
-                    if (UpdateWxRefund)
+                    refundDetails.Clear();
+                    if (wxRefundDone)
                     {
                         DbService.UpdatePaymentDetailWxRefund(paydetail);
                     }
                     return -1;
                 }
-                AddPaymentDetail.Add(paymentdetail);
+                refundDetails.Add(paymentdetail);
             }
             return 1;
         }
@@ -540,12 +538,12 @@ namespace NordeRia.Ui.Main
                     {
                         // Amount in cents: 12.35 becomes "1235". Convert.ToInt32 rounds half to
                         // even, so 1234.5 becomes 1234.
-                        string money = ((int)(Convert.ToInt32(total * 100))).ToString();
+                        string money = Convert.ToInt32(total * 100).ToString();
                         string reqNo = DateTime.Now.ToString("yyyyMMddHHmmss");
                         PaymentService.PaymentResult payres = PaymentService.ShowQianBav2_refund(d.wx_trade, reqNo, money);
                         if (payres.Success)
                         {
-                            UpdateWxRefund = true;
+                            wxRefundDone = true;
                             // Written onto the original line in paydetail, which UpdatePaymentDB
                             // saves back.
                             d.wx_refund = payres.OrderNo;

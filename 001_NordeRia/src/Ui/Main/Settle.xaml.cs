@@ -116,13 +116,13 @@ namespace NordeRia.Ui.Main
             else if (key == "keySharp")
             {
                 string indexText = input.Text;
-                string sharptext = button.Content.ToString();
+                string pointText = button.Content.ToString();
                 index = input.SelectionStart;
                 // A decimal point is inserted here only if there is none yet and the caret is not
                 // at the start.
                 if (!indexText.Contains(".") && index!=0)
                 {
-                    input.Text = input.Text.Substring(0, index) + sharptext + input.Text.Substring(index); ;
+                    input.Text = input.Text.Substring(0, index) + pointText + input.Text.Substring(index);
                     index = index + 1;
                     input.SelectionStart = input.Text.Length;
                     return;
@@ -146,7 +146,7 @@ namespace NordeRia.Ui.Main
                     return;
                 }
 
-                BillItems m_BillItem = Program.main.CurrentBillItem;
+                BillItems item = Program.main.CurrentBillItem;
                 //修改操作
                 switch (enumsettle)
                 {
@@ -154,19 +154,18 @@ namespace NordeRia.Ui.Main
 
                         // The entry is a percentage of Sellprice, so 20.00 at 85 gives 17.00,
                         // which is refused when Minprice is 18.00.
-                        if (m_BillItem.Minprice > (m_BillItem.Sellprice * cnum / 100))
+                        if (item.Minprice > (item.Sellprice * cnum / 100))
                         {
                             Tips = Constants.DiscountLowPriceWarning;
                             return;
                         }
 
-                        decimal c = cnum;
                         decimal d = BaseService.GetMinDiscount();
                         // The cashier's minimum discount is in the same percent units as the
                         // entry. Falling below it needs another person to approve.
-                        if (c < d)
+                        if (cnum < d)
                         {
-                            string str = "您此次的折扣【"+c.ToString()+"】低于权限允许的最低折扣【"+d.ToString()+"】，是否选择他人授权？";
+                            string str = "您此次的折扣【"+cnum.ToString()+"】低于权限允许的最低折扣【"+d.ToString()+"】，是否选择他人授权？";
                             CMessageBoxResult Auth= CMessageBox.Show(str, "提示", CMessageBoxButton.YesNO);
                             // Answering No closes the keypad and leaves the line unchanged. A
                             // cancelled or failed approval keeps the keypad open.
@@ -174,7 +173,7 @@ namespace NordeRia.Ui.Main
                             {
                                 Program.WindowPaymentAuth = new PaymentAuth(Service.EnumAuthHandle.discount, cnum.ToString(), "");
                                 bool? dialog = Program.WindowPaymentAuth.ShowDialog();
-                                if (dialog == true && dialog != null)
+                                if (dialog == true)
                                 {
                                     decimal price = Program.main.CurrentBillItem.Sellprice * cnum / 100;
                                     // Rounded to 3 places with Math.Round's default to-even rule,
@@ -208,7 +207,7 @@ namespace NordeRia.Ui.Main
                         break;
                     case EnumSettle.PriceChange:
 
-                        if (m_BillItem.Minprice > cnum)
+                        if (item.Minprice > cnum)
                         {
                             Tips = Constants.DiscountLowPriceWarning;
                             return;
@@ -216,19 +215,19 @@ namespace NordeRia.Ui.Main
                         // The implied discount is measured against the line's current GoodsPrice,
                         // not Sellprice, and rounded to 2 places: 20.00 changed to 15.00 gives
                         // 75.00.
-                        decimal _Discount = Math.Round(cnum / m_BillItem.GoodsPrice * 100, 2);
-                        decimal Discount = BaseService.GetMinDiscount();
-                        if (_Discount < Discount)
+                        decimal discount = Math.Round(cnum / item.GoodsPrice * 100, 2);
+                        decimal minDiscount = BaseService.GetMinDiscount();
+                        if (discount < minDiscount)
                         {
-                            string str = "您此次的折扣【" + _Discount.ToString() + "】低于权限允许的最低折扣【" + Discount.ToString() + "】，是否选择他人授权？";
+                            string str = "您此次的折扣【" + discount.ToString() + "】低于权限允许的最低折扣【" + minDiscount.ToString() + "】，是否选择他人授权？";
                             CMessageBoxResult Auth = CMessageBox.Show(str, "提示", CMessageBoxButton.YesNO);
                             if (Auth == CMessageBoxResult.Yes)
                             {
                                 // The approval dialog is given the implied discount, not the
                                 // entered price.
-                                Program.WindowPaymentAuth = new PaymentAuth(Service.EnumAuthHandle.discount, _Discount.ToString(), "");
+                                Program.WindowPaymentAuth = new PaymentAuth(Service.EnumAuthHandle.discount, discount.ToString(), "");
                                 bool? dialog = Program.WindowPaymentAuth.ShowDialog();
-                                if (dialog == true && dialog != null)
+                                if (dialog == true)
                                 {
                                     Program.main.CurrentBillItem.GoodsPrice = cnum;
                                     Program.main.CurrentBillItem.Caluate();

@@ -89,8 +89,7 @@ namespace NordeRia.Ui.Main
                     SellInfo sell = DataGirdPayment.SelectedItem as SellInfo;
                     if (sell != null)
                     {
-                        int id = sell.Id;
-                        DbService.GetPaymentRelaInfo(id.ToString(), SellInfoRelaList);
+                        DbService.GetPaymentRelaInfo(sell.Id.ToString(), SellInfoRelaList);
                         DbService.GetPaymentDetailInfo(sell.Id.ToString(), PaymentDetailList);
                     }
                 }
@@ -125,10 +124,8 @@ namespace NordeRia.Ui.Main
                 try
                 {
                     int len = queryinfo.note.Length;
-                    string str = queryinfo.note;
-                    long lint = long.Parse(str) + 1;
-                    str = lint.ToString();
-                    queryinfo.note = str.PadLeft(len, '0');
+                    long next = long.Parse(queryinfo.note) + 1;
+                    queryinfo.note = next.ToString().PadLeft(len, '0');
                     queryinfo.maxdate = string.Empty;
                     queryinfo.mindate = string.Empty;
                     DbService.GetPaymentInfo(null, SellInfoList, queryinfo, true);
@@ -151,10 +148,8 @@ namespace NordeRia.Ui.Main
                 try
                 {
                     int len = queryinfo.note.Length;
-                    string str = queryinfo.note;                   
-                    long lint = long.Parse(str) - 1;
-                    str = lint.ToString();
-                    queryinfo.note = str.PadLeft(len, '0');
+                    long previous = long.Parse(queryinfo.note) - 1;
+                    queryinfo.note = previous.ToString().PadLeft(len, '0');
                     queryinfo.maxdate = string.Empty;
                     queryinfo.mindate = string.Empty;
                     DbService.GetPaymentInfo(null, SellInfoList, queryinfo, true);
@@ -177,10 +172,10 @@ namespace NordeRia.Ui.Main
             {
                 try
                 {
-                    SellInfo payment = DataGirdPayment.SelectedItem as SellInfo;
-                    if (payment != null)
+                    SellInfo sell = DataGirdPayment.SelectedItem as SellInfo;
+                    if (sell != null)
                     {
-                        LptControl.PrintPaymentInfo(payment, PaymentDetailList.ToList(), SellInfoRelaList.ToList(),true,false,"","");
+                        LptControl.PrintPaymentInfo(sell, PaymentDetailList.ToList(), SellInfoRelaList.ToList(),true,false,"","");
                     }
                 }
                 catch
@@ -191,7 +186,7 @@ namespace NordeRia.Ui.Main
         }
         #endregion
 
-        private void BtnCFancel_Click(object sender, RoutedEventArgs e)
+        private void BtnClose_Click(object sender, RoutedEventArgs e)
         {
             this.Close();
         }

@@ -40,10 +40,10 @@ namespace NordeRia.Ui.Main
         /// <summary>
         /// 下载基础文件  
         /// </summary>
-        void DownloadSoft()
+        void DownloadAndInstall()
         {
             string FileName = Program.WindowLogin.version.versioncode + "_" + Program.WindowLogin.version.downloadaddress.Substring(Program.WindowLogin.version.downloadaddress.Length - 6);
-            if (DownLoadSoft(Program.WindowLogin.version.versioncode + "", Program.WindowLogin.version.downloadaddress, FileName))
+            if (DownloadFile(Program.WindowLogin.version.versioncode + "", Program.WindowLogin.version.downloadaddress, FileName))
             {
                 try
                 {
@@ -62,7 +62,7 @@ namespace NordeRia.Ui.Main
         /// <summary>
         /// 下载基础文件
         /// </summary>
-        private bool DownLoadSoft(string Version, string FullFilePath, string FileName)
+        private bool DownloadFile(string Version, string FullFilePath, string FileName)
         {
             string TempStoreFolder = DownloadPath.Remove(DownloadPath.Length - 1);
             bool IsSuccess = false;
@@ -174,7 +174,7 @@ namespace NordeRia.Ui.Main
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             Tips = Constants.PleaseHoldingTips; //将文本赋值为 “请稍后...”
-            t = new Thread(new ThreadStart(DownloadSoft));  //异步下载基础业务文件
+            t = new Thread(new ThreadStart(DownloadAndInstall));  //异步下载基础业务文件
             t.IsBackground = true;
             t.Start();                
         }

@@ -91,11 +91,10 @@ namespace NordeRia.Ui.Main
                 return;
             }
 
-            Boolean bSucPay = false;
             // 同一单第二笔起单号加序号，避免与前一笔冲突
-            bSucPay = CallWeChat(Program.WindowPayment.paydetail.Count > 0 ? Program.main.BillId + "_" + Program.WindowPayment.paydetail.Count : Program.main.BillId, total);
+            bool paid = CallWeChat(Program.WindowPayment.paydetail.Count > 0 ? Program.main.BillId + "_" + Program.WindowPayment.paydetail.Count : Program.main.BillId, total);
 
-            if (bSucPay)
+            if (paid)
             {
                 PoleDisplayer.Display(total.ToString(), PoleDisplayType.Payment); 
 
@@ -131,7 +130,7 @@ namespace NordeRia.Ui.Main
                     // 设置实收
                     Program.WindowPayment.sell.received = Program.WindowPayment.sell.received + total; 
                     // 更改应收
-                    Program.WindowPayment.sell.duein = Program.WindowPayment.sell.duein = Program.WindowPayment.sell.total - Program.WindowPayment.sell.received;
+                    Program.WindowPayment.sell.duein = Program.WindowPayment.sell.total - Program.WindowPayment.sell.received;
                     // 找零
                     Program.WindowPayment.sell.change = 0;
 
@@ -186,13 +185,11 @@ namespace NordeRia.Ui.Main
         /// </summary>
         private void AddMoneyPay(object sender, RoutedEventArgs e)
         {
-            bool bSucPay = false;
-
             // 获取新单号
             string billNo = MemberService.GetOperBillNo();
             
-            bSucPay = CallWeChat(billNo, total);
-            if (bSucPay)
+            bool paid = CallWeChat(billNo, total);
+            if (paid)
             {
                 Close();
                 if (Program.WindowMemberAddMoney.AddMoney() > 0)
@@ -210,19 +207,19 @@ namespace NordeRia.Ui.Main
         {
             // 超过35s未支付成功，或单号冲突时，查询订单状态
             var timer = new TimeOutService(35);
-            Boolean bSucPay = false;
+            Boolean paid = false;
 
             // long.Parse throws if the login store id is not numeric.
-            long nordeRiaStoreId = long.Parse(BaseService.GetLoginStoreId());
-            String xcyh_soter_id = BaseService.GetWoSaiStoreId(nordeRiaStoreId);
-            String xcyh_aps_id = BaseService.GetWoSaiAppId(nordeRiaStoreId);
-            String xyhc_key = BaseService.GetWoSaiAppKey(nordeRiaStoreId);
+            long storeId = long.Parse(BaseService.GetLoginStoreId());
+            String woSaiStoreId = BaseService.GetWoSaiStoreId(storeId);
+            String woSaiAppId = BaseService.GetWoSaiAppId(storeId);
+            String woSaiAppKey = BaseService.GetWoSaiAppKey(storeId);
 
             // All three store settings are required; any blank one stops the charge before the
             // service is called.
-            if (String.IsNullOrWhiteSpace(xcyh_soter_id) ||
-                String.IsNullOrWhiteSpace(xcyh_aps_id) ||
-                String.IsNullOrWhiteSpace(xyhc_key))
+            if (String.IsNullOrWhiteSpace(woSaiStoreId) ||
+                String.IsNullOrWhiteSpace(woSaiAppId) ||
+                String.IsNullOrWhiteSpace(woSaiAppKey))
             {
                 Tips = "门店未配置收款参数，无法收款";
                 return false;
@@ -230,13 +227,13 @@ namespace NordeRia.Ui.Main
 
             // The amount is sent in cents: 12.34 becomes "1234". Convert.ToInt32 rounds half to
             // even and throws above int.MaxValue cents.
-            PaymentService.PaymentResult result = PaymentService.ShowQianBaV2_pay(billNo, Convert.ToInt32(total * 100).ToString(), TxtAliPayNo.Text, "", "3");
+            PaymentService.PaymentResult result = PaymentService.ShowQianBaV2_pay(billNo, Convert.ToInt32(total * 100).ToString(), TxtPayCode.Text, "", "3");
 
             Tips = result.Message;
 
             if (result.Success == false)
             {
-                bSucPay = false;
+                paid = false;
 
                 // Other failures return false without querying the order.
                 if (timer.isTimeOut()
@@ -248,7 +245,7 @@ namespace NordeRia.Ui.Main
                     {
                         if (queryResult.OrderStatus == "PAID")
                         {
-                            bSucPay = true;
+                            paid = true;
                             result = queryResult;
                             Tips = "本次收款成功";
                         }
@@ -256,7 +253,7 @@ namespace NordeRia.Ui.Main
                         {
                             // A still-open order is cancelled and the charge reported as failed;
                             // the cancel result is not checked.
-                            var cancelResult = PaymentService.ShowQianBav2_cancel(queryResult.OrderNo, "");
+                            PaymentService.ShowQianBav2_cancel(queryResult.OrderNo, "");
                         }
                         if (queryResult.OrderStatus == "PAY_CANCELED" && result.ErrorCode == "CLIENT_SN_CONFLICT")
                         {
@@ -265,11 +262,11 @@ namespace NordeRia.Ui.Main
                             // made.
                             string newBillNo = billNo + '_' + System.DateTime.Now.TimeOfDay.ToString("hhmmss");
 
-                            var newResult = PaymentService.ShowQianBaV2_pay(newBillNo, Convert.ToInt32(total * 100).ToString(), TxtAliPayNo.Text, "", "3");
+                            var newResult = PaymentService.ShowQianBaV2_pay(newBillNo, Convert.ToInt32(total * 100).ToString(), TxtPayCode.Text, "", "3");
                             if (newResult.Success)
                             {
                                 result = newResult;
-                                bSucPay = true;
+                                paid = true;
                             }
                         }
                     }
@@ -277,16 +274,16 @@ namespace NordeRia.Ui.Main
             }
             else
             {
-                bSucPay = true;
+                paid = true;
             }
 
-            if (bSucPay)
+            if (paid)
             {
                 this.wxOrderNo = result.OrderNo;
                 this.wxClientSN = result.ClientSN;
             }
                         
-            return bSucPay;
+            return paid;
 
         }
 

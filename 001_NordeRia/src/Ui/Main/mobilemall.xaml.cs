@@ -34,8 +34,8 @@ namespace NordeRia.Ui.Main
 
         #region public var
 
-        public string normal;
-        public string complete;
+        public string pendingStatus;
+        public string settledStatus;
         public string posstatus;
 
         public string Tips
@@ -88,7 +88,7 @@ namespace NordeRia.Ui.Main
             }
         }
 
-        public System.Windows.Media.Brush SelectBlackColor =
+        public System.Windows.Media.Brush SelectedBtnColor =
             new SolidColorBrush(System.Windows.Media.Color.FromRgb(20, 87, 157));
 
         public System.Windows.Media.Brush NormalBtnColor =
@@ -112,9 +112,9 @@ namespace NordeRia.Ui.Main
         {
             // Status codes are kept as the string form of the enum values, since posstatus is
             // passed to the query as a string. The window opens on the pending list.
-            normal = ((int)Enumerations.SellInfoStatus.CHECKOUT).ToString();
-            complete = ((int)Enumerations.SellInfoStatus.SETTLEMENT).ToString();
-            posstatus = normal;
+            pendingStatus = ((int)Enumerations.SellInfoStatus.CHECKOUT).ToString();
+            settledStatus = ((int)Enumerations.SellInfoStatus.SETTLEMENT).ToString();
+            posstatus = pendingStatus;
             SellInfoList = new ObservableCollection<MallOrder>();
             SellInfoRelaList = new ObservableCollection<MallOrderGoods>();
             queryinfo = new MallOrderQueryInfo();
@@ -142,20 +142,20 @@ namespace NordeRia.Ui.Main
         {
             // Click is handled on the panel holding both buttons, so OriginalSource identifies
             // which button was pressed. Only btn1 and btn2 change the status filter.
-            Button tempBtn = e.OriginalSource as Button;
-            if (tempBtn == null)
+            Button button = e.OriginalSource as Button;
+            if (button == null)
                 return;
-            var tempName = tempBtn.Name;
-            CurBtn = tempBtn;
+            var name = button.Name;
+            CurBtn = button;
 
-            if (tempName == "btn1")
+            if (name == "btn1")
             {
-                posstatus = normal;
+                posstatus = pendingStatus;
                 QueryMallOrder();
             }
-            if (tempName == "btn2")
+            if (name == "btn2")
             {
-                posstatus = complete;
+                posstatus = settledStatus;
                 QueryMallOrder();
             }
         }
@@ -303,7 +303,7 @@ namespace NordeRia.Ui.Main
         /// </summary>
         /// <param name="sender">1</param>
         /// <param name="e">2</param>
-        private void BtnCFancel_Click(object sender, RoutedEventArgs e)
+        private void BtnClose_Click(object sender, RoutedEventArgs e)
         {
             Close();
         }
