@@ -53,7 +53,7 @@ namespace NordeRia.Tests
             ObservableCollection<Categories> categories = new ObservableCollection<Categories>();
             DbService.QueryCategories(101, categories);
             Assert.NotEmpty(categories);
-            Assert.Equal("微信", DbService.GetPayMethod(4).name);
+            Assert.Equal("微信", DbService.GetPayMethod((int)paymentmethod.WeChatPay).name);
             ObservableCollection<employeeInfo> clerks = new ObservableCollection<employeeInfo>();
             DbService.GetemployeeInfoList(101, clerks);
             Assert.Contains(clerks, c => c.code == "S001");
